@@ -1,0 +1,9 @@
+using System;
+
+namespace Assets.Code.Model.Cards.CardActions
+{
+    [Serializable]
+    public class GoToJail : CardAction
+    {
+    }
+}

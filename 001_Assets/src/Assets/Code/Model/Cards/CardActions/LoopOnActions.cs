@@ -1,0 +1,6 @@
+namespace Assets.Code.Model.Cards.CardActions
+{
+	public class LoopOnActions : CardAction
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using Assets.Code.Domain.Persistence;
+using Sirenix.Serialization;
+
+namespace Assets.Code.Model.Cards.CardActions
+{
+    public class TargetGainLife : CardAction, ICardActionTo
+    {
+        [OdinSerialize]
+        Target _to;
+        public Target To
+        {
+            get
+            {
+                return _to;
+            }
+            set
+            {
+                _to = value;
+            }
+        }
+
+        public int Quantity = 0;
+    }
+}

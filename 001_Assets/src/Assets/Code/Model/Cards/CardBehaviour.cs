@@ -1,0 +1,10 @@
+using System;
+
+namespace Assets.Code.Model.Cards
+{
+    [Serializable]
+    public abstract class CardBehaviour
+    {
+    
+    }
+}

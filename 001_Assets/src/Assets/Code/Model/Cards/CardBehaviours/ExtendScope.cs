@@ -1,0 +1,7 @@
+namespace Assets.Code.Model.Cards.CardBehaviours
+{
+    public class ExtendScope : CardBehaviour
+    {
+        public int Scope = 1;
+    }
+}

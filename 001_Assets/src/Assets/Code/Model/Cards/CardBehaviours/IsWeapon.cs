@@ -1,0 +1,8 @@
+namespace Assets.Code.Model.Cards.CardBehaviours
+{
+    public class IsWeapon : CardBehaviour
+    {
+        public DataWeapon DataWeapon;
+        public int RangeAttack;
+    }
+}

@@ -1,0 +1,10 @@
+using Assets.Code.Domain.Persistence;
+
+namespace Assets.Code.Model.Cards.CardBehaviours
+{
+    public class OnlyAlivePlayersQuantity : CardBehaviour
+    {
+        public int Quantity = 2;
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace Assets.Code.Model.Cards.CardBehaviours
+{
+	public class OnlyPlayerWithCard : CardBehaviour
+    {
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace Assets.Code.Model.Characters.IBehaviours
+{
+    public interface IMaximumCardsInHand
+    {
+        int Count { get; }
+    }
+}

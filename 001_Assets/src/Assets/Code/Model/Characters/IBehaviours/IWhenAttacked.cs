@@ -1,0 +1,11 @@
+using System.Collections;
+
+namespace Assets.Code.Model.Characters.IBehaviours
+{
+    internal interface IWhenAttacked
+    {
+        DataCard CardAttack { get; set;  }
+
+        IEnumerator ApplyAbility(Player player);
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections;
+using Assets.Code.Model.Cards;
+
+namespace Assets.Code.Model.Characters.IBehaviours
+{
+    internal interface IWhenPlayCard
+    {
+        bool CanApply(Card card);
+
+        IEnumerator ApplyAbility(Player player, Card cardPlayed);
+
+        bool ReplaceCardAction { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Code.View
+{
+    public enum MessageType
+    {
+        Question,
+        Information,
+        StartOfTurn,
+        NoButton
+    }
+}

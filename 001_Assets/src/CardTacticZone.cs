@@ -1,0 +1,5 @@
+public class CardTacticZone
+{
+    public TacticType Tactic;
+    public float Coeff = 1;
+}

@@ -1,0 +1,7 @@
+public enum Expansion
+{
+    Collapsed,
+    Collapsing,
+    Expanding,
+    Expanded,
+}

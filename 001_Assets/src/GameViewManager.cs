@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameViewManager : MonoBehaviour
+{
+    public static IGameView GameView;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ISlotMachine
+{
+    Sprite SlotMachineIcon { get; set; }
+    string SlotMachineInstruction { get; }
+}

@@ -1,0 +1,7 @@
+using System.Collections;
+using Assets.Code.Model;
+
+public interface IWhenNoMoreCardInHand
+{
+    IEnumerator ApplyAbility(Player player);
+}

@@ -1,0 +1,7 @@
+using Assets.Code.Model;
+using UnityEngine;
+
+public class JailUI : MonoBehaviour
+{
+    
+}

@@ -1,0 +1,1045 @@
+using Assets.Code.Data;
+using Assets.Code.Domain;
+using Assets.Code.Domain.Cards;
+using Assets.Code.Domain.Events;
+using Assets.Code.Domain.NetworkProtocol.CharacterExchange;
+using Assets.Code.Domain.NetworkProtocol.FullMatch;
+using Assets.Code.Domain.Player;
+using Assets.Code.DTO.MyUmbrella;
+using Assets.Code.DTO.MyUmbrella.Lobbies;
+using Assets.Code.DTO.SimpleData;
+using Assets.Code.Manager;
+using Assets.Code.Model;
+using Assets.Code.Model.Cards;
+using Assets.Code.Model.Cards.CardActions;
+using Assets.Code.Model.Cards.CardBehaviours;
+using Assets.Code.Model.Characters;
+using Assets.Code.Model.Characters.IBehaviours;
+using Assets.Code.Model.Characters.IResponses;
+using Assets.Code.Model.Shops;
+using Assets.Code.Model.Sponsors;
+using RentaBex.Bang.Logic.Engine;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using Tools = Assets.Code.Domain.Tools;
+using RentaBex.WelviNor.Plugin.Logic.Engine;
+using RentaBex.WelviNor.Plugin.Domain.GameState;
+using RentaBex.WelviNor.Plugin.Domain.Players;
+using Assets.Code.Logic.Engine;
+
+namespace RentaBex.Bang.Logic.Engine
+{
+    public class BangGameEngine : IGameEngine
+    {
+        public void ComputeEvents(BangGameState gameState, int? currentPlayerId, bool forceComputing = false)
+        {
+            if (forceComputing || (gameState != null && gameState.Events != null && gameState.Events.Count != 0 && _prevCounGameState != gameState.Events.Count))
+            {
+                _prevCounGameState = gameState.Events.Count;
+
+                c = new BangComputation();
+
+                c.Init(gameState);
+
+                List<PlayCardEvent> playedCards = new List<PlayCardEvent>();
+
+                foreach (IEvent eventGs in gameState.Events)
+                {
+                    GameInitializationEvent gameInitializationEvent = eventGs as GameInitializationEvent;
+                    StartOfTurnEvent startOfTurnEvent = eventGs as StartOfTurnEvent;
+                    DrawCardEvent drawCardEvent = eventGs as DrawCardEvent;
+                    DrawCardSlotMachineEvent drawSMCardsEvent = eventGs as DrawCardSlotMachineEvent;
+                    DrawCardFromDiscardEvent drawCardFromDiscardEvent = eventGs as DrawCardFromDiscardEvent;
+                    StealCardEvent stealCardEvent = eventGs as StealCardEvent;
+                    PutCardInReserveEvent putCardInReserveEvent = eventGs as PutCardInReserveEvent;
+                    PlayCardEvent playCardEvent = eventGs as PlayCardEvent;
+                    PlayerChangeLife playerChangeLife = eventGs as PlayerChangeLife;
+                    DiscardCardsEvent discardCardsEvent = eventGs as DiscardCardsEvent;
+                    DrawForAllEvent drawForAllEvent = eventGs as DrawForAllEvent;
+                    GiveCardEvent giveCardEvent = eventGs as GiveCardEvent;
+                    EndOfActionEvent endOfActionEvent = eventGs as EndOfActionEvent;
+                    ITargetPlayerEvent targetPlayerEvent = eventGs as ITargetPlayerEvent;
+
+                    if (gameInitializationEvent != null)
+                    {
+                        UnityEngine.Random.InitState(gameInitializationEvent.RandomSeed);
+
+                        int i = 0;
+                        for (int j = 0; j < DataManager.Instance.DataCards.Count; j++)
+                        {
+                            DataCard card = DataManager.Instance.DataCards[j];
+                            card.BaseID = c.DataCardsInPile.Count;
+                            for (int q = 0; q < card.Quantity; q++)
+                            {
+                                c.DataCardsInPile.Add(card);
+                                c.CardsIndexInPile.Add(i);
+                                i++;
+                            }
+                        }
+
+                        if (gameInitializationEvent is DebugGameInitializationEvent debugGameInitializationEvent)
+                        {
+                            foreach (DataCard card in debugGameInitializationEvent.CardsToPick)
+                            {
+                                int cardIndex = PickCardIndexInPile(c, card);
+                                c.CardsIndexInDebugPick.Add(cardIndex);
+                            }
+                        }
+
+                        List<DataCharacter> dataCharacterBank = new List<DataCharacter>(DataManager.Instance.DataCharacters);
+                        List<PlayerRole> playerRolesBank = new List<PlayerRole>()
+                        {
+                            PlayerRole.Sheriff,
+                            PlayerRole.Renegade,
+                            PlayerRole.Outlaw
+                        };
+                        if (gameInitializationEvent.PlayerParameters.Count >= 4)
+                        {
+                            playerRolesBank.Add(PlayerRole.Outlaw);
+                        }
+                        if (gameInitializationEvent.PlayerParameters.Count >= 5)
+                        {
+                            playerRolesBank.Add(PlayerRole.DeputySheriff);
+                        }
+                        if (gameInitializationEvent.PlayerParameters.Count >= 6)
+                        {
+                            playerRolesBank.Add(PlayerRole.Outlaw);
+                        }
+                        if (gameInitializationEvent.PlayerParameters.Count >= 7)
+                        {
+                            playerRolesBank.Add(PlayerRole.DeputySheriff);
+                        }
+                        if (gameInitializationEvent.PlayerParameters.Count == 8)
+                        {
+                            playerRolesBank.Add(PlayerRole.Renegade);
+                        }
+
+                        c.Players = new List<Player>();
+
+                        List<string> choosenCharactersNames = gameInitializationEvent.PlayerParameters.ConvertAll((pp) =>
+                        {
+                            return pp.DataCharacterKeyName;
+                        });
+
+                        List<DataCharacter> choosenCharacters = dataCharacterBank.FindAllAndRemove((c) =>
+                        {
+                            return choosenCharactersNames.Contains(c.KeyName);
+                        });
+
+                        int indexPlayer = 1;
+                        foreach (PlayerParameter playerParameter in gameInitializationEvent.PlayerParameters)
+                        {
+                            Player newPlayer = new Player(0);
+
+                            c.Players.Add(newPlayer);
+                            c.LastPlayedCards.Add(newPlayer, new List<PlayedCardIndexTurn>());
+                            c.PlayerCardsInHand.Add(newPlayer, new List<CardIndexTurn>());
+                            c.PlayerCardsInReserve.Add(newPlayer, new List<CardIndexTurn>());
+                            if (string.IsNullOrEmpty(playerParameter.DataCharacterKeyName))
+                            {
+                                newPlayer.DataCharacter = dataCharacterBank.FindRandomAndRemove();
+                            }
+                            else
+                            {
+                                newPlayer.DataCharacter = choosenCharacters.Find((dc) => { return dc.KeyName == playerParameter.DataCharacterKeyName; });
+                            }
+
+                            newPlayer.Name = gameState.PlayerSeats[indexPlayer - 1].Name;
+
+                            newPlayer.Role = playerRolesBank.FindRandomAndRemove();
+                            newPlayer.Life = newPlayer.DataCharacter.Life + (newPlayer.Role == PlayerRole.Sheriff ? 1 : 0);
+                            newPlayer.MaxLife = newPlayer.DataCharacter.Life + (newPlayer.Role == PlayerRole.Sheriff ? 1 : 0);
+                            newPlayer.Index = indexPlayer++;
+                            newPlayer.Scope = 0;
+                            newPlayer.Distance = 0;
+                            newPlayer.RangeAttack = 1;
+
+                            if (currentPlayerId.HasValue)
+                            {
+                                newPlayer.IsCurrentPlayer = (newPlayer.Index == currentPlayerId);
+                                newPlayer.IsPreviousPlayer = (newPlayer.Index == Tools.Mod(currentPlayerId.Value - 1, gameInitializationEvent.PlayerParameters.Count ));
+                            }
+
+                            if (playerParameter.IsAI())
+                            {
+                                newPlayer.Name = newPlayer.DataCharacter.Name;
+                                newPlayer.IsBot = true;
+                            }
+
+                            if (playerParameter is DebugPlayerParameter debugPlayerParameter)
+                            {
+                                if (!debugPlayerParameter.DebugModeParent.RandomRoles)
+                                {
+                                    newPlayer.Role = debugPlayerParameter.Role;
+                                }
+                                newPlayer.Name = debugPlayerParameter.Name;
+                                if (debugPlayerParameter.DebugModeParent.NameWithRoles)
+                                {
+                                    newPlayer.Name = string.Format("{0}.{1}", newPlayer.Name, newPlayer.Role);
+                                }
+                                newPlayer.Life = debugPlayerParameter.Life;
+                                newPlayer.MaxLife = newPlayer.DataCharacter.Life + (newPlayer.Role == PlayerRole.Sheriff ? 1 : 0);
+                                if (debugPlayerParameter.Cards != null)
+                                {
+                                    foreach (var card in debugPlayerParameter.Cards)
+                                    {
+                                        int ind = PickCardIndexInPile(c, card);
+                                        c.PlayerCardsInHand[newPlayer].Add(new CardIndexTurn(ind, 0));
+                                    }
+                                }
+                                if (debugPlayerParameter.CardsInReserve != null)
+                                {
+
+                                    foreach (var card in debugPlayerParameter.CardsInReserve)
+                                    {
+                                        int ind = PickCardIndexInPile(c, card);
+                                        c.PlayerCardsInReserve[newPlayer].Add(new CardIndexTurn(ind, -1));
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    int turn = gameState.Events.IndexOf(eventGs);
+                    Player player = GetPlayer(eventGs.PlayerLocalID);
+                    Player targetPlayer = GetPlayer(targetPlayerEvent?.TargetPlayerLocalID);
+
+                    if (startOfTurnEvent != null)
+                    {
+                        c.TurnIndex++;
+                        c.CurrentPlayer = GetPlayer(eventGs.PlayerLocalID);
+                    }
+                    else if (drawCardEvent != null)
+                    {
+                        List<int> nextCardsRandomIndex = GetNextRandomCardsIndexInPile(c, drawCardEvent.Quantity);
+                        for (int i = 0; i < drawCardEvent.Quantity; i++)
+                        {
+                            int nextCardRandomIndex = nextCardsRandomIndex[i];
+                            if (drawCardEvent.SelectedCardsIndex == null || drawCardEvent.SelectedCardsIndex.Length == 0 || Array.Exists(drawCardEvent.SelectedCardsIndex, (v) => { return v == i; }))
+                            {
+                                c.PlayerCardsInHand[player].Add(new CardIndexTurn(nextCardRandomIndex, turn));
+                            }
+                            if (c.CardsIndexInPile.Count == 0)
+                            {
+                                c.CardsIndexInPile = new List<int>(c.CardsIndexInDiscardPile);
+                                c.CardsIndexInDiscardPile = new List<int>();
+                            }
+                            c.CardsIndexInPile.Remove(nextCardRandomIndex);
+                            c.CardsIndexInDiscardPile.Remove(nextCardRandomIndex);
+
+                        }
+                    }
+                    else if (drawSMCardsEvent != null)
+                    {
+                        int nextCardRandomIndex = GetNextRandomCardsIndexInPile(c, 1).First();
+                        if (c.CardsIndexInPile.Count == 0)
+                        {
+                            c.CardsIndexInPile = new List<int>(c.CardsIndexInDiscardPile);
+                            c.CardsIndexInDiscardPile = new List<int>();
+                        }
+                        c.CardsIndexInPile.Remove(nextCardRandomIndex);
+                        c.CardsIndexInDiscardPile.Add(nextCardRandomIndex);
+                    }
+                    else if (drawCardFromDiscardEvent != null)
+                    {
+                        if (c.CardsIndexInDiscardPile.Count != 0)
+                        {
+                            c.PlayerCardsInHand[player].Add(new CardIndexTurn(c.CardsIndexInDiscardPile.Last(), turn));
+                            c.CardsIndexInDiscardPile.RemoveAt(c.CardsIndexInDiscardPile.Count - 1);
+                        }
+                    }
+                    else if (drawForAllEvent != null)
+                    {
+                        if (drawForAllEvent.IsMainPlayer)
+                        {
+                            List<Player> alivePlayers = c.Players.FindAll((p) => { return !p.IsDead; });
+                            c.LastDrawForAllCards = GetNextRandomCardsIndexInPile(c, alivePlayers.Count);
+                        }
+                        
+                        int cardIndexInPile = c.LastDrawForAllCards[drawForAllEvent.SelectedCardIndex];
+                        c.PlayerCardsInHand[player].Add(new CardIndexTurn(cardIndexInPile, turn));
+                        if (c.CardsIndexInPile.Count == 0)
+                        {
+                            c.CardsIndexInPile = new List<int>(c.CardsIndexInDiscardPile);
+                            c.CardsIndexInDiscardPile = new List<int>();
+                        }
+                        c.CardsIndexInPile.Remove(cardIndexInPile);
+                        c.CardsIndexInDiscardPile.Remove(cardIndexInPile);
+                        c.LastDrawForAllCards[drawForAllEvent.SelectedCardIndex] = -1;
+                    }
+                    else if (stealCardEvent != null)
+                    {
+                        Dictionary<Player, List<CardIndexTurn>> cardToSteal = stealCardEvent.CardZone == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
+                        int indexCardInPile = cardToSteal[targetPlayer][stealCardEvent.CardIndex].Index;
+                        cardToSteal[targetPlayer].RemoveAt(stealCardEvent.CardIndex);
+                        c.PlayerCardsInHand[player].Add(new CardIndexTurn(indexCardInPile, turn));
+                    }
+                    else if (putCardInReserveEvent != null)
+                    {
+                        int indexCardInPile = c.PlayerCardsInHand[c.CurrentPlayer][putCardInReserveEvent.CardIndex].Index;
+                        c.PlayerCardsInHand[c.CurrentPlayer].RemoveAt(putCardInReserveEvent.CardIndex);
+                        c.PlayerCardsInReserve[c.CurrentPlayer].Add(new CardIndexTurn(indexCardInPile, turn));
+                    }
+                    else if (playCardEvent != null)
+                    {
+                        playedCards.Add(playCardEvent);
+
+                        int indexCardInPile = -1;
+                        DataCard currentPlayedCard = null;
+                        int targetPlayerLocalId = (playCardEvent as PlayCardOnPlayerEvent)?.TargetPlayerLocalID ?? -1;
+                        if (playCardEvent.CardIndex == -1)
+                        {
+                            currentPlayedCard = DataManager.Instance.BangDataCard;
+                        }
+                        else if (playCardEvent.RemoveCard)
+                        {
+                            Card removedCard = RemoveCard(c, player, playCardEvent.FromCardZone, playCardEvent.CardContext, playCardEvent.CardIndex, ref indexCardInPile);
+                            currentPlayedCard = removedCard.DataCard;
+                        }
+                        if (currentPlayedCard != null)
+                        {
+                            c.LastPlayedCards[player].Add(new PlayedCardIndexTurn(indexCardInPile, turn, targetPlayerLocalId, playCardEvent.CardContext));
+                            c.ProgressionValue += currentPlayedCard.AIProgressionValue;
+                        }
+                    }
+                    else if (endOfActionEvent != null)
+                    {
+                        if (endOfActionEvent.IsEndOfCard)
+                        {
+                            var correspondingPlayCardEvent = playedCards.Last();
+                            playedCards.Remove(correspondingPlayCardEvent);
+                            if (correspondingPlayCardEvent == null)
+                            {
+                                Debug.LogWarning("ComputeEvents correspondingPlayCardEvent is NULL. Automatic Bug Report generated.");
+                                BugReporterView.Instance?.CreateUserReport("ComputeEvents correspondingPlayCardEvent is NULL. Automatic Bug Report");
+                            }
+                            else if (correspondingPlayCardEvent.RemoveCard)
+                            {
+                                PlayedCardIndexTurn lastPlayedCard = c.LastPlayedCards[player].Last();
+                                c.CardsIndexInDiscardPile.Add(lastPlayedCard.Index);
+                            }
+                        }
+                    }
+                    else if (playerChangeLife != null)
+                    {
+                        targetPlayer.Life += playerChangeLife.Quantity;
+                        if (targetPlayer.Life > targetPlayer.MaxLife)
+                        {
+                            targetPlayer.Life = targetPlayer.MaxLife;
+                        }
+                    }
+                    else if (discardCardsEvent != null)
+                    {
+                        for (int i = 0; i < discardCardsEvent.CardsIndex.Length; i++)
+                        {
+                            int indexCardInPile = 0;
+                            RemoveCard(c, targetPlayer, discardCardsEvent.CardsZone[i], CardContext.OnCounterAttack, discardCardsEvent.CardsIndex[i], ref indexCardInPile);
+                            c.CardsIndexInDiscardPile.Add(indexCardInPile);
+                        }
+                    }
+                    else if (giveCardEvent != null)
+                    {
+                        Dictionary<Player, List<CardIndexTurn>> cardFrom = giveCardEvent.CardZoneFrom == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
+                        Dictionary<Player, List<CardIndexTurn>> cardTo = giveCardEvent.CardZoneTo == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
+
+                        int indexCardInPile = cardFrom[player][giveCardEvent.CardIndexFrom].Index;
+                        cardFrom[player].RemoveAt(giveCardEvent.CardIndexFrom);
+                        cardTo[targetPlayer].Add(new CardIndexTurn(indexCardInPile, turn));
+                    }
+                }
+
+                c.CurrentPlayedCardEvent = playedCards.Last();
+
+                if (currentPlayerId.HasValue)
+                {
+                    RefreshPlayers(gameState, currentPlayerId.Value);
+                }
+            }
+            else if(currentPlayerId.HasValue)
+            {
+                RefreshPlayers(gameState, currentPlayerId.Value);
+            }
+        }
+
+        private void RefreshPlayers(BangGameState gameState, int currentPlayerId)
+        {
+            Player currentPlayer = null;
+            c.Players.ForEach((p) =>
+            {
+                p.IsMainPlayer = false;
+                p.IsLocalPlayer = false;
+                p.IsInJail = false;
+            });
+
+            // MainPlayer
+            TurnEndedEvent lastTurnEnded = gameState.Events.FindLast((e) => { return e is TurnEndedEvent; }) as TurnEndedEvent;
+            if (lastTurnEnded != null && lastTurnEnded.NeedResponseFromPlayer != -1)
+            {
+                currentPlayer = c.Players.Find((p) => { return p.Index == lastTurnEnded.NeedResponseFromPlayer; });
+            }
+            else
+            {
+                currentPlayer = c.Players.Find((p) => { return p.Index == currentPlayerId; });
+            }
+
+            // TargetPlayer
+            int indexTargetPlayer = -1;
+            if (c.CurrentPlayedCardEvent != null)
+            {
+                if (c.CurrentPlayedCardEvent is PlayCardOnPlayerEvent playCardOnPlayerEvent)
+                {
+                    indexTargetPlayer = playCardOnPlayerEvent.TargetPlayerLocalID;
+                }
+            }
+            if (lastTurnEnded?.NeedResponseOfOtherPlayers?.Length > 0)
+            {
+                indexTargetPlayer = lastTurnEnded.NeedResponseOfOtherPlayers[0];
+            }
+
+            if (indexTargetPlayer == -1)
+            {
+                if (gameState.Events.Last() is ITargetPlayerEvent targetPlayerEvent)
+                {
+                    indexTargetPlayer = targetPlayerEvent.TargetPlayerLocalID;
+                }
+            }
+
+            currentPlayer.IsMainPlayer = true;
+
+            // LocalPlayer
+            StartOfTurnEvent lastStartOfTurn = GetLastLocalStartOfTurn(gameState, gameState.Events.Count);
+            int indexLastStartOfTurn = gameState.Events.IndexOf(lastStartOfTurn);
+            StartOfTurnEvent lastStartOfTurnPrev = GetLastLocalStartOfTurn(gameState, indexLastStartOfTurn);
+            List<IPlayerSeat> localPlayerSeats = gameState.PlayerSeats.FindAll((ps) => { return ps is LocalPlayerSeat; } );
+            if (lastStartOfTurn == null)
+            {
+                lastStartOfTurn = new StartOfTurnEvent(gameState.PlayerSeats.First().LocalId);
+                lastStartOfTurnPrev = lastStartOfTurn;
+            }
+
+            for (int i = 0; i < c.Players.Count; i++)
+            {
+                Player player = c.Players[i];
+                player.CountCardsInHand = c.PlayerCardsInHand[player].Count;
+                player.CountCardsInReserve = c.PlayerCardsInReserve[player].Count;
+                player.IsCurrentPlayer = (player.Index == currentPlayerId);
+                player.IsPreviousPlayer = (player.Index == Tools.Mod(currentPlayer.Index - 1, c.Players.Count));
+
+                if (localPlayerSeats.Count == 1)
+                {
+                    player.IsLocalPlayer = (player.Index == localPlayerSeats[0].LocalId);
+                }
+                else if (lastStartOfTurn != null)
+                {
+                    player.IsLocalPlayer = (player.Index == lastStartOfTurn.PlayerLocalID);
+                }
+                if (lastStartOfTurnPrev != null)
+                {
+                    player.IsPreviousLocalPlayer = (player.Index == lastStartOfTurnPrev.PlayerLocalID);
+                }
+
+                player.IsTargetPlayer = (player.Index == indexTargetPlayer);
+
+                List<Card> cardsInReserve = c.PlayerCardsInReserve[player].ConvertAll((cardIndexTurn) => { return new Card(c.DataCardsInPile[cardIndexTurn.Index], CardZone.Reserve, CardContext.None, 0, cardIndexTurn.Index, player.Index, true); });
+                Card weaponCard = cardsInReserve.Find((c) => { return c.DataCard.Is<IsWeapon>(); });
+
+                List<ExtendScope> extendScopes = cardsInReserve.ConvertAll((c) => { return c.GetBehaviourOfType<ExtendScope>(); }).RemoveNull();
+                List<ExtendDistance> extendDistances = cardsInReserve.ConvertAll((c) => { return c.GetBehaviourOfType<ExtendDistance>(); }).RemoveNull();
+
+                player.Scope = 0;
+                player.Distance = 0;
+                player.RangeAttack = 0;
+
+                extendScopes?.ForEach((ed) =>
+                {
+                    player.Scope += ed.Scope;
+                });
+                extendDistances?.ForEach((ed) =>
+                {
+                    player.Distance += ed.Distance;
+                });
+                if (weaponCard != null)
+                {
+                    player.RangeAttack = weaponCard.GetBehaviourOfType<IsWeapon>().RangeAttack;
+                    player.DataCardWeapon = weaponCard.DataCard;
+                }
+                else
+                {
+                    player.RangeAttack = 1;
+                    player.DataCardWeapon = DataManager.Instance.GunToyDataCard;
+                }
+
+                player.IsInJail = cardsInReserve.Exists((c) => { return c.DataCard.GetCardActionOfType<GoToJail>() != null; });
+
+                // GameOnline
+                DistantPlayerSeat distantPlayerSeat = gameState.PlayerSeats.Find((ps) => { return ps.LocalId == player.Index; }) as DistantPlayerSeat;
+                if (distantPlayerSeat != null)
+                {
+                    player.IsOnline = distantPlayerSeat.Online;
+                    player.PlayerType = PlayerType.RemotelyControlled;
+                }
+                else if (player.IsBot)
+                {
+                    player.PlayerType = PlayerType.BotLocal;
+                }
+                else
+                {
+                    player.PlayerType = PlayerType.Local;
+                }
+            }
+        }
+
+        StartOfTurnEvent GetLastLocalStartOfTurn(BangGameState gameState, int maxIndex)
+        {
+            return gameState.Events.FindLast((e) =>
+            {
+                StartOfTurnEvent startOfTurn = e as StartOfTurnEvent;
+                if (startOfTurn != null)
+                {
+                    Player player = c.Players.Find((p) => { return p.Index == startOfTurn.PlayerLocalID; });
+                    if (player != null && !player.IsBot && gameState.Events.IndexOf(e) < maxIndex)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }) as StartOfTurnEvent;
+        }
+
+        private int GetPlayerDistance(Player targetPlayer, Player currentPlayer, bool withScopeAndDistance, bool withRangeAttack)
+        {
+            Func<int, int, int, int> getDistance = (int indexA, int indexB, int max) =>
+            {
+                int distBetween = 0;
+                bool compting = true;
+                for (int i = 0; i < max && compting; i++)
+                {
+                    int index = (indexA - 1 + i) % max;
+                    Player playerNear = c.Players[index];
+                    if (playerNear.Index == indexB)
+                    {
+                        compting = false;
+                    }
+                    else
+                    {
+                        if (!playerNear.IsDead)
+                        {
+                            distBetween++;
+                        }
+                    }
+                }
+                return distBetween;
+            };
+
+            int distInBetweenAB = getDistance(currentPlayer.Index, targetPlayer.Index, c.Players.Count);
+            int distInBetweenBA = getDistance(targetPlayer.Index, currentPlayer.Index, c.Players.Count);
+
+            int distanceBetween = Math.Min(distInBetweenAB, distInBetweenBA);
+
+            if (withScopeAndDistance)
+            {
+                distanceBetween += targetPlayer.Distance;
+                distanceBetween -= currentPlayer.Scope;
+                if (targetPlayer.GetAbility<IExtendDistance>() != null)
+                {
+                    distanceBetween += targetPlayer.GetAbility<IExtendDistance>().ExtraDistance;
+                }
+                if (currentPlayer.GetAbility<IExtendScope>() != null)
+                {
+                    distanceBetween -= currentPlayer.GetAbility<IExtendScope>().ExtraScope;
+                }
+            }
+            if (withRangeAttack)
+            {
+                distanceBetween -= currentPlayer.RangeAttack;
+            }
+
+            return distanceBetween;
+        }
+
+        private Card RemoveCard(BangComputation c, Player targetPlayer, CardZone cardZone, CardContext cardContext, int cardIndex, ref int indexCardInPile)
+        {
+            Dictionary<Player, List<CardIndexTurn>> cardToSteal = cardZone == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
+            if (cardIndex > cardToSteal[targetPlayer].Count - 1)
+            {
+                Debug.LogError(string.Format("TargetPlayer : {0} - CardZone {1} - cardIndex {2}", targetPlayer, cardZone, cardIndex));
+            }
+            indexCardInPile = cardToSteal[targetPlayer][cardIndex].Index;
+            cardToSteal[targetPlayer].RemoveAt(cardIndex);
+            return new Card(c.DataCardsInPile[indexCardInPile], cardZone, cardContext, cardIndex, indexCardInPile, targetPlayer.Index, true);
+        }
+
+        private int PickCardIndexInPile(BangComputation c, DataCard dataCard)
+        {
+            /* Search index of dataCard in DataCardsInPile that is still in CardsIndexInPile */
+            bool canPick = true;
+            int index = -1;
+            while (canPick)
+            {
+                index = c.DataCardsInPile.FindIndex(index + 1, (dc) => { return dc == dataCard; });
+                if (index == -1 || c.CardsIndexInPile.Contains(index))
+                {
+                    canPick = false;
+                }
+            }
+            c.CardsIndexInPile.Remove(index);
+            return index;
+        }
+
+        private List<int> GetNextRandomCardsIndexInPile(BangComputation c, int quantity)
+        {
+            List<int> returnedCardsIndex = new List<int>();
+            List<int> memRandomCardsIndexInPile = new List<int>(c.CardsIndexInPile);
+            for (int i = 0; i < quantity; i++)
+            {
+                if (memRandomCardsIndexInPile.Count == 0)
+                {
+                    memRandomCardsIndexInPile.AddRange(c.CardsIndexInDiscardPile);
+                }
+                int randomIndex = -1;
+                if (c.CardsIndexInDebugPick.Count > 0)
+                {
+                    randomIndex = c.CardsIndexInDebugPick[0];
+                    c.CardsIndexInDebugPick.RemoveAt(0);
+                    returnedCardsIndex.Add(randomIndex);
+                    memRandomCardsIndexInPile.Remove(randomIndex);
+                }
+                else
+                {
+                    randomIndex = UnityEngine.Random.Range(0, memRandomCardsIndexInPile.Count);
+                    returnedCardsIndex.Add(memRandomCardsIndexInPile[randomIndex]);
+                    memRandomCardsIndexInPile.RemoveAt(randomIndex);
+                }
+            }
+
+            return returnedCardsIndex;
+        }
+
+        private Player GetPlayer(int? playerIndex)
+        {
+            if (!playerIndex.HasValue)
+            {
+                return null;
+            }
+
+            return c.Players?.Find((p) => { return p.Index == playerIndex; });
+        }
+
+        public List<Player> GetPlayers(BangGameState gameState, int? currentPlayerId)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+
+            return new List<Player>(c.Players);
+        }
+
+        public int GetPlayerDistance(BangGameState gameState, int currentPlayerId, int targetPlayerId, bool withScopeAndDistance, bool withRangeAttack)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+
+            Player currentPlayer = GetPlayer(currentPlayerId);
+            Player targetPlayer = GetPlayer(targetPlayerId);
+
+            return GetPlayerDistance(targetPlayer, currentPlayer, withScopeAndDistance, withRangeAttack);
+        }
+
+        public List<Tuple<Player, int>> GetAllPlayersDistances(BangGameState gameState, int currentPlayerId, bool withScopeAndDistance, bool withRangeAttack)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+
+            Player currentPlayer = GetPlayer(currentPlayerId);
+            List<Tuple<Player, int>> returnedPlayers = new List<Tuple<Player, int>>();
+
+            foreach (Player player in c.Players)
+            {
+                if (player.Index != currentPlayer.Index && !player.IsDead)
+                {
+                    returnedPlayers.Add(new Tuple<Player, int>(player, GetPlayerDistance(player, currentPlayer, withScopeAndDistance, withRangeAttack)));
+                }
+            }
+
+            return returnedPlayers;
+        }
+
+        public Card GetLastPlayedCard(BangGameState gameState, int currentPlayerId, int targetPlayerId)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+
+            if (targetPlayerId == -1)
+            {
+                return null;
+            }
+            Player targetPlayer = GetPlayer(targetPlayerId);
+            Card lastPlayedCard = null;
+            if (c.LastPlayedCards[targetPlayer].Count > 0)
+            {
+                PlayedCardIndexTurn cardPreviouslyPlayed = c.LastPlayedCards[targetPlayer].Last();
+                int depth = 1;
+                for (int i = cardPreviouslyPlayed.Turn + 1; i < gameState.Events.Count; i++)
+                {
+                    PlayCardEvent playCardEvent = gameState.Events[i] as PlayCardEvent;
+                    EndOfActionEvent endOfActionEvent = gameState.Events[i] as EndOfActionEvent;
+                    if (playCardEvent != null)
+                    {
+                        depth++;
+                    }
+                    if (endOfActionEvent != null && endOfActionEvent.IsEndOfCard)
+                    {
+                        depth--;
+                    }
+                }
+                if (depth != 0)
+                {
+                    if (cardPreviouslyPlayed.Index == -1)
+                    {
+                        lastPlayedCard = new Card(DataManager.Instance.BangDataCard, CardZone.Tmp, CardContext.OnHit, -1, -1, targetPlayer.Index, true);
+                    }
+                    else
+                    {
+                        lastPlayedCard = CreateCard(cardPreviouslyPlayed, CardZone.None, -1, targetPlayerId, true);
+                        lastPlayedCard = targetPlayer.GetAbility<ICardModifier>()?.GetCard(lastPlayedCard, cardPreviouslyPlayed.CardContext) ?? lastPlayedCard;
+                    }
+                }
+            }
+            return lastPlayedCard;
+        }
+
+        public Card GetCardFromID(int cardId, int playerIndex, int cardIndex, CardZone cardZone)
+        {
+            if (c.DataCardsInPile.Count < cardId)
+            {
+                string listCards = c.DataCardsInPile != null ? ": " + string.Join(", ", c.DataCardsInPile.ConvertAll((DataCard c) => { return c.name; }).ToArray()) : string.Empty;
+                Debug.LogWarning(string.Format("BangGameEngine.GetCardFromID - {0} not in DataCardsInPile. Count Cards in pile : {1} Cards in pile : {2}", cardId, c.DataCardsInPile.Count, listCards));
+            }
+            return new Card(c.DataCardsInPile[cardId], cardZone, CardContext.None, cardIndex, cardId, playerIndex, true);
+        }
+
+        private Card CreateCard(PlayedCardIndexTurn playedCardIndexTurn, CardZone cardZone, int cardIndex, int playerIndex, bool isAvailable = false)
+        {
+            return new Card(c.DataCardsInPile[playedCardIndexTurn.Index], cardZone, playedCardIndexTurn.CardContext, cardIndex, playedCardIndexTurn.Index, playerIndex, isAvailable);
+        }
+
+        public Card GetLastCardInCardZone(BangGameState gameState, int currentPlayerId, int targetPlayerId, int mainPlayerId, CardZone cardZone)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+
+            if (targetPlayerId == -1)
+            {
+                return null;
+            }
+
+            Player targetPlayer = GetPlayer(targetPlayerId);
+            List<CardIndexTurn> cardsInCardZone = (cardZone == CardZone.Hand ? c.PlayerCardsInHand[targetPlayer] : c.PlayerCardsInReserve[targetPlayer]);
+            var cit = cardsInCardZone.Last();
+            return new Card(c.DataCardsInPile[cit.Index], cardZone, CardContext.None, cardsInCardZone.Count - 1, cit.Index, targetPlayerId, false);
+        }
+
+        public List<Card> GetLastDiscardedCards(BangGameState gameState, int currentPlayerId, int count)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+
+            List<Card> lastDiscardedCards = new List<Card>();
+
+            int iterationsCount = Math.Min(count, c.CardsIndexInDiscardPile.Count);
+            for (int i = 0; i < iterationsCount; i++)
+            {
+                int index = c.CardsIndexInDiscardPile.Count - iterationsCount + i;
+                int indexInDataCardsInPile = c.CardsIndexInDiscardPile[index];
+                Card card = new Card(c.DataCardsInPile[indexInDataCardsInPile], CardZone.None, CardContext.OnCounterAttack, index, indexInDataCardsInPile, -1, true);
+                lastDiscardedCards.Add(card);
+            }
+
+            return lastDiscardedCards;
+        }
+
+        public List<Card> GetPlayerCards(BangGameState gameState, int currentPlayerId, int targetPlayerId, int mainPlayerId, CardZone cardZone, Assets.Code.Model.Cards.TypeCard typeCard, CardContext cardContext, bool computeEvents = true)
+        {
+            if (computeEvents)
+            {
+                ComputeEvents(gameState, currentPlayerId);
+            }
+
+            List<Card> cardsAvailable = new List<Card>();
+
+            int countCardsInHand = 0;
+            int countCardsInReserve = 0;
+            bool isCurrentPlayer = (targetPlayerId == currentPlayerId);
+            bool isMainPlayer = (targetPlayerId == mainPlayerId);
+
+            List<Player> alivePlayers = GetPlayers(gameState, currentPlayerId);
+
+            // Last EndTurn
+            int indexLastTurnEnded = gameState.Events.FindLastIndex((e) =>
+            {
+                return (e.PlayerLocalID == targetPlayerId && e is TurnEndedEvent && ((TurnEndedEvent)e).NeedResponseFromPlayer == -1);
+            });
+
+            Player targetPlayer = GetPlayer(targetPlayerId);
+
+            if ((cardZone & CardZone.Reserve) == CardZone.Reserve)
+            {
+                // GetCardInReserve
+                cardsAvailable.AddRange(c.PlayerCardsInReserve[targetPlayer].ConvertAll((cardIndexTurn) =>
+                {
+                    DataCard dataCard = c.DataCardsInPile[cardIndexTurn.Index];
+                    Card card = new Card(
+                        dataCard,
+                        Assets.Code.Domain.Cards.CardZone.Reserve,
+                        cardContext,
+                        countCardsInReserve++,
+                        cardIndexTurn.Index,
+                        targetPlayerId,
+                        (c.DataCardsInPile[cardIndexTurn.Index].TypeCard != TypeCard.Pending || cardIndexTurn.Turn < indexLastTurnEnded));
+                    return card;
+                }));
+            }
+
+            if ((cardZone & CardZone.Hand) == CardZone.Hand)
+            {
+                // GetCardInHand
+                cardsAvailable.AddRange(c.PlayerCardsInHand[targetPlayer].ConvertAll((cardIndexTurn) =>
+                {
+                    DataCard dataCard = c.DataCardsInPile[cardIndexTurn.Index];
+                    Card card = new Card(dataCard, CardZone.Hand, cardContext, countCardsInHand++, cardIndexTurn.Index, targetPlayerId, true);
+                    return card;
+                }));
+            }
+
+            cardsAvailable.RemoveAll(c => { return (typeCard & c.DataCard.TypeCard) != c.DataCard.TypeCard; });
+
+            // Modify Cards
+            for (int i = 0; i < cardsAvailable.Count; i++)
+            {
+                Card card = cardsAvailable[i];
+                card.ShowBack = (!targetPlayer.IsLocalPlayer && card.Zone == CardZone.Hand);
+                if (card.IsAvailable && isCurrentPlayer && isMainPlayer)
+                {
+                    if (card.Is<CounterAttack>() && ((card.Zone == CardZone.Hand && card.DataCard.TypeCard == TypeCard.Immediate) || card.Zone == CardZone.Reserve))
+                    {
+                        card.IsAvailable = false;
+                    }
+                }
+
+                bool isCardImmediateOrEquipment = (card.DataCard.TypeCard == TypeCard.Immediate && card.Zone == CardZone.Hand || card.Zone == CardZone.Reserve && card.IsAvailable);
+
+                if (!isMainPlayer)
+                {
+                    card.IsAvailable = false;
+                }
+                if (card.DataCard.TypeCard != TypeCard.Immediate && card.Zone == CardZone.Hand && !card.DataCard.Is<PutCardOnPlayer>() && !card.DataCard.Is<IsWeapon>() && cardsAvailable.Exists((c) => { return c.DataCard == card.DataCard && c.Zone == CardZone.Reserve; }))
+                {
+                    card.IsAvailable = false; // Cards already in reserve
+                }
+                if (card.DataCard.Is<OnlyPlayerWithCard>() && targetPlayer.CountCardsInHand == 1)
+                {
+                    card.IsAvailable = false;
+                }
+                if (card.DataCard.Is<OnlyMissingLife>() && isCardImmediateOrEquipment && targetPlayer.Life == targetPlayer.MaxLife)
+                {
+                    card.IsAvailable = false;
+                }
+
+                card = targetPlayer.GetAbility<ICardModifier>()?.GetCard(card, cardContext) ?? card;
+
+                if (targetPlayer.IsCurrentPlayer)
+                {
+                    if (cardContext == CardContext.OnHit && card.Is<CounterAttack>() ||
+                        (cardContext == CardContext.OnHit && card.Is<BeforeDeath>() && targetPlayer.IsDead) ||
+                        (cardContext == CardContext.OnCounterAttack || cardContext == CardContext.OnHitWithDynamite) && card.Is<BeforeCounterAttack>())
+                    {
+                        card.IsAvailable = true;
+                    }
+                }
+
+                if (card.DataCard.Is<PutCardOnTable>())
+                {
+                    int countAlivePlayers = alivePlayers.FindAll((p) => { return !p.IsDead; }).Count;
+                    int? maxPlayersQuantity = card.DataCard.GetBehaviourOfType<OnlyAlivePlayersQuantity>()?.Quantity;
+                    if (countAlivePlayers <= maxPlayersQuantity)
+                    {
+                        card.IsAvailable = false;
+                    }
+                }
+
+                if (isCurrentPlayer && isMainPlayer && card.Is<OnlyOnceInTurn>())
+                {
+                    card.IsAvailable = CanPlayCard(gameState, currentPlayerId, card.DataCard, cardContext);
+                }
+
+                card.IsAvailable = targetPlayer.GetAbility<ICardModifier>()?.GetCardAvailability(card, cardContext) ?? card.IsAvailable;
+
+                if (!targetPlayer.IsCurrentPlayer)
+                {
+                    card.IsAvailable = false;
+                }
+            }
+
+            return cardsAvailable;
+        }
+
+        public bool CanPlayCard(BangGameState gameState, int currentPlayerId, DataCard dataCard, CardContext cardContext)
+        {
+            bool hasAvailable = true;
+
+            if (dataCard.Is<OnlyOnceInTurn>())
+            {
+                Player targetPlayer = GetPlayer(currentPlayerId);
+                int indexLastTurnEnded = gameState.Events.FindLastIndex((e) =>
+                {
+                    return (e.PlayerLocalID == currentPlayerId && e is TurnEndedEvent && ((TurnEndedEvent)e).NeedResponseFromPlayer == -1);
+                });
+                bool hasAlreadyPlayed = false;
+                foreach (PlayedCardIndexTurn playedCardIndexTurn in c.LastPlayedCards[targetPlayer])
+                {
+                    if (playedCardIndexTurn.Turn > indexLastTurnEnded && !hasAlreadyPlayed && playedCardIndexTurn.Index > -1)
+                    {
+                        Card cardAlreadyPlayed = new Card(c.DataCardsInPile[playedCardIndexTurn.Index], CardZone.None, cardContext, 0, playedCardIndexTurn.Index, targetPlayer.Index, false);
+                        cardAlreadyPlayed = targetPlayer.GetAbility<ICardModifier>()?.GetCard(cardAlreadyPlayed, cardContext) ?? cardAlreadyPlayed;
+                        hasAlreadyPlayed = (cardAlreadyPlayed.DataCard == dataCard);
+                    }
+                }
+                bool hasUnlimitedCards = c.PlayerCardsInReserve[targetPlayer].Exists((cit) => { return c.DataCardsInPile[cit.Index].Is<UnlimitedBangs>(); });
+                hasAvailable = !hasAlreadyPlayed || hasUnlimitedCards;
+            }
+
+            return hasAvailable;
+        }
+
+        public Dictionary<Player, List<Card>> GetAllPlayersCards(BangGameState gameState, int currentPlayerId, int mainPlayerId, CardZone cardZone, bool keepCurrentPlayer, bool keepEmpty)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+
+            Dictionary<Player, List<Card>> playersCards = new Dictionary<Player, List<Card>>();
+            foreach (Player player in c.Players)
+            {
+                if (!player.IsCurrentPlayer || keepCurrentPlayer)
+                {
+                    var cards = GetPlayerCards(gameState, currentPlayerId, player.Index, mainPlayerId, cardZone, TypeCard.All, CardContext.None, false);
+                    if (cards.Count > 0 || keepEmpty)
+                    {
+                        playersCards.Add(player, cards);
+                    }
+                }
+            }
+            return playersCards;
+        }
+
+        public List<Card> GetNextRandomCards(BangGameState gameState, int currentPlayerId, int quantityCards, CardZone cardZone)
+        {
+            ComputeEvents(gameState, currentPlayerId, true);
+            List<int> nextCardsIndexInPile = GetNextRandomCardsIndexInPile(c, quantityCards);
+            List<Card> nextCards = new List<Card>();
+            int countIndex = 0;
+            nextCards.AddRange(nextCardsIndexInPile.ConvertAll<Card>((cardIndex) => { return new Card(c.DataCardsInPile[cardIndex], cardZone, CardContext.None, countIndex++, cardIndex, currentPlayerId, true); }));
+
+            return nextCards;
+        }
+
+        public List<Card> GetRemainingDrawForAllCards(BangGameState gameState, int currentPlayerId)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+            List<Card> cards = new List<Card>();
+            for (int i = 0; i < c.LastDrawForAllCards.Count; i++)
+            {
+                int cardIndexInPile = c.LastDrawForAllCards[i];
+                if (cardIndexInPile > -1)
+                {
+                    cards.Add(new Card(c.DataCardsInPile[cardIndexInPile], CardZone.DrawForAllZone, CardContext.None, i, cardIndexInPile, -1, true));
+                }
+            }
+            return cards;
+        }
+
+        public int GetCountAbilityUsed(BangGameState gameState, int currentPlayerId)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+            int indexLastTurnEnded = gameState.Events.FindLastIndex((e) =>
+            {
+                return (e is TurnEndedEvent && e.PlayerLocalID == currentPlayerId && ((TurnEndedEvent)e).NeedResponseFromPlayer == -1);
+            });
+            return gameState.Events.FindAll((e) => { return e is UseAbility && e.PlayerLocalID == currentPlayerId && gameState.Events.IndexOf(e) > indexLastTurnEnded; }).Count;
+        }
+
+        public Dictionary<PlayerRole, int> GetCountPlayerRoles(BangGameState gameState, int currentPlayerId)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+            Dictionary<PlayerRole, int> returnedDic = new Dictionary<PlayerRole, int>();
+            foreach (Player player in c.Players)
+            {
+                if (returnedDic.ContainsKey(player.Role))
+                {
+                    returnedDic[player.Role]++;
+                }
+                else
+                {
+                    returnedDic.Add(player.Role, 1);
+                }
+            }
+
+            return returnedDic;
+        }
+
+        public bool IsFirstTurn(BangGameState gameState, int currentPlayerId, Player player = null)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+
+            if (player == null)
+            {
+                if (gameState.Events.Last() is StartOfTurnEvent)
+                {
+                    return gameState.Events.FindAll(e => { return e is StartOfTurnEvent; }).Count == 1;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+
+            int RoundsPlayed = 0;
+            bool isMedico = false;
+
+            foreach (IEvent e in gameState.Events)
+            {
+                StartOfTurnEvent startOfTurnEvent = e as StartOfTurnEvent;
+                TurnEndedEvent turnEndedEvent = e as TurnEndedEvent;
+                if (turnEndedEvent != null)
+                {
+                    bool needResponseFromPlayer = turnEndedEvent.NeedResponseOfOtherPlayers != null && Array.Exists(turnEndedEvent.NeedResponseOfOtherPlayers, (v) => { return v == player.Index; });
+                    if (needResponseFromPlayer)
+                    {
+                        isMedico = true;
+                    }
+                    else if (turnEndedEvent.PlayerLocalID == player.Index)
+                    {
+                        isMedico = false;
+                    }
+                }
+                if (startOfTurnEvent != null && startOfTurnEvent.PlayerLocalID == player.Index && !isMedico)
+                {
+                    RoundsPlayed++;
+                }
+            }
+
+            return RoundsPlayed <= 1;
+        }
+
+        public int GetProgressionValue(BangGameState gameState, int currentPlayerId, float progressionPerTurn)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+            c.ProgressionValue += (int)(progressionPerTurn * gameState.Events.FindAll(c => { return c is StartOfTurnEvent; }).Count);
+            return c.ProgressionValue;
+        }
+
+        public int GetCurrentTurn(BangGameState gameState, int currentPlayerId)
+        {
+            ComputeEvents(gameState, currentPlayerId);
+            return c.TurnIndex;
+        }
+
+        [ShowInInspector]
+        public BangComputation c = new BangComputation();
+        int _prevCounGameState = -1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Assets.Code.Domain.Events
+{
+    public interface ITargetPlayerEvent
+    {
+        int TargetPlayerLocalID { get; set; }
+    }
+}

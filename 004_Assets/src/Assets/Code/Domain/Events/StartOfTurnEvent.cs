@@ -1,0 +1,28 @@
+using System;
+using Assets.Code.Domain.Cards;
+using RentaBex.WelviNor.Plugin.Domain.GameState;
+using RentaBex.WelviNor.Plugin.Domain.Players;
+using ProtoBuf;
+using Sirenix.OdinInspector;
+using UnityEngine;
+
+
+namespace Assets.Code.Domain.Events
+{
+    [Serializable, ProtoContract]
+    public class StartOfTurnEvent : IEvent
+    {
+        [ProtoMember(1), ShowInInspector]
+        public int PlayerLocalID { get; set; }
+
+        [ProtoMember(2), HideInInspector]
+        public long Time { get; set; }
+
+        public StartOfTurnEvent()  {}
+        public StartOfTurnEvent(int playerLocalId)
+        {
+            PlayerLocalID = playerLocalId;
+        }
+
+    }
+}

@@ -1,0 +1,6 @@
+public enum GameOverType
+{
+    SheriffAndDeputy = 1,
+    Outlaw = 2,
+    Renegade = 3
+}

@@ -1,20 +1,11 @@
-using Assets.Code.Domain;
 using Assets.Code.Domain.Cards;
-using Assets.Code.Domain.GameEvent;
 using Assets.Code.Manager;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
-using Assets.Code.Model.Equipments;
 using Assets.Code.Model.Persistence;
-using WelviNor.Bang.Domain.Cards;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-
-public interface ICardAIBehaviour
-{
-    List<CardScore> ComputeCardScore(Player player, Card card, Dictionary<int, Dictionary<PlayerRole, float>> suspicionsPercents);
-}
 
 public class AIDuel : ICardAIBehaviour
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Domain.Events;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
 using Assets.Code.Model.Cards.CardActions;
@@ -23,7 +23,7 @@ public class AIJail : ICardAIBehaviour
         var listScores = new List<CardScore>();
         var players = GameplayLogic.GetPlayers();
         var playablePlayers = GameplayLogic.GetPlayersInRange(card);
-        var allCards = GameplayLogic.GetAllPlayersCards(CardZone.Hands | CardZone.Active, false);
+        var allCards = GameplayLogic.GetAllPlayersCards(CardZone.Hands | CardZone.Reserve, false);
         var dicGameOver = AIManager.Instance.GameOverEvaluationPerPlayer(player, players, suspicionsPercents);
         foreach (var iplayer in allCards.Keys)
         {
@@ -43,7 +43,7 @@ public class AIJail : ICardAIBehaviour
                 .FindAll(c => c.Zone == CardZone.Hands).Count;
 
             var inGameEvaluate = allCards[iplayer]
-                .FindAll(c => c.Zone == CardZone.Active && c.GetCardActionOfType<TargetLoseLife>() != null)
+                .FindAll(c => c.Zone == CardZone.Reserve && c.GetCardActionOfType<TargetLoseLife>() != null)
                 .Count + numberInFrontOfPlayer * RatioAttackInGame;
             if (float.IsNaN(playerGameOver))
             {

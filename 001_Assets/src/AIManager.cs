@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Logic.Engine;
 using Assets.Code.Manager;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
 using Assets.Code.Model.Cards.CardActions;
@@ -258,7 +258,7 @@ public class AIManager : SerializedMonoBehaviour
         List<CardScore> cardScores = new List<CardScore>();
 
         List<Card> cards = cardsToCompute ?? GameplayLogic.GetPlayerCards(player.Index, CardZone.Pile, TypeCard.All);
-        cards.RemoveAll(c => c.DataCard.TypeCard == TypeCard.Permanent && c.Zone == CardZone.Discard);
+        cards.RemoveAll(c => c.DataCard.TypeCard == TypeCard.Permanent && c.Zone == CardZone.Reserve);
         cards.RemoveAll(c => c.IsAvailable == false);
         
         foreach (Card card in cards)
@@ -393,7 +393,7 @@ public class AIManager : SerializedMonoBehaviour
         return finalCardScores;
     }
 
-    public List<CardScore> ComputeCardScorePlayers(int targetPlayerId, bool isTargetCurrentPlayer, bool forPlaying, Card cardToRemove = null)
+    public List<CardScore> ComputeCardScorePlayers(int targetPlayerId, bool isTargetCurrentPlayer, bool forPlaying = false, Card cardToRemove = null)
     {
         List<CardScore> cardScores = new List<CardScore>();
 
@@ -421,7 +421,7 @@ public class AIManager : SerializedMonoBehaviour
 
             if (card.Zone == CardZone.Hand && card.DataCard.TypeCard != TypeCard.Immediate)
             {
-                if (cards.Exists(c => c.DataCard == card.DataCard && c.Zone == CardZone.Discard))
+                if (cards.Exists(c => c.DataCard == card.DataCard && c.Zone == CardZone.Reserve))
                 {
                     cardScore.Score *= cardScore.Card.DataCard.DuplicateCoeff;
                 }
@@ -461,7 +461,7 @@ public class AIManager : SerializedMonoBehaviour
 
     private float GetCardValue(Card card)
     {
-        if (card.Zone == CardZone.Discard)
+        if (card.Zone == CardZone.Reserve)
         {
             return card.DataCard.AINaturalValue;
         }
@@ -478,7 +478,7 @@ public class AIManager : SerializedMonoBehaviour
             return AI.NeutralDiscardCardCoeff;
         }
 
-        if (card.Zone == CardZone.Discard)
+        if (card.Zone == CardZone.Reserve)
         {
             CardTacticZone cardTacticZone = card.DataCard.AIDiscardCoeff.Find(dc => dc.Tactic == tactic);
 
@@ -531,7 +531,7 @@ public class AIManager : SerializedMonoBehaviour
         const float coeffBarrel = 0.108333334f;
 
         List<Card> cards = GameplayLogic.GetPlayerCards(targetPlayer.Index, CardZone.Pile, TypeCard.All);
-        float nbBarrel = cards.FindAll(c => c.Zone == CardZone.Discard && c.Is<CounterAttack>()).Count;
+        float nbBarrel = cards.FindAll(c => c.Zone == CardZone.Reserve && c.Is<CounterAttack>()).Count;
         float nbPending = cards.FindAll(c => c.Zone == CardZone.Hand).Count;
         float defenseNb = nbBarrel + nbPending * coeffBarrel;
 
@@ -603,7 +603,7 @@ public class AIManager : SerializedMonoBehaviour
                 
                 foreach (Card discardableCard in targetPlayerCards)
                 {
-                    if (discardableCard.Zone != CardZone.Discard)
+                    if (discardableCard.Zone != CardZone.Reserve)
                     {
                         if (cardScores.Exists(cs => cs.Card.Zone == CardZone.Hand && cs.TargetPlayer == targetPlayer))
                         {
@@ -704,7 +704,7 @@ public class AIManager : SerializedMonoBehaviour
                 List<Card> targetPlayerCards = GetPlayerDicValue(allCards, targetPlayer);
                 foreach (Card stealableCard in targetPlayerCards)
                 {
-                    if (stealableCard.Zone != CardZone.Discard)
+                    if (stealableCard.Zone != CardZone.Reserve)
                     {
                         if (cardScores.Exists(cs => cs.Card.Zone == CardZone.Hand && cs.TargetPlayer == targetPlayer))
                         {

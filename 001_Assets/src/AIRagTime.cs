@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Code.Domain.Events;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
 using Assets.Code.Model.Cards.CardActions;

@@ -1,10 +1,8 @@
 using System.Collections;
 using Assets.Code.Domain.Cards;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
-using Assets.Code.Model.VisualCards;
-using MyGoTween;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RentaBex.WelviNor.Plugin.Domain.GameConfiguration;
 using I2.Loc;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.Code.Domain.Events;
-using Assets.Code.GameRules;
 using Assets.Code.Manager;
 using Assets.Code.Model;
 using DG.Tweening;
@@ -13,7 +12,6 @@ using RentaBex.Bang.Logic.Engine;
 using RentaBex.WelviNor.Plugin.Domain.GameState;
 using RentaBex.WelviNor.Plugin.Domain.Players;
 using RentaBex.WelviNor.Plugin.Manager.Save;
-using RentaBex.Common.Plugin.Utils.Extensions;
 using TMPro;
 using com.zenmerix;
 using com.zenmerix.async;

@@ -31,7 +31,7 @@ public class GameOverPlayerPosterUI : MonoBehaviour
     public float MaxSizeY = 255.6f;
     public Color KilledPlayerColor;
 
-    public IEnumerator Show(Player player, bool isWinner, Player killer)
+    public IEnumerator Show(Player player, bool isWinner = false, Player killer = null)
     {
         gameObject.SetActive(true);
 

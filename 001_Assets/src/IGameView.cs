@@ -89,4 +89,8 @@ public interface IGameView
     void HideActiveSlot();
 
     IEnumerator EmptyBoardReconnection(bool showMessage);
+
+    PlayerUI GetPlayerUI(int targetPlayerId);
+
+    CardUI GetPlayerCardUI(Card card);
 }

@@ -2,15 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Code.Domain.Cards;
-using Assets.Code.Domain.GameEvent;
 using Assets.Code.Manager;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
 using Assets.Code.Model.Persistence;
 using Assets.Code.Model.UI;
 using Assets.Code.View;
-using RentaBex.Common.Plugin.Utils.Extensions;
-using Coroutiner;
+using Assets.Code.View.Game.UI;
 using DG.Tweening;
 using UnityEngine;
 using Sirenix.OdinInspector;
@@ -139,7 +137,7 @@ public class InputManager : SerializedMonoBehaviour
 
         if (isLargeCarouselShown && LargeCarousel.Cards.Count > 0)
         {
-            if (LargeCarousel.Cards.First().Card.PlayerIndex != GameplayManager.GameplayLogic.CurrentPlayer.Index || LargeCarousel.SelectionMode != CarouselSelectionMode.None)
+            if (LargeCarousel.Cards.First().Card.PlayerIndex != GameplayManager.GameplayLogic.CurrentPlayer.Index || LargeCarousel.SelectionMode != SelectionMode.None)
             {
                 _canDragCard = false;
             }
@@ -289,7 +287,7 @@ public class InputManager : SerializedMonoBehaviour
                 }
                 else if (!isDraggingInLargeCarousel)
                 {
-                    if (currentCarousel.SelectionMode != CarouselSelectionMode.None && currentCarousel.CurrentCardIndexShown == currentCarousel.Cards.IndexOf(CurrentCard) && CurrentCard == CardPointerClicked)
+                    if (currentCarousel.SelectionMode != SelectionMode.None && currentCarousel.CurrentCardIndexShown == currentCarousel.Cards.IndexOf(CurrentCard) && CurrentCard == CardPointerClicked)
                     {
                         if (CurrentCard.IsHighlighted)
                         {
@@ -365,7 +363,7 @@ public class InputManager : SerializedMonoBehaviour
 
         if (!playersAnimating)
         {
-            if (gameView.ui.Carousels.Exists(c => c.IsAnimating) || gameView.ui.LargeCarousel.IsAnimating)
+            if (gameView.ui.Carousels.Values.Any(c => c.IsAnimating) || gameView.ui.LargeCarousel.IsAnimating)
                 {
                 playersAnimating = true;
             }

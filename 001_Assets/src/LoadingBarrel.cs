@@ -1,5 +1,4 @@
 using Assets.Code.Manager;
-using Assets.Code;
 using DG.Tweening;
 using Sirenix.OdinInspector;
 using System.Collections;

@@ -1,6 +1,4 @@
 using RentaBex.Bang.Logic.Engine;
-using RentaBex.Common.Plugin.Utils.Extensions;
-using RentaBex.WelviNor.Plugin.Utils;
 using Assets.Code.Data;
 using Assets.Code.Domain.Events;
 using Assets.Code.Domain.Player;

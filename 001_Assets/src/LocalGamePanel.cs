@@ -1,6 +1,5 @@
 using RentaBex.Bang.Logic.Engine;
 using RentaBex.WelviNor.Plugin.Manager.Save;
-using RentaBex.WelviNor.Plugin.Utils;
 using Assets.Code.View;
 using System;
 using System.Collections.Generic;

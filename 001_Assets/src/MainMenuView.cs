@@ -161,7 +161,7 @@ public class MainMenuView : MonoBehaviour, IAnalyticsView {
   }
 
   public void ShowMultiplayerView() {
-    if (!AsmodeeNetManager.Instance.ServerConnection.IsConnected || PersistenceManager.Persistence.ConnectedPlayer == null) {
+    if (!NordadexNetManager.Instance.ServerConnection.IsConnected || PersistenceManager.Persistence.ConnectedPlayer == null) {
       AccountManagementView.Instance.ShowAccountManagement();
     }
     else {

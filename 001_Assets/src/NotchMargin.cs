@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Assets.Code.Manager;
-using Assets.Code.Model.VisualCards;
-using MyGoTween;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

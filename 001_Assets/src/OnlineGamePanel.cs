@@ -127,13 +127,13 @@ public class OnlineGamePanel : PanelOutGame, IAnalyticsView
             bool show = false;
             GameItemUI.GameItemType type = GameItemUI.GameItemType.GameInProgress;
             // game active and not finished
-            if (sr.status == GameStatus.active && clock.clock.remaining != 0)
+            if (sr.status == GameStatus.IN_PROGRESS && clock.clock.remaining != 0)
             {
                 show = true;
             }
 
             // game finished and outcome to see
-            if (sr.status == GameStatus.finished && sr.outcome_not_seen.Contains(localPlayerId))
+            if (sr.status == GameStatus.OVER && sr.outcome_not_seen.Contains(localPlayerId))
             {
                 show = true;
                 type = GameItemUI.GameItemType.GameOutcome;

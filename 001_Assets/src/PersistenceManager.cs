@@ -3,7 +3,6 @@ using UnityEngine;
 using Assets.Code.Model.Persistence;
 using RentaBex.Bang.Logic;
 using RentaBex.WelviNor.Plugin.Network;
-using Assets.Code.Domain;
 using System.Collections;
 
 public class PersistenceManager : SerializedMonoBehaviour

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Code.Data;
-using Assets.Code.Domain;
 using Assets.Code.Manager;
 using RentaBex.WelviNor.Plugin.Utils;
 using DG.Tweening;

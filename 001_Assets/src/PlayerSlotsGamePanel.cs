@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets.Code.Domain;
 using Assets.Code.Manager;
-using RentaBex.WelviNor.Plugin.Utils;
 using DG.Tweening;
 using I2.Loc;
 using Sirenix.OdinInspector;

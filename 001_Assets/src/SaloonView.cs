@@ -108,7 +108,7 @@ public class SaloonView : SerializedMonoBehaviour
 
     public void LoadGame(BangGameState gameState)
     {
-        PersistenceManager.Persistence.GameType = GameType.Online;
+        PersistenceManager.Persistence.GameType = GameType.SpecificSeat;
         PersistenceManager.Persistence.GameState = gameState;
         LoadingView.Instance.LoadScreen(GameView.SceneName, true, false);
     }

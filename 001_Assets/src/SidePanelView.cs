@@ -11,7 +11,6 @@ using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using RentaBex.System.UI;
 using RentaBex.AccountManagement.Samples.Views;
 
 public class SidePanelView : SerializedMonoBehaviour
@@ -234,20 +233,4 @@ public class SidePanelView : SerializedMonoBehaviour
 	{
 		SceneManager.sceneLoaded -= SceneManager_sceneLoaded;
 	}
-}
-
-public enum Expansion
-{
-	Collapsed,
-	Collapsing,
-	Expanding,
-	Expanded,
-}
-
-public enum Visibility
-{
-	Hidden,
-	Hiding,
-	Showing,
-	Visible
 }

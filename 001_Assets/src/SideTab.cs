@@ -5,7 +5,6 @@ using Assets.Code.Manager;
 using Assets.Code.View;
 using DG.Tweening;
 using Assets.Code.Data;
-using Assets.Code.Controller;
 
 public class SideTab : MonoBehaviour, IAnalyticsView
 {

@@ -1,4 +1,3 @@
-using Assets.Code.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using Assets.Code.Controller;
 using Assets.Code.Model;
 using Assets.Code.Model.Characters;
 using Assets.Code.Model.Cards;

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using RentaBex.Bang.Logic.Gameplay;
 using RentaBex.CrossPromo.Plugin.Domain;
 using RentaBex.CrossPromo.Plugin.Utils;
-using RentaBex.WelviNor.Plugin.Domain;
 using RentaBex.WelviNor.Plugin.Domain.GameConfiguration;
 using Assets.Code.Model;
 using Assets.Code.Model.Persistence;
 using Assets.Code.View;
 using MiniJSON;
 using UnityEngine;
-using UnityEngine.Networking;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -118,7 +116,7 @@ namespace Assets.Code.Manager
 
         public bool LoadAnalyticsData ()
         {
-            return Tools.LoadJson<AnalyticsData> (ANALYTICSDATA_FILENAME, out _analyticsData);
+            return Tools.LoadJson<AnalyticsData> (ANALYTICSDATA_FILENAME, ref _analyticsData);
         }
 
         public void SaveAnalyticsData ()

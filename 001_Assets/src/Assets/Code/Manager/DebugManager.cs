@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using RentaBex.Bang.Logic.Gameplay;
-using RentaBex.Bang.Logic.Gameplay.States;
 using RentaBex.WelviNor.Plugin.Domain.Players;
-using RentaBex.WelviNor.Plugin.Extension;
 using RentaBex.WelviNor.Plugin.Manager.Save;
 using Assets.Code.Data.Debug;
 using Assets.Code.Domain.Events;
@@ -65,7 +63,7 @@ namespace Assets.Code.Manager
 		/// </summary>
 		public void Initialize()
 		{
-			if (IsInDebugMode || PersistenceManager.Persistence.GameType == RentaBex.WelviNor.Plugin.Domain.GameConfiguration.GameType.ONLINE_HUMANS)
+			if (IsInDebugMode || PersistenceManager.Persistence.GameType == RentaBex.WelviNor.Plugin.Domain.GameConfiguration.GameType.Tutorial)
 			{
 				if (DebugMode.DebugFile && File.Exists(DebugMode.DebugFilePath))
 				{

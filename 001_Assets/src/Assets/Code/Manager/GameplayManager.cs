@@ -1,24 +1,12 @@
-using UI.Screen.Gameplay;
-using AnimationService.Services;
-using RentaBex.Bang.Domain.Gameplay.Events;
 using RentaBex.Bang.Logic.Gameplay;
-using RentaBex.Bang.Logic.Gameplay.States;
-using RentaBex.WelviNor.Plugin.Domain;
-using RentaBex.WelviNor.Plugin.Domain.GameConfiguration;
 using RentaBex.WelviNor.Plugin.Domain.GameState;
-using RentaBex.WelviNor.Plugin.Manager.Save;
-using Assets.Code.Domain.Gameplay;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
 using Assets.Code.View;
-using Assets.Code.View.Widget;
 using DG.Tweening;
 using TMPro;
-using UI.View;
-using UI.View.Deck;
 using UnityEngine;
 using UnityEngine.UI;
-using ListExtension = RentaBex.WelviNor.Plugin.Extension.ListExtension;
 
 namespace Assets.Code.Manager
 {	

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using UI.Screen.Lobby;
 using Assets.Code.Domain.Player;
 using Assets.Code.Model;
-using BirdTools;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Assets.Code.Domain;
-using Assets.Code.Domain.Stat;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
-using BirdTools;
 using UnityEngine;
 
 namespace Assets.Code.Manager
@@ -27,7 +24,7 @@ namespace Assets.Code.Manager
         /// Sprites appearing on right corners of cards
         /// </summary>
         [Sirenix.OdinInspector.HideReferenceObjectPicker]
-        public List<BirdTools.SymboleIconType> SymbolsSprites;
+        public List<SymboleIconType> SymbolsSprites;
 
         /// <summary>
         /// Sprites referencing all type of card used in the game

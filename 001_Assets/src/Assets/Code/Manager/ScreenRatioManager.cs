@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Assets.Code.Model;
 using UnityEngine.EventSystems;
-using Lean.Localization;
 using TMPro;
-using UnityEngine.TextCore;
 using Assets.Code.View;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
@@ -95,7 +93,7 @@ namespace Assets.Code.Manager
                 endAnim = LobbyCameraWidth + ToggleButtonWidthAdjusted;
                 endAlpha = 1;
 
-                GameViewManager.GameView.ui.SemiTransparentBackgroundCanvasGroup.gameObject.SetActive(true);
+                ((GameView)GameViewManager.GameView).ui.SemiTransparentBackgroundCanvasGroup.gameObject.SetActive(true);
             }
             else
             {
@@ -105,7 +103,7 @@ namespace Assets.Code.Manager
             
 
            // Déplacer la caméra du lobby pour l'animation
-            GameView gameView = GameViewManager.GameView;
+            GameView gameView = (GameView)GameViewManager.GameView;
             DOTween.To(
                         x =>
                         {
@@ -114,7 +112,7 @@ namespace Assets.Code.Manager
                         ,
                         startAnim, endAnim, 1f);
             gameView.ui.SemiTransparentBackgroundCanvasGroup.DOFade(endAlpha, 0.5f).OnComplete(() => {
-                GameViewManager.GameView.ui.SemiTransparentBackgroundCanvasGroup.gameObject.SetActive(_isLobbyVisible);
+                ((GameView)GameViewManager.GameView).ui.SemiTransparentBackgroundCanvasGroup.gameObject.SetActive(_isLobbyVisible);
             }); 
 
             //block un peu le felch butto, resactive a la fin du tweening

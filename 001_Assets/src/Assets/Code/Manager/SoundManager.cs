@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using RentaBex.Common.Plugin.Manager.Coroutine;
 using UnityEngine;
-using UnityEngine.Audio;
 
 using DG.Tweening;
 

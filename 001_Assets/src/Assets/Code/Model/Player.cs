@@ -1,6 +1,5 @@
 using System;
 using Assets.Code.Data;
-using Assets.Code.Domain;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Asmodee.Games.Core.Coroutine;
 using RentaBex.WelviNor.Plugin.Manager;
 using RentaBex.WelviNor.Samples.Logic;
-using RentaBex.WelviNor.Service.NetSerialized;
-using BangDTO.Data;
 using com.zenmerix;
-using ScalableServerDTO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,7 +57,7 @@ namespace Assets.Code.View
         {
             if (_lobbyPlayersLogic != null)
                 return;
-            _lobbyPlayersLogic = new LobbyPlayersLogic(AsmodeeNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
+            _lobbyPlayersLogic = new LobbyPlayersLogic(NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
             _lobbyPlayersLogic.RefreshLobbyPlayerListEvent += LobbyPlayersLogic_RefreshLobbyPlayerListEvent;
             _lobbyPlayersLogic.Init();
             Canvas.ForceUpdateCanvases();

@@ -34,9 +34,9 @@ namespace Assets.Code.View {
 
 
       transform.localPosition = Data.OffsetPosition +
-      new Vector3(GameViewManager.GameView.RadiusExtern * (Data.PercentRadius + radius) * Mathf.Cos(radian),
+      new Vector3(((GameView)GameViewManager.GameView).RadiusExtern * (Data.PercentRadius + radius) * Mathf.Cos(radian),
       0,
-      GameViewManager.GameView.RadiusExtern * (Data.PercentRadius + radius) * Mathf.Sin(radian));
+      ((GameView)GameViewManager.GameView).RadiusExtern * (Data.PercentRadius + radius) * Mathf.Sin(radian));
       if (Data.LookToCenter) {
         transform.LookAt(Vector3.zero, transform.root.up);
       }

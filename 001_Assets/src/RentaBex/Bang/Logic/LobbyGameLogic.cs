@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using RentaBex.Bang.Persistence;
 using RentaBex.Common.Plugin.Manager.Coroutine;
 using RentaBex.Common.Plugin.Manager.Event;
 using RentaBex.Common.Plugin.Utils;
 using RentaBex.WelviNor.Plugin.Domain.GameConfiguration;
 using RentaBex.WelviNor.Plugin.Network;
-using Assets.Code;
 using Assets.Code.Manager;
 using Assets.Code.Model.Persistence;
 using Assets.Code.View;
@@ -267,7 +265,7 @@ namespace RentaBex.Bang.Logic
                 EventManager.Instance.QueueEvent(LobbyResumeGameListEvent, statusReports);
             }
 
-            List<StatusReport> gameWaitingInvitation = statusReports.FindAll(sr => sr.status == GameStatus.waiting_invitation
+            List<StatusReport> gameWaitingInvitation = statusReports.FindAll(sr => sr.status == GameStatus.WAITING_INVITATION
                 && !sr.invitation.confirmation.Exists(d => d.player_id == sr.players.Find(p => p.w_w_w_id == Persistence.ConnectedPlayer.w_w_w_id).id));
             if (gameWaitingInvitation.Count > 0 &&
                 LobbyInvitationListEvent != null)
@@ -275,12 +273,12 @@ namespace RentaBex.Bang.Logic
                 EventManager.Instance.QueueEvent(LobbyInvitationListEvent, gameWaitingInvitation);
             }
 
-            List<StatusReport> gameOngoing = statusReports.FindAll(sr => sr.status == GameStatus.ongoing);
+            List<StatusReport> gameOngoing = statusReports.FindAll(sr => sr.status == GameStatus.IN_PROGRESS);
             _countOngoingGames = gameOngoing.Count;
             TryAnalyticsEnterLobby();
 
             // Auto join game
-            List<StatusReport> gameWaitingForStart = statusReports.FindAll(sr => sr.status == GameStatus.ongoing && Persistence.CurrentGameDetails != null && Persistence.CurrentGameDetails.game_id == sr.game_id);
+            List<StatusReport> gameWaitingForStart = statusReports.FindAll(sr => sr.status == GameStatus.IN_PROGRESS && Persistence.CurrentGameDetails != null && Persistence.CurrentGameDetails.game_id == sr.game_id);
             if (gameWaitingForStart.Count > 0
                 && _lobbyState == LobbyState.WaitingGame)
             {

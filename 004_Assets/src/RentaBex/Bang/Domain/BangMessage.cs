@@ -47,6 +47,10 @@ namespace RentaBex.Bang.Domain
 		ShowCardSlotMachine,
 		ChangeGuessedPlayer,
 		DynamiteExplosion,
-       EmptyBoardReconnection
+       EmptyBoardReconnection,
+		KillPlayer = Kill,
+		PlayerRoleGuessed = ChangeGuessedPlayer,
+		TruncateLoadedGameState = EmptyBoardReconnection,
+		RefreshBoard = RefreshPlayerTarget
     }
 }

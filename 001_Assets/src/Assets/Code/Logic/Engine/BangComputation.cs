@@ -1,10 +1,7 @@
 using Assets.Code.Domain.Events;
 using Assets.Code.Model;
-using SoldeLix;
-using NordadexNet.Core;
 using System.Collections.Generic;
 using UnityEngine;
-using RentaBex.Bang.Logic.Cards;
 using Sirenix.OdinInspector;
 using Assets.Code.Domain.Cards;
 

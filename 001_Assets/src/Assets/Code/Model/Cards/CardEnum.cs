@@ -51,6 +51,7 @@ namespace Assets.Code.Model.Cards
         CurrentPlayer = 0x04,
         AllPlayers = 0x08,
         AllPlayersExceptMain = 0x10,
+        Self = MainPlayer,
     }
 
     public enum DistanceType

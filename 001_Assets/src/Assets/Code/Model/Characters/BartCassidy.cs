@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Manager;
-using Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model.Cards;
 using Assets.Code.Model.Characters.IBehaviours;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System.Collections;
-using Assets.Code.Manager.GameplayManager;
+using Assets.Code.Manager;
 using Assets.Code.Model.Characters.IBehaviours;
 
 namespace Assets.Code.Model.Characters

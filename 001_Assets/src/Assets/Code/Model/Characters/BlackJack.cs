@@ -1,7 +1,7 @@
 using System.Collections;
 using RentaBex.Bang.Logic.Gameplay;
 using Assets.Code.Domain.Cards;
-using Assets.Code.Manager.GameplayManager;
+using Assets.Code.Manager;
 using Assets.Code.Model.Cards;
 using Assets.Code.Model.Characters.IBehaviours;
 using I2.Loc;
@@ -39,7 +39,7 @@ namespace Assets.Code.Model.Characters
             GameplayManager.GameplayLogic.CreateEventDrawCardSlotMachine(player.Index);
             bool isSuccess = (cardResult.Value == CardValue.Heart || cardResult.Value == CardValue.Tiles);
             yield return GameplayManager.GameplayLogic.ShowCardSlotMachine(cardResult, isSuccess);
-            yield return GameplayManager.GameplayLogic.HideSlotMachine(shouldCloseCarousel: false);
+            yield return GameplayManager.GameplayLogic.HideSlotMachine(false);
 
             if (isSuccess)
             {

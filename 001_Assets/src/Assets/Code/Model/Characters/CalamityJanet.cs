@@ -1,4 +1,5 @@
 using Assets.Code.Domain.Cards;
+using Assets.Code.Model.Cards;
 using UnityEngine;
 
 namespace Assets.Code.Model.Characters

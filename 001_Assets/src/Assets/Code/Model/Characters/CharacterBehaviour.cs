@@ -1,6 +1,6 @@
 using System.Collections;
 using RentaBex.Common.Plugin.Manager.Coroutine;
-using Assets.Code.Manager.GameplayManager;
+using Assets.Code.Manager;
 using Sirenix.Serialization;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using System.Collections;
-using Assets.Code.Manager.GameplayManager;
+using Assets.Code.Manager;
 using Assets.Code.Model.Characters.IBehaviours;
 using Assets.Code.View;
 using UnityEngine;
@@ -13,7 +13,7 @@ namespace Assets.Code.Model.Characters
         public IEnumerator ApplyAbility(Player player)
         {
             _isAbilityCurrentlyExecuting = true;
-            GameViewManager.GameView.RefreshBoard(redrawCharacterMenu: true);
+            GameViewManager.GameView.RefreshBoard();
             var userInteraction = GameViewManager.GameView.ShowMessage(player.DataCharacter.AbilityConfirmation, View.MessageType.Question);
             yield return userInteraction;
             if (userInteraction.Current.Return == YieldUserInteraction.UserInteractionType.Resume)
@@ -27,7 +27,7 @@ namespace Assets.Code.Model.Characters
                 GameplayManager.GameplayLogic.RefreshPlayers();
             }
             _isAbilityCurrentlyExecuting = false;
-            GameViewManager.GameView.RefreshBoard(redrawCharacterMenu: true);
+            GameViewManager.GameView.RefreshBoard();
         }
         public bool ShowButton(Player player) { return player.Life > 1 && !_isAbilityCurrentlyExecuting; }
     }

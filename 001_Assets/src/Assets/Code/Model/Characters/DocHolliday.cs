@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Code.Domain.Cards;
-using Assets.Code.Manager.GameplayManager;
+using Assets.Code.Manager;
 using Assets.Code.Model.Characters.IBehaviours;
 using Assets.Code.Model.Cards;
 using Assets.Code.View.Game.UI;
@@ -32,7 +32,7 @@ namespace Assets.Code.Model.Characters
             yield return userInteraction;
             if (userInteraction.Current.Return == YieldUserInteraction.UserInteractionType.Resume)
             {
-               var chooseCardsInteraction = GameViewManager.GameView.ShowLargeCarousel(cards, 2, true, SelectionMode.Discard, instruction: player.DataCharacter.AbilityInstruction);
+               var chooseCardsInteraction = GameViewManager.GameView.ShowLargeCarousel(cards, 2, true, SelectionMode.Discard, turnInformation: player.DataCharacter.AbilityInstruction);
                yield return chooseCardsInteraction;
                if (chooseCardsInteraction.Current.Return == YieldUserInteraction.UserInteractionType.Resume)
                {

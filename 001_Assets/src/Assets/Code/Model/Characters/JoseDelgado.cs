@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model.Characters.IBehaviours;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Model.Cards;
@@ -21,7 +21,7 @@ namespace Assets.Code.Model.Characters
         
         public IEnumerator ApplyAbility(Player player)
         {
-            List<Card> permanentCards = GameplayLogic.GetPlayerCards(player.Index, CardZone.Permanent, TypeCard.Permanent);
+            List<Card> permanentCards = GameplayLogic.GetPlayerCards(player.Index, CardZone.Hand, TypeCard.Permanent);
             _isAbilityCurrentlyExecuting = true;
 
             if (permanentCards.Count == 0)

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model.Characters.IBehaviours;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Model.Cards;

@@ -1,5 +1,5 @@
 using System.Collections;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model.Characters.IBehaviours;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Model.Cards;

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model.Characters.IBehaviours;
 using RentaBex.Bang.Logic.Gameplay;
 using Assets.Code.Domain.Cards;

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model.Characters.IBehaviours;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Model.Cards;
@@ -24,7 +24,7 @@ namespace Assets.Code.Model.Characters
             _isAbilityCurrentlyExecuting = true;
             GameViewManager.GameView.RefreshBoard();
 
-            List<Card> cards = GameplayLogic.GetPlayerCards(player.Index, CardZone.Permanent);
+            List<Card> cards = GameplayLogic.GetPlayerCards(player.Index, CardZone.Hand);
 
             if (cards.Count < 2)
             {

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Linq;
-using Assets.Code.Manager.GameplayManager;
+using static Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model.Characters.IBehaviours;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Model.Cards;
@@ -12,7 +12,7 @@ namespace Assets.Code.Model.Characters
         public IEnumerator ApplyAbility(Player player, Player deadPlayer)
         {
             LogAbility<IWhenPlayerDie>(player);
-            var cards = GameplayLogic.GetPlayerCards(deadPlayer.Index, CardZone.Permanent);
+            var cards = GameplayLogic.GetPlayerCards(deadPlayer.Index, CardZone.All);
 
             if (cards.Count > 0)
             {

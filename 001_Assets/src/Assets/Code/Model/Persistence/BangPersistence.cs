@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using RentaBex.Bang.Logic.Gameplay;
 using RentaBex.WelviNor.Plugin.Domain.GameConfiguration;
-using RentaBex.WelviNor.Plugin.Domain.GameLogic;
 using RentaBex.WelviNor.Plugin.Manager.Persistence;
 using Assets.Code.Domain.Events;
 using Assets.Code.Manager;

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Code.Domain.Cards;
-using Assets.Code.Int;
 using Assets.Code.Manager;
 using Assets.Code.Model.Cards;
 using Assets.Code.Model.Cards.CardActions;
-using Assets.Code.Sound;
-using Assets.Code.Tool;
 using Assets.Code.View;
 using DG.Tweening;
 using I2.Loc;
@@ -252,7 +249,7 @@ namespace Assets.Code.Model.UI
         /// Highlight the card
         /// </summary>
         /// <param name="highlightByTouch"></param>
-        public void Highlight(bool highlightByTouch)
+        public void Highlight(bool highlightByTouch = true)
         {
             IsHighlighted = true;
             ui.SelectionBorder.gameObject.SetActive(true);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Code.Manager;
-using Assets.Code.Manager.GameplayManager;
 using Assets.Code.Model.Cards.CardBehaviours;
 using Assets.Code.View;
 using Assets.Code.View.UI;

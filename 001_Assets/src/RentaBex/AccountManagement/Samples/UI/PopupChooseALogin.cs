@@ -23,7 +23,7 @@ namespace RentaBex.AccountManagement.Samples.UI
 
         public override void Show()
         {
-            if (Visibility == EPopupVisibility.HIDDEN)
+            if (Visibility == Visibility.Hidden)
             {
                 base.Show();
                 uiPopupChooseALogin.Login.text = string.Empty;

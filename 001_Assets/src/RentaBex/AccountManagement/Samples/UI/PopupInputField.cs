@@ -27,7 +27,7 @@ namespace RentaBex.AccountManagement.Samples.UI
 
         public override void Show() 
         {
-            if (Visibility == EPopupVisibility.HIDDEN)
+            if (Visibility == Visibility.Hidden)
             {
                 base.Show();
                 uiPopupInputField.InputField.text = string.Empty;

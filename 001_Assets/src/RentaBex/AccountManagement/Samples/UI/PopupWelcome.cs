@@ -21,7 +21,7 @@ namespace RentaBex.AccountManagement.Samples.UI
 
         public override void Show() 
         {
-            if (Visibility == EPopupVisibility.HIDDEN)
+            if (Visibility == Visibility.Hidden)
             {
                 base.Show();
                 uiPopupWelcome.Email.text = string.Empty;

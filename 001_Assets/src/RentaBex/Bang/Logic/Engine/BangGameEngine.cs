@@ -1,13 +1,7 @@
 using Assets.Code.Data;
-using Assets.Code.Domain;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Domain.Events;
-using Assets.Code.Domain.NetworkProtocol.CharacterExchange;
-using Assets.Code.Domain.NetworkProtocol.FullMatch;
 using Assets.Code.Domain.Player;
-using Assets.Code.DTO.MyUmbrella;
-using Assets.Code.DTO.MyUmbrella.Lobbies;
-using Assets.Code.DTO.SimpleData;
 using Assets.Code.Manager;
 using Assets.Code.Model;
 using Assets.Code.Model.Cards;
@@ -15,16 +9,12 @@ using Assets.Code.Model.Cards.CardActions;
 using Assets.Code.Model.Cards.CardBehaviours;
 using Assets.Code.Model.Characters;
 using Assets.Code.Model.Characters.IBehaviours;
-using Assets.Code.Model.Characters.IResponses;
-using Assets.Code.Model.Shops;
-using Assets.Code.Model.Sponsors;
 using RentaBex.Bang.Logic.Engine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using Tools = Assets.Code.Domain.Tools;
 using RentaBex.WelviNor.Plugin.Logic.Engine;
 using RentaBex.WelviNor.Plugin.Domain.GameState;
 using RentaBex.WelviNor.Plugin.Domain.Players;
@@ -628,14 +618,14 @@ namespace RentaBex.Bang.Logic.Engine
             return c.Players?.Find((p) => { return p.Index == playerIndex; });
         }
 
-        public List<Player> GetPlayers(BangGameState gameState, int? currentPlayerId)
+        public List<Player> GetPlayers(BangGameState gameState, int? currentPlayerId = null)
         {
             ComputeEvents(gameState, currentPlayerId);
 
             return new List<Player>(c.Players);
         }
 
-        public int GetPlayerDistance(BangGameState gameState, int currentPlayerId, int targetPlayerId, bool withScopeAndDistance, bool withRangeAttack)
+        public int GetPlayerDistance(BangGameState gameState, int currentPlayerId, int targetPlayerId, bool withScopeAndDistance = true, bool withRangeAttack = false)
         {
             ComputeEvents(gameState, currentPlayerId);
 
@@ -754,7 +744,7 @@ namespace RentaBex.Bang.Logic.Engine
             return lastDiscardedCards;
         }
 
-        public List<Card> GetPlayerCards(BangGameState gameState, int currentPlayerId, int targetPlayerId, int mainPlayerId, CardZone cardZone, Assets.Code.Model.Cards.TypeCard typeCard, CardContext cardContext, bool computeEvents = true)
+        public List<Card> GetPlayerCards(BangGameState gameState, int currentPlayerId, int targetPlayerId, int mainPlayerId, CardZone cardZone, Assets.Code.Model.Cards.TypeCard typeCard = Assets.Code.Model.Cards.TypeCard.All, CardContext cardContext = CardContext.None, bool computeEvents = true)
         {
             if (computeEvents)
             {

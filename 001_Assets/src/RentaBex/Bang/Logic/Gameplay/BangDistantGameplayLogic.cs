@@ -13,11 +13,9 @@ using Assets.Code.Model.Persistence;
 using RentaBex.Bang.Logic.Engine;
 using RentaBex.Common.Plugin.Manager.Coroutine;
 using RentaBex.Common.Plugin.Manager.Event;
-using RentaBex.Bang.Logic.Manager;
 using RentaBex.WelviNor.Plugin.Domain.GameState;
 using RentaBex.WelviNor.Plugin.Domain.Players;
 using RentaBex.WelviNor.Plugin.Logic.Gameplay;
-using RentaBex.WelviNor.Plugin.MonoBehaviours;
 using RentaBex.WelviNor.Plugin.Network;
 using com.zenmerix.async;
 using UnityEngine;
@@ -674,7 +672,7 @@ namespace RentaBex.Bang.Logic.Gameplay
             {
                 DistantGameplayComponent.SendGameOutcomeConfirmation();
             }
-            if (ServerConnection.ConnectionState >= ConnectionStateEnum.GameLogicInitialized)
+            if (ServerConnection.ConnectionState >= ConnectionState.GameLogicInitialized)
             {
                 DistantGameplayComponent.LeaveGame();
             }

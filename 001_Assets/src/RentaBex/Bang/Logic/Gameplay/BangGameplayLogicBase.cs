@@ -3,16 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using RentaBex.Bang.Logic.Engine;
 using RentaBex.Common.Plugin.Manager.Coroutine;
-using RentaBex.Common.Plugin.Utils.Extensions;
-using RentaBex.WelviNor.Plugin.Assistance;
 using RentaBex.WelviNor.Plugin.Domain.GameConfiguration;
 using RentaBex.WelviNor.Plugin.Domain.GameState;
 using RentaBex.WelviNor.Plugin.Domain.Players;
 using RentaBex.WelviNor.Plugin.Logic;
 using RentaBex.WelviNor.Plugin.Logic.Gameplay;
-using RentaBex.WelviNor.Plugin.Manager.Persistence;
 using RentaBex.WelviNor.Plugin.Network;
-using Assets.Code.Domain;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Domain.Events;
 using Assets.Code.Manager;
@@ -28,6 +24,7 @@ using com.zenmerix;
 using I2.Loc;
 using Sirenix.OdinInspector;
 using UnityEngine;
+using Player = Assets.Code.Model.Player;
 
 namespace RentaBex.Bang.Logic.Gameplay
 {
@@ -1474,7 +1471,7 @@ namespace RentaBex.Bang.Logic.Gameplay
             return playersTurn.First();
         }
 
-        public IEnumerator StealCard(Player fromPlayer, Player toPlayer, Card cardToSteal, List<CardAction> stackActions)
+        public IEnumerator StealCard(Player fromPlayer, Player toPlayer, Card cardToSteal, List<CardAction> stackActions = null)
         {
             CreateEventStealCard(fromPlayer.Index, toPlayer.Index, cardToSteal);
             yield return SelectCardAndHideCarousel(new List<Card> { cardToSteal }, CardZone.Hand, toPlayer, true,
@@ -1631,7 +1628,7 @@ namespace RentaBex.Bang.Logic.Gameplay
         }
 
         public virtual IEnumerator SelectCardAndHideCarousel(List<Card> selectedCards, CardZone toCardZone, Player toPlayer,
-            bool moveCardToCenterTable, bool hideMiniCarousel, bool refreshBoard, List<CardAction> stackActions)
+            bool moveCardToCenterTable, bool hideMiniCarousel, bool refreshBoard, List<CardAction> stackActions = null)
         {
             if (toPlayer.IsLocalPlayer)
             {
@@ -1745,7 +1742,7 @@ namespace RentaBex.Bang.Logic.Gameplay
 
 
         // After discarding some cards (at least 2), we need to distribute the same amount to the local player
-        public virtual IEnumerator DistributeCards(int countCards, int targetPlayerId = -1)
+        public virtual IEnumerator DistributeCards(int countCards = 1, int targetPlayerId = -1)
         {
             if (targetPlayerId == -1)
             {
@@ -1761,7 +1758,7 @@ namespace RentaBex.Bang.Logic.Gameplay
         }
 
         public virtual IEnumerator MoveCardToHand(Card card, int targetPlayerId,
-            bool moveCardToCenterTable)
+            bool moveCardToCenterTable = false)
         {
             yield return GameViewManager.GameView.MoveCardToHand(card, targetPlayerId,
                 moveCardToCenterTable);
@@ -1781,7 +1778,7 @@ namespace RentaBex.Bang.Logic.Gameplay
             yield return GameViewManager.GameView.MoveCardToActive(card);
         }
 
-        public virtual IEnumerator MoveCardToDiscard(Card card, bool moveCardToCenterTable)
+        public virtual IEnumerator MoveCardToDiscard(Card card, bool moveCardToCenterTable = false)
         {
             yield return GameViewManager.GameView.MoveCardToDiscard(card, moveCardToCenterTable);
         }
@@ -1994,14 +1991,14 @@ namespace RentaBex.Bang.Logic.Gameplay
             return GetPlayers().Find(ps => ps.Index == playerId);
         }
 
-        public Dictionary<Player, List<Card>> GetAllPlayersCards(CardZone cardZone, bool keepCurrentPlayer,
-            bool keepEmpty)
+        public Dictionary<Player, List<Card>> GetAllPlayersCards(CardZone cardZone = CardZone.Hand, bool keepCurrentPlayer = false,
+            bool keepEmpty = false)
         {
             return GameEngine.GetAllPlayersCards(GameState, CurrentPlayer.Index, MainPlayer.Index, cardZone,
                 keepCurrentPlayer, keepEmpty);
         }
 
-        public List<Card> GetPlayerCards(int targetPlayerId, CardZone cardZone, TypeCard typeCard = TypeCard.All,
+        public List<Card> GetPlayerCards(int targetPlayerId, CardZone cardZone = CardZone.Hand, TypeCard typeCard = TypeCard.All,
             CardContext cardContext = CardContext.Normal)
         {
             return GameEngine.GetPlayerCards(GameState, CurrentPlayer.Index, targetPlayerId, MainPlayer.Index, cardZone,
@@ -2040,7 +2037,7 @@ namespace RentaBex.Bang.Logic.Gameplay
                 CardZone.Hand);
         }
 
-        public List<Card> GetLastDiscardedCard(int count)
+        public List<Card> GetLastDiscardedCard(int count = 1)
         {
             if (CurrentPlayer == null)
             {
@@ -2115,7 +2112,7 @@ namespace RentaBex.Bang.Logic.Gameplay
             GameState.Events.Add(new StartOfTurnEvent(CurrentPlayerSeat.LocalId));
         }
 
-        public virtual void CreateEventDrawCards(int targetPlayerId, int quantity, List<Card> selectedCards = null)
+        public virtual void CreateEventDrawCards(int targetPlayerId, int quantity = 1, List<Card> selectedCards = null)
         {
             int[] selectedCardsIndex = null;
 
@@ -2411,7 +2408,7 @@ namespace RentaBex.Bang.Logic.Gameplay
                 }
 
                 AnalyticsManager.Instance.MatchStop(roomId, humanPlayers.Count, botPlayers.Count,
-                    gameOverType == null? AnalyticsManager.GameOverReason.quit : AnalyticsManager.GameOverReason.outcome,
+                    gameOverType == null? AnalyticsManager.GameOverReason.Quit : AnalyticsManager.GameOverReason.GameOver,
                     outcome, !PersistenceManager.Persistence.IsLocalGame(), //multiplayer
                     PersistenceManager.Persistence.IsTutorial(), !PersistenceManager.Persistence.IsLocalGame(), privateMatch, false,
                     GameplayManager.GameplayLogic.GetCurrentTurn(), customPlayerKeyName, customPlayerRole, players, bots, localPlayerRole, botPlayersRole,

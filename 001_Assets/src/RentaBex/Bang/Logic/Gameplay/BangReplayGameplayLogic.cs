@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using Assets.Code.Domain.Events;
-using Assets.Code.Domain.Events.EventsEffect;
 using RentaBex.Common.Plugin.Manager.Coroutine;
-using RentaBex.Common.Plugin.Utils.Extensions;
 using RentaBex.WelviNor.Plugin.Domain.GameState;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using RentaBex.Bang.Logic;
-using BangDTO;
 using UnityEngine;
 
 namespace RentaBex.Bang.Logic.Gameplay

@@ -15,7 +15,8 @@ namespace Assets.Code.Domain.Events
         public enum JailMovementType
         {
             GoToJail=1,
-            OutOfJail=2
+            OutOfJail=2,
+            Jail=GoToJail
         }
         [ProtoMember(1), ShowInInspector]
         public int PlayerLocalID { get; set; }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Code.Domain.Cards;
-using Assets.Code.Domain.Multiplayer;
-using Assets.Code.Domain.Persistence;
-using Assets.Code.Model.Cards.CardActions.Conditions;
 using Assets.Code.Model.Cards.CardBehaviours;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;

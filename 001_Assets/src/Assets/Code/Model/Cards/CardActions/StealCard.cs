@@ -1,5 +1,4 @@
 using Assets.Code.Domain.Cards;
-using Assets.Code.Domain.Persistence;
 using Sirenix.Serialization;
 
 namespace Assets.Code.Model.Cards.CardActions

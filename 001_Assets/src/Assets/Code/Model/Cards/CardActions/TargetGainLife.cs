@@ -1,4 +1,3 @@
-using Assets.Code.Domain.Persistence;
 using Sirenix.Serialization;
 
 namespace Assets.Code.Model.Cards.CardActions

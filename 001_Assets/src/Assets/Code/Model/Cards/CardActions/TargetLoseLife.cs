@@ -1,4 +1,3 @@
-using Assets.Code.Domain.Persistence;
 using Sirenix.Serialization;
 using System;
 using UnityEngine;

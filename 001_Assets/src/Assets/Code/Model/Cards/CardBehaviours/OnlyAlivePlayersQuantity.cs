@@ -1,4 +1,3 @@
-using Assets.Code.Domain.Persistence;
 
 namespace Assets.Code.Model.Cards.CardBehaviours
 {

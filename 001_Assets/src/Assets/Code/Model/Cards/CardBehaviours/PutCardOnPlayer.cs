@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Code.Domain.Persistence;
 using Assets.Code.Model.Cards.CardActions;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;

@@ -1,0 +1,7 @@
+// Stand-in for Unity's UnityEngine.EventSystems.BaseEventData: the payload of any UI event.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+    }
+}

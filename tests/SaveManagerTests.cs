@@ -1,21 +1,13 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Assets.Code.Domain.Events;
 using Assets.Code.Domain.Player;
 using RentaBex.WelviNor.Plugin.Manager.Save;
-using UnityEngine;
 using Xunit;
 
 namespace Bang.Tests
 {
-    public class SaveManagerTests
+    public class SaveManagerTests : GameTest
     {
-        public SaveManagerTests()
-        {
-            Environment.SetEnvironmentVariable(Application.DataPathVariable, Path.Combine(Path.GetTempPath(), "bang-tests-" + Guid.NewGuid()));
-        }
-
         [Fact]
         public void SavedStateIsListedReadBackAndDeleted()
         {

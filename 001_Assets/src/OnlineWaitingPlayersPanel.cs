@@ -2,6 +2,7 @@ using Assets.Code.View;
 using com.zenmerix;
 using com.zenmerix.async;
 using I2.Loc;
+using Sirenix.OdinInspector;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

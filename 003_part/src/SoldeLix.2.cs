@@ -315,19 +315,19 @@ if(value.GetType() != typeof(Assets.Code.Domain.Events.DiscardCardsEvent)) Throw
 int tmp2 = value.PlayerLocalID;
 if(tmp2 != default(int))
 {
-ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
 ProtoWriter.WriteInt32(tmp2, dest);
 }
 long tmp3 = value.Time;
 if(tmp3 != default(long))
 {
-ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
 ProtoWriter.WriteInt64(tmp3, dest);
 }
 int tmp4 = value.TargetPlayerLocalID;
 if(tmp4 != default(int))
 {
-ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
 ProtoWriter.WriteInt32(tmp4, dest);
 }
 int[] tmp5 = value.CardsIndex;
@@ -335,7 +335,7 @@ if(tmp5 != null)
 {
 foreach(int tmp5p in tmp5)
 {
-ProtoWriter.WriteFieldHeader(4, WireType.Varint, dest);
+ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
 ProtoWriter.WriteInt32(tmp5p, dest);
 }
 }
@@ -344,7 +344,7 @@ if(tmp6 != null)
 {
 foreach(Assets.Code.Domain.Cards.CardZone tmp6p in tmp6)
 {
-ProtoWriter.WriteFieldHeader(5, WireType.Varint, dest);
+ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
 switch(tmp6p)
 {
 case Assets.Code.Domain.Cards.CardZone.Deck: ProtoWriter.WriteInt32((int)0, dest); break;

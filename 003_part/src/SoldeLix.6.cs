@@ -3,7 +3,7 @@ using ProtoBuf.Meta;
 
 public sealed partial class SoldeLix : TypeModel
 {
-	protected override internal void Serialize(int key, object value, ProtoWriter dest)
+	protected override void Serialize(int key, object value, ProtoWriter dest)
 	{
 		switch((key))
 		{

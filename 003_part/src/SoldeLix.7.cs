@@ -4,7 +4,7 @@ using ProtoBuf.Serializers;
 
 public sealed partial class SoldeLix : TypeModel
 {
-    protected internal override object Deserialize(int key, object value, ProtoReader source)
+    protected override object Deserialize(int key, object value, ProtoReader source)
     {
         switch (key)
         {

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using ProtoBuf;
 
 using ProtoBuf.Meta;
 
@@ -285,3 +287,401 @@ public sealed partial class SoldeLix : TypeModel
 
     }
 }
+
+// The rest of the precompiled model: its type table, the readers and writers of the game's root types
+// (the seats, the messages, the game state), the enum readers, and one generic Read/Write pair that hands
+// every other contract (the server's protocol classes, the seats' and players' own fields) to protobuf-net's
+// runtime model, which reads their [ProtoMember]s the way this model's own code would have.
+#pragma warning disable 1591, 0612, 3021
+public sealed partial class SoldeLix : TypeModel
+{
+    /// <summary>Each contract type and its key; a sub-type has the key of the root of its hierarchy, as protobuf-net's GetKey gives.</summary>
+    private static readonly Dictionary<Type, int> knownTypes;
+
+    private static readonly RuntimeTypeModel runtimeModel = RuntimeTypeModel.Create();
+
+    protected override int GetKeyImpl(Type key)
+    {
+        int value;
+        return knownTypes.TryGetValue(key, out value) ? value : -1;
+    }
+
+    // ---- GameStateBase (key 221): BangGameState is its sub-type 10 ----
+
+    private static void Write(GameStateBase value, ProtoWriter dest)
+    {
+        BangGameState bangGameState = value as BangGameState;
+        if (bangGameState != null)
+        {
+            ProtoWriter.WriteFieldHeader(10, WireType.String, dest);
+            SubItemToken token = ProtoWriter.StartSubItem(null, dest);
+            Write(bangGameState, dest);
+            ProtoWriter.EndSubItem(token, dest);
+        }
+        else if (value.GetType() != typeof(GameStateBase))
+        {
+            ThrowUnexpectedSubtype(typeof(GameStateBase), value.GetType());
+        }
+        List<IEvent> events = value.Events;
+        if (events != null)
+        {
+            foreach (IEvent item in events)
+            {
+                ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(item, dest);
+                Write(item, dest);
+                ProtoWriter.EndSubItem(token, dest);
+            }
+        }
+        List<int> nextPlayers = value.NextPlayers;
+        if (nextPlayers != null)
+        {
+            foreach (int item in nextPlayers)
+            {
+                ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
+                ProtoWriter.WriteInt32(item, dest);
+            }
+        }
+    }
+
+    // ---- IMessage (key 220): BangMessage is its sub-type 1 ----
+
+    private static void Write(IMessage value, ProtoWriter dest)
+    {
+        BangMessage bangMessage = value as BangMessage;
+        if (bangMessage != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            SubItemToken token = ProtoWriter.StartSubItem(null, dest);
+            Write(bangMessage, dest);
+            ProtoWriter.EndSubItem(token, dest);
+            return;
+        }
+        if (value.GetType() != typeof(IMessage))
+        {
+            ThrowUnexpectedSubtype(typeof(IMessage), value.GetType());
+        }
+    }
+
+    private static IMessage Read(IMessage value, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            if (num == 1)
+            {
+                if (value != null && !(value is BangMessage))
+                {
+                    BangMessage created = new BangMessage();
+                    ProtoReader.NoteObject(created, source);
+                    value = (IMessage)ProtoReader.Merge(source, value, created);
+                }
+                SubItemToken token = ProtoReader.StartSubItem(source);
+                value = Read((BangMessage)value, source);
+                ProtoReader.EndSubItem(token, source);
+                continue;
+            }
+            if (value == null) ThrowCannotCreateInstance(typeof(IMessage));
+            source.SkipField();
+        }
+        if (value == null) ThrowCannotCreateInstance(typeof(IMessage));
+        return value;
+    }
+
+    // ---- BangMessage (key 3) ----
+
+    private static void Write(BangMessage value, ProtoWriter dest)
+    {
+        if (value.GetType() != typeof(BangMessage)) ThrowUnexpectedSubtype(typeof(BangMessage), value.GetType());
+        BangGameState gameState = value.GameState;
+        if (gameState != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
+            SubItemToken token = ProtoWriter.StartSubItem(gameState, dest);
+            Write((GameStateBase)gameState, dest);
+            ProtoWriter.EndSubItem(token, dest);
+        }
+        if (value.MessageType != default(BangMessageType))
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
+            ProtoWriter.WriteInt32((int)value.MessageType, dest);
+        }
+        if (value.LocalPlayerId != 0)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(value.LocalPlayerId, dest);
+        }
+        if (value.TargetPlayerId != 0)
+        {
+            ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
+            ProtoWriter.WriteInt32(value.TargetPlayerId, dest);
+        }
+        int[] messageData = value.MessageData;
+        if (messageData != null)
+        {
+            foreach (int item in messageData)
+            {
+                ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
+                ProtoWriter.WriteInt32(item, dest);
+            }
+        }
+    }
+
+    private static BangMessage Read(BangMessage value, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            if (value == null)
+            {
+                value = new BangMessage();
+                ProtoReader.NoteObject(value, source);
+            }
+            switch (num)
+            {
+                case 1:
+                {
+                    SubItemToken token = ProtoReader.StartSubItem(source);
+                    GameStateBase gameState = Read((GameStateBase)value.GameState, source);
+                    ProtoReader.EndSubItem(token, source);
+                    value.GameState = (BangGameState)gameState;
+                    continue;
+                }
+                case 2:
+                    value.MessageType = (BangMessageType)source.ReadInt32();
+                    continue;
+                case 3:
+                    value.LocalPlayerId = source.ReadInt32();
+                    continue;
+                case 4:
+                    value.TargetPlayerId = source.ReadInt32();
+                    continue;
+                case 5:
+                {
+                    List<int> list = new List<int>();
+                    if (source.WireType != WireType.String)
+                    {
+                        int field = source.FieldNumber;
+                        do
+                        {
+                            list.Add(source.ReadInt32());
+                        } while (source.TryReadFieldHeader(field));
+                    }
+                    else
+                    {
+                        SubItemToken token = ProtoReader.StartSubItem(source);
+                        while (ProtoReader.HasSubValue(WireType.Variant, source))
+                        {
+                            list.Add(source.ReadInt32());
+                        }
+                        ProtoReader.EndSubItem(token, source);
+                    }
+                    if (value.MessageData != null)
+                    {
+                        list.InsertRange(0, value.MessageData);
+                    }
+                    value.MessageData = list.ToArray();
+                    continue;
+                }
+            }
+            source.SkipField();
+        }
+        if (value == null)
+        {
+            value = new BangMessage();
+            ProtoReader.NoteObject(value, source);
+        }
+        return value;
+    }
+
+    // ---- IPlayerSeat (key 219): DistantPlayerSeat 1, LocalPlayerSeat 2, RobotPlayerSeat 3 ----
+
+    private static void Write(IPlayerSeat value, ProtoWriter dest)
+    {
+        int field;
+        if (value is DistantPlayerSeat) field = 1;
+        else if (value is LocalPlayerSeat) field = 2;
+        else if (value is RobotPlayerSeat) field = 3;
+        else
+        {
+            if (value.GetType() != typeof(IPlayerSeat)) ThrowUnexpectedSubtype(typeof(IPlayerSeat), value.GetType());
+            return;
+        }
+        ProtoWriter.WriteFieldHeader(field, WireType.String, dest);
+        SubItemToken token = ProtoWriter.StartSubItem(null, dest);
+        if (field == 1) Write((DistantPlayerSeat)value, dest);
+        else if (field == 2) Write((LocalPlayerSeat)value, dest);
+        else Write((RobotPlayerSeat)value, dest);
+        ProtoWriter.EndSubItem(token, dest);
+    }
+
+    private static IPlayerSeat Read(IPlayerSeat value, ProtoReader source)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            SubItemToken token;
+            switch (num)
+            {
+                case 1:
+                    if (value != null && !(value is DistantPlayerSeat))
+                    {
+                        DistantPlayerSeat created = new DistantPlayerSeat();
+                        ProtoReader.NoteObject(created, source);
+                        value = (IPlayerSeat)ProtoReader.Merge(source, value, created);
+                    }
+                    token = ProtoReader.StartSubItem(source);
+                    value = Read((DistantPlayerSeat)value, source);
+                    ProtoReader.EndSubItem(token, source);
+                    continue;
+                case 2:
+                    if (value != null && !(value is LocalPlayerSeat))
+                    {
+                        LocalPlayerSeat created = new LocalPlayerSeat(0, null);
+                        ProtoReader.NoteObject(created, source);
+                        value = (IPlayerSeat)ProtoReader.Merge(source, value, created);
+                    }
+                    token = ProtoReader.StartSubItem(source);
+                    value = Read((LocalPlayerSeat)value, source);
+                    ProtoReader.EndSubItem(token, source);
+                    continue;
+                case 3:
+                    if (value != null && !(value is RobotPlayerSeat))
+                    {
+                        RobotPlayerSeat created = new RobotPlayerSeat(0, null);
+                        ProtoReader.NoteObject(created, source);
+                        value = (IPlayerSeat)ProtoReader.Merge(source, value, created);
+                    }
+                    token = ProtoReader.StartSubItem(source);
+                    value = Read((RobotPlayerSeat)value, source);
+                    ProtoReader.EndSubItem(token, source);
+                    continue;
+            }
+            if (value == null) ThrowCannotCreateInstance(typeof(IPlayerSeat));
+            source.SkipField();
+        }
+        if (value == null) ThrowCannotCreateInstance(typeof(IPlayerSeat));
+        return value;
+    }
+
+    // ---- The enums (keys 209 to 259): a root enum is field 1 (written here, its header read by protobuf-net) ----
+
+    private static object _209(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameStatus), value, source); }
+    private static object _210(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.ErrorCode), value, source); }
+    private static object _224(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.GameRankingInfo.RankingUpdateCondition), value, source); }
+    private static object _225(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Type), value, source); }
+    private static object _226(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Unicity), value, source); }
+    private static object _227(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Status), value, source); }
+    private static object _229(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.game.push.Devices.Type), value, source); }
+    private static object _235(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncConnectionErrorRequest.ConnectionError), value, source); }
+    private static object _236(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.PlayerTimeoutRequest.PlayerStatus), value, source); }
+    private static object _238(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncBuddyManagementRequest.Operation), value, source); }
+    private static object _239(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.LobbyJoinDeniedRequest.JoinError), value, source); }
+    private static object _240(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncIgnoreManagementRequest.Operation), value, source); }
+    private static object _241(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameObservedRequest.Status), value, source); }
+    private static object _242(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameNotification.Event), value, source); }
+    private static object _243(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameConfiguration.GameMode), value, source); }
+    private static object _244(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameConfiguration.Observers), value, source); }
+    private static object _246(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.TableRequest.Type), value, source); }
+    private static object _248(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.BuddyListRequest.Action), value, source); }
+    private static object _249(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.BuddyListRequest.Kind), value, source); }
+    private static object _250(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Cards.CardZone), value, source); }
+    private static object _252(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Events.JailEvent.JailMovementType), value, source); }
+    private static object _253(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Cards.CardContext), value, source); }
+    private static object _254(object value, ProtoReader source) { return ReadEnum(typeof(GameOverType), value, source); }
+    private static object _255(object value, ProtoReader source) { return ReadEnum(typeof(BangMessageType), value, source); }
+    private static object _257(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AutomatchGameData.Requirement.Function), value, source); }
+    private static object _258(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AutomatchGameData.Requirement.Type), value, source); }
+    private static object _259(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Player.PlayerType), value, source); }
+
+    /// <summary>An enum's value: protobuf-net has already read the field header (1) when it asks the model for it.</summary>
+    private static object ReadEnum(Type enumType, object value, ProtoReader source)
+    {
+        return Enum.ToObject(enumType, source.ReadInt64());
+    }
+
+    // ---- Every other type: its fields, by protobuf-net's runtime model ----
+
+    /// <summary>Writes the fields of <paramref name="value"/> (or, for an enum, field 1) at the writer's place.</summary>
+    private static void Write<T>(T value, ProtoWriter dest)
+    {
+        if (typeof(T).IsEnum)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+            ProtoWriter.WriteInt64(Convert.ToInt64(value), dest);
+            return;
+        }
+        using (MemoryStream stream = new MemoryStream())
+        {
+            runtimeModel.Serialize(stream, value);
+            stream.Position = 0;
+            using (ProtoReader reader = ProtoReader.Create(stream, null, null))
+            {
+                CopyFields(reader, dest);
+            }
+        }
+    }
+
+    /// <summary>Reads the fields left at the reader's place (up to the end of its sub-item) into <paramref name="value"/>, or a new T.</summary>
+    private static T Read<T>(T value, ProtoReader source)
+    {
+        if (typeof(T).IsEnum)
+        {
+            return (T)ReadEnum(typeof(T), value, source);
+        }
+        using (MemoryStream stream = new MemoryStream())
+        {
+            using (ProtoWriter writer = ProtoWriter.Create(stream, null, null))
+            {
+                CopyFields(source, writer);
+                writer.Close();
+            }
+            stream.Position = 0;
+            Type type = value != null ? value.GetType() : typeof(T);
+            return (T)runtimeModel.Deserialize(stream, value, type);
+        }
+    }
+
+    /// <summary>Copies each field as it is on the wire, up to the end of the reader's current (sub-)item.</summary>
+    private static void CopyFields(ProtoReader source, ProtoWriter dest)
+    {
+        int num;
+        while ((num = source.ReadFieldHeader()) > 0)
+        {
+            WireType wireType = source.WireType;
+            switch (wireType)
+            {
+                case WireType.Variant:
+                    ProtoWriter.WriteFieldHeader(num, wireType, dest);
+                    ProtoWriter.WriteUInt64(source.ReadUInt64(), dest);
+                    break;
+                case WireType.Fixed64:
+                    ProtoWriter.WriteFieldHeader(num, wireType, dest);
+                    ProtoWriter.WriteUInt64(source.ReadUInt64(), dest);
+                    break;
+                case WireType.Fixed32:
+                    ProtoWriter.WriteFieldHeader(num, wireType, dest);
+                    ProtoWriter.WriteUInt32(source.ReadUInt32(), dest);
+                    break;
+                case WireType.String:
+                    ProtoWriter.WriteFieldHeader(num, wireType, dest);
+                    ProtoWriter.WriteBytes(ProtoReader.AppendBytes(null, source), dest);
+                    break;
+                case WireType.StartGroup:
+                {
+                    ProtoWriter.WriteFieldHeader(num, wireType, dest);
+                    SubItemToken readToken = ProtoReader.StartSubItem(source);
+                    SubItemToken writeToken = ProtoWriter.StartSubItem(null, dest);
+                    CopyFields(source, dest);
+                    ProtoWriter.EndSubItem(writeToken, dest);
+                    ProtoReader.EndSubItem(readToken, source);
+                    break;
+                }
+                default:
+                    source.SkipField();
+                    break;
+            }
+        }
+    }
+}
+#pragma warning restore 1591, 0612, 3021

@@ -8,5 +8,9 @@ public enum GameOverType
     Win3 = Renegade,
     SheriffVictory = SheriffAndDeputy,
     OutlawVictory = Outlaw,
-    RenegadeVictory = Renegade
+    RenegadeVictory = Renegade,
+    // The serializer's (003_part SoldeLix) own names
+    DeclareWinner = SheriffAndDeputy,
+    PlayerLeft = Outlaw,
+    GameComplete = Renegade
 }

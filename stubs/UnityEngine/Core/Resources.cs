@@ -49,7 +49,7 @@ namespace UnityEngine
                 return null;
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
             {
-                var reader = new AssetReader();
+                var reader = new AssetReader(path);
                 Object asset = (Object)reader.Read(doc.RootElement, typeof(Object), null);
                 if (asset != null && asset.name == asset.GetType().Name)
                     asset.name = Path.GetFileName(path);
@@ -83,6 +83,21 @@ namespace UnityEngine
         private sealed class AssetReader
         {
             private readonly List<(object target, MemberInfo member, GameObject root, string path)> _references = new List<(object, MemberInfo, GameObject, string)>();
+            private string _path;
+
+            public AssetReader(string path)
+            {
+                _path = path;
+            }
+
+            /// <summary>The asset being read is known by its path before its fields are read, so an asset may name itself.</summary>
+            private void Register(Object asset)
+            {
+                if (_path == null)
+                    return;
+                Cache[_path] = asset;
+                _path = null;
+            }
 
             public object Read(JsonElement e, Type type, GameObject root)
             {
@@ -146,6 +161,8 @@ namespace UnityEngine
                 object target = typeof(ScriptableObject).IsAssignableFrom(actual)
                     ? ScriptableObject.CreateInstance(actual)
                     : Activator.CreateInstance(actual, true);
+                if (target is Object asset)
+                    Register(asset);
                 Fill(target, e, root);
                 return target;
             }
@@ -153,6 +170,7 @@ namespace UnityEngine
             private GameObject ReadGameObject(JsonElement e, GameObject root)
             {
                 var go = new GameObject(e.TryGetProperty("name", out JsonElement n) ? n.GetString() : "GameObject", true);
+                Register(go);
                 root = root ?? go;
                 if (e.TryGetProperty("active", out JsonElement active))
                     go.SetActive(active.GetBoolean());

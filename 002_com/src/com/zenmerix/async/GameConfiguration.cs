@@ -44,5 +44,10 @@ namespace com.zenmerix.async
             [ProtoEnum(Name = "Asynchronous", Value = 2)]
             Asynchronous = 2
         }
+
+        [ProtoContract(Name = "Observers")]
+        public enum Observers
+        {
+        }
     }
 }

@@ -88,6 +88,7 @@ namespace RentaBex.Bang.Logic.Gameplay
 
         public void GameStart()
         {
+            State = BangStates.InGame;
             AnalyticsMatchStart();
         }
 

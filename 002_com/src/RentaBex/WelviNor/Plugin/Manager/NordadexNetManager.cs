@@ -1,3 +1,4 @@
+using RentaBex.Common.Plugin.Network;
 using RentaBex.WelviNor.Plugin.Network;
 
 namespace RentaBex.WelviNor.Plugin.Manager
@@ -13,6 +14,8 @@ namespace RentaBex.WelviNor.Plugin.Manager
         }
 
         public ServerConnection ServerConnection { get; private set; } = new ServerConnection();
+
+        public RestAPI RestAPI { get; private set; } = new RestAPI();
 
         public bool LogLogicEnabled { get; set; }
     }

@@ -15,6 +15,12 @@ namespace Assets.Code.Domain.Cards
         Count = LoseLife,
         Immediate = LastChance,
         OnCounterAttack = LastChance,
-        OnHitWithDynamite = LastChance
+        OnHitWithDynamite = LastChance,
+        // The serializer's (003_part SoldeLix) own names, wire values 0..4
+        MISSION = Unknown,
+        BANG = LoseLife,
+        CAPE_FEAR = Steal,
+        SHERIFF = Discard,
+        DYNAMITE = LastChance
     }
 }

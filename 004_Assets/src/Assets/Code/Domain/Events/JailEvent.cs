@@ -16,7 +16,10 @@ namespace Assets.Code.Domain.Events
         {
             GoToJail=1,
             OutOfJail=2,
-            Jail=GoToJail
+            Jail=GoToJail,
+            // The serializer's (003_part SoldeLix) own names
+            ENTER=GoToJail,
+            ESCAPE=OutOfJail
         }
         [ProtoMember(1), ShowInInspector]
         public int PlayerLocalID { get; set; }

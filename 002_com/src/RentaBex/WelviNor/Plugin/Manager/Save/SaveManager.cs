@@ -19,7 +19,7 @@ namespace RentaBex.WelviNor.Plugin.Manager.Save
 
         private static readonly Dictionary<Type, RuntimeTypeModel> Models = new Dictionary<Type, RuntimeTypeModel>();
 
-        private static RuntimeTypeModel GetModel(Type rootType)
+        internal static RuntimeTypeModel GetModel(Type rootType)
         {
             RuntimeTypeModel model;
             if (!Models.TryGetValue(rootType, out model))

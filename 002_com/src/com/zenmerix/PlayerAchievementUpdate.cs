@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace com.zenmerix
+{
+    [ProtoContract(Name = "PlayerAchievementUpdate")]
+    public class PlayerAchievementUpdate
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace com.zenmerix
+{
+    [ProtoContract(Name = "Rank")]
+    public class Rank
+    {
+    }
+}

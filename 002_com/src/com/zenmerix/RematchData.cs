@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace com.zenmerix
+{
+    [ProtoContract(Name = "RematchData")]
+    public class RematchData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace com.zenmerix.async
+{
+    [ProtoContract(Name = "ChangeVisibilityRequest")]
+    public class ChangeVisibilityRequest
+    {
+    }
+}

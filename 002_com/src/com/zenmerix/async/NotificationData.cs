@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace com.zenmerix.async
+{
+    [ProtoContract(Name = "NotificationData")]
+    public class NotificationData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace com.zenmerix.async
+{
+    [ProtoContract(Name = "SubscribedToObservableGameListRequest")]
+    public class SubscribedToObservableGameListRequest
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace com.zenmerix.game.push
+{
+    [ProtoContract(Name = "Notification")]
+    public class Notification
+    {
+    }
+}

@@ -113,10 +113,10 @@ public class BangSuspicion
     public BangSuspicion(Player player, List<Player> players, bool isPublic)
     {
         PlayerId = player?.Index ?? -1;
-        SheriffPercents = new List<float>(new float[players.Count]);
-        DeputyPercents = new List<float>(new float[players.Count]);
-        RenegadePercents = new List<float>(new float[players.Count]);
-        OutlawPercents = new List<float>(new float[players.Count]);
+        SheriffPercents = new List<float>(new float[players.Count + 1]);
+        DeputyPercents = new List<float>(new float[players.Count + 1]);
+        RenegadePercents = new List<float>(new float[players.Count + 1]);
+        OutlawPercents = new List<float>(new float[players.Count + 1]);
 
         foreach (Player p in players)
         {

@@ -109,7 +109,7 @@ public class GameItemUI : MonoBehaviour
         {
             InitLocalSavedGame();
         }
-        else if (_gameItemType == GameItemType.OpenedGame)
+        else if (_gameItemType == GameItemType.OpenedGame || _gameItemType == GameItemType.Invitation)
         {
             InitOnlineOpenedGame();
         }

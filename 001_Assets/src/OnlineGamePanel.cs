@@ -34,6 +34,7 @@ public class OnlineGamePanel : PanelOutGame, IAnalyticsView
     private List<GameItemUI> _cacheGameItemUI = new List<GameItemUI>();
     private List<GameItemUI> _resumedGameItems = new List<GameItemUI>();
     private List<GameItemUI> _openedGameItems = new List<GameItemUI>();
+    private List<GameItemUI> _invitationGameItems = new List<GameItemUI>();
     private List<IGameDetails> _invitationGamesList = new List<IGameDetails>();
     private List<StatusReport> _resumedGamesList = new List<StatusReport>();
     private List<IGameDetails> _openedGamesList = new List<IGameDetails>();
@@ -56,6 +57,7 @@ public class OnlineGamePanel : PanelOutGame, IAnalyticsView
             _isInitialized = true;
 
             SaloonView.Instance.LobbyGameLogic.InvitationArrivedEvent += LobbyGameLogic_InvitationArrivedEvent;
+            SaloonView.Instance.LobbyGameLogic.LobbyInvitationListEvent += LobbyGameLogic_LobbyInvitationListEvent;
             SaloonView.Instance.LobbyGameLogic.LobbyResumeGameListEvent += LobbyGameLogic_LobbyResumeGameListEvent;
             SaloonView.Instance.LobbyGameLogic.LobbyOpenGameListEvent += LobbyGameLogic_LobbyOpenGameListEvent;
             SaloonView.Instance.LobbyGameLogic.LobbyPlayerLeftGameEvent += LobbyGameLogic_LobbyPlayerLeftGameEvent;
@@ -73,10 +75,22 @@ public class OnlineGamePanel : PanelOutGame, IAnalyticsView
         RefreshInvitations();
     }
 
+    void LobbyGameLogic_LobbyInvitationListEvent(List<StatusReport> statusReports)
+    {
+        _invitationGamesList = statusReports.ConvertAll(sr => (IGameDetails)sr);
+        RefreshInvitations();
+    }
+
     void LobbyGameLogic_LobbyResumeGameListEvent(List<StatusReport> statusReports)
     {
         _resumedGamesList = statusReports;
         RefreshResumedGames();
+
+        // The invitations answered since are no longer shown (the invitation list only comes when some are left)
+        var localWwwId = PersistenceManager.Persistence.ConnectedPlayer.w_w_w_id;
+        _invitationGamesList?.RemoveAll(g => !statusReports.Exists(sr => sr.game_id == g.game_id && sr.status == GameStatus.WAITING_INVITATION
+            && !sr.invitation.confirmation.Exists(c => c.player_id == sr.players.Find(p => p.w_w_w_id == localWwwId).id)));
+        RefreshInvitations();
     }
 
     void LobbyGameLogic_LobbyOpenGameListEvent(GameList gameList)
@@ -104,6 +118,23 @@ public class OnlineGamePanel : PanelOutGame, IAnalyticsView
         }
 
         ui.InvitationsContainer.gameObject.SetActive(_invitationGamesList.Count > 0);
+
+        // One item an invitation, the items of the invitations answered since go back to the cache
+        _invitationGameItems.ForEach(gi => gi.IsRefreshed = false);
+        foreach (var game in _invitationGamesList)
+        {
+            var gi = _invitationGameItems.Find(igi => igi.GameDetails?.game_id == game.game_id);
+            if (gi == null)
+            {
+                gi = Instantiate(PrefabGameItemUI, ui.InvitationsContainer.transform);
+                _invitationGameItems.Add(gi);
+            }
+            gi.IsRefreshed = true;
+            gi.Show(GameItemUI.GameItemType.Invitation, null, game);
+        }
+        var giToCache = _invitationGameItems.FindAllAndRemove(gi => !gi.IsRefreshed);
+        giToCache.ForEach(gi => gi.Hide());
+        _cacheGameItemUI.AddRange(giToCache);
     }
 
     public void RefreshResumedGames()
@@ -273,6 +304,7 @@ public class OnlineGamePanel : PanelOutGame, IAnalyticsView
         if (SaloonView.Instance.LobbyGameLogic != null)
         {
             SaloonView.Instance.LobbyGameLogic.InvitationArrivedEvent -= LobbyGameLogic_InvitationArrivedEvent;
+            SaloonView.Instance.LobbyGameLogic.LobbyInvitationListEvent -= LobbyGameLogic_LobbyInvitationListEvent;
             SaloonView.Instance.LobbyGameLogic.LobbyResumeGameListEvent -= LobbyGameLogic_LobbyResumeGameListEvent;
             SaloonView.Instance.LobbyGameLogic.LobbyOpenGameListEvent -= LobbyGameLogic_LobbyOpenGameListEvent;
             SaloonView.Instance.LobbyGameLogic.LobbyPlayerLeftGameEvent -= LobbyGameLogic_LobbyPlayerLeftGameEvent;

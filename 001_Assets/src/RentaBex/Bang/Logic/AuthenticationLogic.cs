@@ -60,6 +60,7 @@ namespace RentaBex.Bang.Logic
             if (_waitForConnectionCoroutine == null)
             {
                 _waitForConnectionCoroutine = CoroutineManager.StartCoroutine(WaitForConnection());
+                ServerConnection.Connect();
             }
         }
 

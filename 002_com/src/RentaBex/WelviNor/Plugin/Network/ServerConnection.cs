@@ -4,7 +4,6 @@ using System.IO;
 using com.zenmerix.async;
 using RentaBex.Common.Plugin.Manager.Event;
 using RentaBex.WelviNor.Plugin.Domain.Message;
-using RentaBex.WelviNor.Plugin.Manager.Save;
 using UnityEngine;
 
 namespace RentaBex.WelviNor.Plugin.Network
@@ -41,6 +40,7 @@ namespace RentaBex.WelviNor.Plugin.Network
                 if (_transport != null)
                 {
                     _transport.MessageReceived -= Receive;
+                    (_transport as IDisposable)?.Dispose();
                 }
                 _transport = value;
                 if (_transport != null)
@@ -54,6 +54,33 @@ namespace RentaBex.WelviNor.Plugin.Network
                     RaiseOnMainThread(() => DisconnectedFromServerEvent?.Invoke(true));
                 }
             }
+        }
+
+        /// <summary>Where Connect finds the game server ("host:port"): TcpServerTransport.AddressVariable, else this machine.</summary>
+        public string ServerAddress { get; set; } = TcpServerTransport.ConfiguredAddress;
+
+        /// <summary>Unless a transport is plugged in, connects to the server at ServerAddress and plugs the link in (on the main thread) once it answers.</summary>
+        public void Connect()
+        {
+            if (_transport != null)
+            {
+                return;
+            }
+            EventManager events = EventManager.Instance;
+            TcpServerTransport.ConnectAsync(ServerAddress).ContinueWith(connecting =>
+            {
+                TcpServerTransport transport = connecting.Result;
+                if (transport != null)
+                {
+                    events.QueueEvent(() =>
+                    {
+                        if (_transport == null)
+                            Transport = transport;
+                        else
+                            transport.Dispose();
+                    });
+                }
+            });
         }
 
         #region Events
@@ -250,9 +277,8 @@ namespace RentaBex.WelviNor.Plugin.Network
 
         #region Data
 
-        // The game's data (game states, messages) goes through the game's protobuf model. Until the generated model
-        // (003_part SoldeLix) compiles, it is the runtime model that SaveManager builds from the [ProtoMember]s,
-        // the one local saves use; swap in `new SoldeLix()` here once it does.
+        // The game's data (game states, messages) goes through the game's protobuf model (003_part SoldeLix),
+        // the one local saves use.
         public byte[] SeralizeData<T>(T data)
         {
             if (data == null)
@@ -261,7 +287,7 @@ namespace RentaBex.WelviNor.Plugin.Network
             }
             using (MemoryStream stream = new MemoryStream())
             {
-                SaveManager.GetModel(typeof(T)).Serialize(stream, data);
+                new SoldeLix().Serialize(stream, data);
                 return stream.ToArray();
             }
         }
@@ -274,7 +300,7 @@ namespace RentaBex.WelviNor.Plugin.Network
             }
             using (MemoryStream stream = new MemoryStream(data))
             {
-                return (T)SaveManager.GetModel(typeof(T)).Deserialize(stream, null, typeof(T));
+                return (T)new SoldeLix().Deserialize(stream, null, typeof(T));
             }
         }
 
@@ -299,6 +325,9 @@ namespace RentaBex.WelviNor.Plugin.Network
             {
                 case AsyncConnectedRequest connected:
                     RaiseOnMainThread(() => SignedIn(connected));
+                    break;
+                case DisconnectRequest _:
+                    RaiseOnMainThread(ConnectionLost);
                     break;
                 case AsyncConnectionErrorRequest connectionError:
                     RaiseOnMainThread(() => AsyncConnectionErrorEvent?.Invoke(connectionError));
@@ -376,6 +405,20 @@ namespace RentaBex.WelviNor.Plugin.Network
                 ReconnectedToServerEvent?.Invoke();
             }
             _wasSignedIn = true;
+        }
+
+        /// <summary>The transport lost the server (DisconnectRequest): it is unplugged, and the disconnection is not the client's doing.</summary>
+        private void ConnectionLost()
+        {
+            if (_transport == null)
+            {
+                return;
+            }
+            _transport.MessageReceived -= Receive;
+            (_transport as IDisposable)?.Dispose();
+            _transport = null;
+            ConnectionState = ConnectionState.Disconnected;
+            DisconnectedFromServerEvent?.Invoke(false);
         }
 
         private static void RaiseOnMainThread(Action raise)

@@ -1,0 +1,30 @@
+// Unity's part around the game: the player starts the first scene and runs frames; the user presses the buttons.
+//   dotnet run --project example                     boots 0_StartAnimation to the main menu
+//   dotnet run --project example -- solo [players] [seed] [robot]
+//                                                    plays a local game from the Solo button to game over
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Bang.Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Scenes.Register();
+            if (!Start.Boot())
+                return 1;
+            Start.PrintMainMenu();
+            if (args.Length == 0 || args[0] != "solo")
+                return 0;
+
+            int players = args.Length > 1 ? int.Parse(args[1]) : 4;
+            int seed = args.Length > 2 ? int.Parse(args[2]) : Environment.TickCount & 0xFFFF;
+            bool robotSeat = args.Contains("robot");
+            Console.WriteLine($"Solo game: {players} players, seed {seed}{(robotSeat ? ", the local seat a robot" : "")}");
+            return Start.PlaySolo(players, seed, robotSeat) ? 0 : 1;
+        }
+    }
+}

@@ -1,0 +1,226 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using Assets.Code.Manager;
+using Assets.Code.Model.Persistence;
+using Assets.Code.View;
+using com.zenmerix.async;
+using GameServer;
+using RentaBex.Bang.Domain;
+using RentaBex.Bang.Logic;
+using RentaBex.WelviNor.Plugin.Network;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Bang.Tests
+{
+    /// <summary>
+    /// Online play: clients signed in through AuthenticationLogic and the ServerConnection's TCP transport, in the
+    /// lobby through LobbyGameLogic, against the game server stand-in listening on a free loopback port.
+    /// </summary>
+    public class OnlineTests : GameTest, IDisposable
+    {
+        private readonly AsyncGameServer _server = new AsyncGameServer(0);
+
+        private class Client
+        {
+            public ServerConnection Connection;
+            public BangPersistence Persistence;
+            public LobbyGameLogic Lobby;
+        }
+
+        public OnlineTests()
+        {
+            _server.Start();
+            // The lobby reports to the analytics when it has its first lists.
+            new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
+        }
+
+        public void Dispose()
+        {
+            _server.Stop();
+            SceneManager.SceneTable.Remove(GameView.SceneName);
+        }
+
+        /// <summary>Runs frames until the condition holds, five seconds (wall time) at most: the server answers on its own threads.</summary>
+        private static bool WaitFor(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.ElapsedMilliseconds > 5000)
+                {
+                    return false;
+                }
+                EngineLoop.Frame();
+                Thread.Sleep(2);
+            }
+            return true;
+        }
+
+        /// <summary>A player connected, signed in with a name and in the lobby.</summary>
+        private Client SignIn(string name)
+        {
+            Client client = new Client
+            {
+                Connection = new ServerConnection { ServerAddress = "127.0.0.1:" + _server.Port },
+                Persistence = new BangPersistence(),
+            };
+            AuthenticationLogic authentication = new AuthenticationLogic(client.Connection, client.Persistence);
+            authentication.ConnectedToServerEvent += () => authentication.AuthenticateUser(name, string.Empty);
+            authentication.Init();
+            authentication.Connect();
+            Assert.True(WaitFor(() => client.Persistence.ConnectedPlayer != null), name + " signed in");
+
+            client.Lobby = new LobbyGameLogic(client.Connection, client.Persistence);
+            client.Lobby.Init();
+            return client;
+        }
+
+        private static long CreateGame(Client creator, string password)
+        {
+            GameConfiguration configuration = new GameConfiguration
+            {
+                name = "Game of " + creator.Persistence.ConnectedPlayer.name,
+                min_players = 2,
+                max_players = 2,
+                timeout = 1800,
+                @private = password.Length > 0,
+                game_mode = GameConfiguration.GameMode.Asynchronous,
+                first_player = 1,
+            };
+            creator.Lobby.CreateOnlineGame(configuration, password);
+            Assert.True(WaitFor(() => creator.Persistence.CurrentGameDetails != null));
+            return creator.Persistence.CurrentGameDetails.game_id;
+        }
+
+        /// <summary>The game as the lobby lists it to <paramref name="client"/>.</summary>
+        private static GameDetails Listed(Client client, long gameId)
+        {
+            GameDetails listed = null;
+            client.Lobby.LobbyOpenGameListEvent += list => listed = list.games.Find(g => g.game_id == gameId) ?? listed;
+            client.Connection.EnterLobbyRequest();
+            Assert.True(WaitFor(() => listed != null), "game " + gameId + " listed");
+            return listed;
+        }
+
+        /// <summary>Alice's two-seat game, joined by Bob: it starts, and each lobby loads the game scene.</summary>
+        private long StartedGame(Client alice, Client bob, out int gameScenesLoaded)
+        {
+            int loads = 0;
+            SceneManager.SceneTable[GameView.SceneName] = () => loads++;
+            // As in the loading scene: the view under a root kept across scenes.
+            GameObject loadingView = new GameObject("LoadingView");
+            loadingView.transform.SetParent(new GameObject("Loading").transform);
+            loadingView.AddComponent<LoadingView>();
+
+            long gameId = CreateGame(alice, "pw");
+            bob.Lobby.JoinGame(Listed(bob, gameId), "pw");
+            WaitFor(() => loads == 2);
+            gameScenesLoaded = loads;
+            return gameId;
+        }
+
+        [Fact]
+        public void CreatedGameIsListedToAnotherPlayer()
+        {
+            Client alice = SignIn("Alice");
+            Client bob = SignIn("Bob");
+            GameList openGames = null;
+            bob.Lobby.LobbyOpenGameListEvent += list => openGames = list;
+
+            long gameId = CreateGame(alice, string.Empty);
+
+            Assert.True(WaitFor(() => openGames != null && openGames.games.Exists(g => g.game_id == gameId)));
+            GameDetails listed = openGames.games.Find(g => g.game_id == gameId);
+            Assert.Equal("Alice", listed.players[0].name);
+            Assert.Equal(2, listed.configuration.max_players);
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            Client alice = SignIn("Alice");
+            Client bob = SignIn("Bob");
+            long gameId = CreateGame(alice, "secret");
+            LobbyJoinDeniedRequest denied = null;
+            bob.Lobby.LobbyJoinDeniedEvent += request => denied = request;
+
+            bob.Lobby.JoinGame(Listed(bob, gameId), "wrong");
+
+            Assert.True(WaitFor(() => denied != null));
+            Assert.Equal(LobbyJoinDeniedRequest.JoinError.WRONG_PASSWORD, denied.cause);
+            Assert.Single(Listed(bob, gameId).players);
+        }
+
+        [Fact]
+        public void FullGameStartsForBothPlayers()
+        {
+            Client alice = SignIn("Alice");
+            Client bob = SignIn("Bob");
+            LobbyNewPlayerRequest newPlayer = null;
+            alice.Lobby.LobbyNewPlayerEvent += request => newPlayer = request;
+
+            long gameId = StartedGame(alice, bob, out int gameScenesLoaded);
+
+            Assert.Equal(2, gameScenesLoaded);
+            Assert.Equal(bob.Persistence.ConnectedPlayer.w_w_w_id, newPlayer.joining_player);
+            Assert.Equal(gameId, alice.Persistence.CurrentGameDetails.game_id);
+            Assert.Equal(gameId, bob.Persistence.CurrentGameDetails.game_id);
+            Assert.Equal(new[] { "Alice", "Bob" }, bob.Persistence.CurrentGameDetails.players.ConvertAll(p => p.name));
+            // Started, the game is no longer open in the lobby.
+            GameList openGames = null;
+            bob.Lobby.LobbyOpenGameListEvent += list => openGames = list;
+            bob.Connection.EnterLobbyRequest();
+            Assert.True(WaitFor(() => openGames != null));
+            Assert.DoesNotContain(openGames.games, g => g.game_id == gameId);
+        }
+
+        [Fact]
+        public void CommittedStateAndMessagesReachTheOtherPlayer()
+        {
+            Client alice = SignIn("Alice");
+            Client bob = SignIn("Bob");
+            long gameId = StartedGame(alice, bob, out _);
+            StatusReport report = null;
+            BangMessage message = null;
+            bob.Connection.GameStatusReportEvent += r => report = r;
+            bob.Connection.ClientDataEvent += data => message = bob.Connection.DeseralizeData<BangMessage>(data.data);
+            PlayerPresenceUpdateRequest presence = null;
+            alice.Connection.PlayerPresenceUpdateEvent += update => presence = update;
+            // In the game, the lobbies no longer ask for news: what Bob gets, the server pushed.
+            alice.Lobby.StopAskServerAsync();
+            bob.Lobby.StopAskServerAsync();
+            alice.Connection.SwitchedToGameRequest(gameId);
+            Assert.True(WaitFor(() => presence != null && presence.offline_players.Contains(2)));
+            bob.Connection.SwitchedToGameRequest(gameId);
+            Assert.True(WaitFor(() => presence.online_players.Contains(2)));
+            BangGameState state = new BangGameState();
+            state.NextPlayers.AddRange(new[] { 2, 1 });
+
+            alice.Connection.CommitActionRequest(gameId, state);
+            alice.Connection.MultiCastDataRequest(gameId, new System.Collections.Generic.List<int> { 2 }, new BangMessage(state, BangMessageType.NextPlayer, 1));
+
+            Assert.True(WaitFor(() => report != null && report.configuration.data != null && message != null));
+            Assert.Equal(gameId, report.game_id);
+            Assert.Equal(2, report.active_player);
+            Assert.Equal(new[] { 2, 1 }, bob.Connection.DeseralizeData<BangGameState>(report.configuration.data).NextPlayers);
+            Assert.Equal(BangMessageType.NextPlayer, message.MessageType);
+        }
+
+        [Fact]
+        public void LostServerDisconnectsTheClient()
+        {
+            Client alice = SignIn("Alice");
+            bool? manually = null;
+            alice.Connection.DisconnectedFromServerEvent += m => manually = m;
+
+            _server.Stop();
+
+            Assert.True(WaitFor(() => manually != null));
+            Assert.False(manually.Value);
+            Assert.False(alice.Connection.IsConnected);
+        }
+    }
+}

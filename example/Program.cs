@@ -17,6 +17,8 @@ namespace Bang.Example
             if (!Start.Boot())
                 return 1;
             Start.PrintMainMenu();
+            if (args.Length > 0 && args[0] == "tutorial")
+                return TutorialRun.Play(args.Length > 1 ? args[1] : null) ? 0 : 1;
             if (args.Length == 0 || args[0] != "solo")
                 return 0;
 

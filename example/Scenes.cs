@@ -11,6 +11,7 @@ using Assets.Code.Model;
 using Assets.Code.Model.UI;
 using Assets.Code.UI;
 using Assets.Code.View;
+using Assets.Code.View.UI;
 using RentaBex.AccountManagement.Samples.Views;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -198,6 +199,14 @@ namespace Bang.Example
                 hidden.gameObject.SetActive(false);
 
             Root<InputManager>("InputManager").LargeCarousel = ui.LargeCarousel;
+            TutorialScene.Build(view);
+            // The board's animated objects: each clip ends by letting the game go on (the clips' animation event)
+            var clips = new RuntimeAnimatorController { name = "BoardClips", ClipLength = 0.5f, EndEvents = { "ContinueGame" } };
+            foreach (ObjectAnimationEvent animated in view.GetComponentsInChildren<ObjectAnimationEvent>(true))
+            {
+                animated.Animator = animated.GetComponent<Animator>() ?? animated.gameObject.AddComponent<Animator>();
+                animated.Animator.runtimeAnimatorController = clips;
+            }
         }
 
         private static PlayerUI PlayerSlice(Transform board, int index)
@@ -205,6 +214,8 @@ namespace Bang.Example
             var player = Child<PlayerUI>(board, "PlayerUI" + index);
             player.Index = index;
             player.Player = new Assets.Code.Model.Player(0);
+            player.PlayerAnimationEvent.PlayerUI = player;
+            Children<Transform>(player.CharacterAnchor, "Anchor", 8);
             player.gameObject.SetActive(false);
             player.CardItems = EnumValues<SymboleCard>().ToDictionary(s => s, s => CardItem(player.transform, s));
             player.LocalCarouselInHand.CardZone = CardZone.InHand;
@@ -274,9 +285,9 @@ namespace Bang.Example
                     if (value != null && f.FieldType.Assembly == typeof(Component).Assembly)
                         continue;
                     bool first = value != null && seen.Add(value);
-                    if (first && (value == owner || f.FieldType.GetMember("Instance", BindingFlags.Static | BindingFlags.Public).Length > 0))
+                    if (first && value != owner && (f.FieldType.GetMember("Instance", BindingFlags.Static | BindingFlags.Public).Length > 0))
                         continue;
-                    if (first && value.transform.IsChildOf(owner.transform))
+                    if (first && value != owner && value.transform.IsChildOf(owner.transform))
                     {
                         Own(value);
                         continue;

@@ -106,7 +106,10 @@ namespace Bang.Example
                 return false;
             }, maxFrames);
             if (!over)
+            {
+                Console.WriteLine($"No game over after {Time.time:0} s of game time{(EngineLoop.QuitRequested ? " (the application quit)" : "")}; state {logic.State}");
                 return false;
+            }
             var gameOver = (GameOverEvent)logic.GameState.Events.Last(e => e is GameOverEvent);
             Console.WriteLine($"Game over: {gameOver.GameOverType}");
             EngineLoop.Run(Seconds(2));
@@ -115,7 +118,7 @@ namespace Bang.Example
 
         private static string Describe(object e) =>
             e.GetType().Name + " " + string.Join(", ", e.GetType().GetProperties().Where(p => p.Name != "Time" && p.GetIndexParameters().Length == 0)
-                .Select(p => p.Name + "=" + Show(p.GetValue(e))));
+                .Select(p => p.Name + "=" + Show(p.GetValue(e))).Concat(e.GetType().GetFields().Select(f => f.Name + "=" + Show(f.GetValue(e)))));
 
         private static string Show(object value) => value is System.Collections.IEnumerable list && !(value is string)
             ? "[" + string.Join(" ", list.Cast<object>()) + "]"

@@ -23,6 +23,8 @@ namespace Bang.Tests
     {
         private readonly AsyncGameServer _server = new AsyncGameServer(0);
 
+        private readonly System.Collections.Generic.List<Client> _clients = new System.Collections.Generic.List<Client>();
+
         private class Client
         {
             public ServerConnection Connection;
@@ -39,6 +41,8 @@ namespace Bang.Tests
 
         public void Dispose()
         {
+            // Closed by the clients first, the links report no lost server to the next test's engine.
+            _clients.ForEach(client => client.Connection.Transport = null);
             _server.Stop();
             SceneManager.SceneTable.Remove(GameView.SceneName);
         }
@@ -67,6 +71,7 @@ namespace Bang.Tests
                 Connection = new ServerConnection { ServerAddress = "127.0.0.1:" + _server.Port },
                 Persistence = new BangPersistence(),
             };
+            _clients.Add(client);
             AuthenticationLogic authentication = new AuthenticationLogic(client.Connection, client.Persistence);
             authentication.ConnectedToServerEvent += () => authentication.AuthenticateUser(name, string.Empty);
             authentication.Init();

@@ -15,7 +15,7 @@ using RentaBex.WelviNor.Plugin.Network;
 
 namespace GameServer
 {
-    public class AsyncGameServer
+    public partial class AsyncGameServer
     {
         private readonly TcpListener _listener;
 
@@ -126,7 +126,7 @@ namespace GameServer
                 case EnterLobbyRequest _:
                     session.InLobby = true;
                     session.Send(OpenGames());
-                    session.Send(new LobbyPlayerListRequest
+                    SendToLobby(new LobbyPlayerListRequest
                     {
                         players = _sessions.Where(s => s.InLobby).Select(s => new SmallPlayer { name = s.Player.name, w_w_w_id = s.Player.w_w_w_id }).ToList(),
                     });
@@ -182,7 +182,8 @@ namespace GameServer
                 case GameAbortedConfirmationRequest _:
                     break;
                 default:
-                    Console.WriteLine("GameServer - " + message.GetType().Name + " not handled");
+                    if (!HandleSocial(session, message))
+                        Console.WriteLine("GameServer - " + message.GetType().Name + " not handled");
                     break;
             }
         }

@@ -195,7 +195,7 @@ namespace UnityEngine
                 if (t.IsAbstract || Filling.Contains(t))
                     return null;
                 bool prefab = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-                if (!ours && !prefab)
+                if (!ours && !prefab && IsSingleton(t))
                 {
                     Object existing = Object.FindObjectOfType(t);
                     if (existing != null)
@@ -221,6 +221,11 @@ namespace UnityEngine
             }
             return null;
         }
+
+        /// <summary>A view that keeps its one instance in a static field: a reference to it points at the one the scene holds.</summary>
+        private static bool IsSingleton(Type t) =>
+            t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType.IsAssignableFrom(t))
+            || t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(p => p.PropertyType.IsAssignableFrom(t));
 
         private static GameObject Child(string name, GameObject owner, bool asset)
         {

@@ -426,6 +426,7 @@ namespace Assets.Code.Manager
         public void TutorialStep (string stepId, float stepSequenceNumber, string stepStatus, bool isTutoComplete)
         {
             var dictionary = new Dictionary<string, object> ();
+            if (AnalyticsData == null) LoadAnalyticsData ();
             if (stepSequenceNumber == 0f)
             {
                 _timeLastTutoStep = Time.unscaledTime;

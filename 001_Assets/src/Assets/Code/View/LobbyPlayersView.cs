@@ -86,6 +86,7 @@ namespace Assets.Code.View
         
         private void RefreshLobbyPlayerList(List<IPlayer> players)
         {
+            ui.PlayerLobbyItems.FindAll(item => players == null || !players.Exists(p => p.w_w_w_id == item.Player.w_w_w_id)).ForEach(item => item.Deactivate());
             if (players != null)
             {
                 for (int i = 0; i < players.Count; i++)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Assets.Code.Model.Persistence;
 using RentaBex.Common.Plugin.Manager.Coroutine;
 using RentaBex.Common.Plugin.Utils;
@@ -12,8 +13,8 @@ namespace RentaBex.Bang.Logic
 {
     /// <summary>
     /// Signs the player in to the game server. The connection itself is the transport that is plugged into the
-    /// ServerConnection: Connect waits for it (ConnectedToServerEvent). When the connection is lost, the logic waits
-    /// for it again and signs in again with the same credentials (ReconnectedToServerEvent), or gives up after
+    /// ServerConnection: Connect waits for it (ConnectedToServerEvent). When the connection is lost, the logic connects
+    /// again every ReconnectionInterval seconds and signs in again with the same credentials (ReconnectedToServerEvent), or gives up after
     /// ReconnectionTimeout seconds (CantReconnectToServerEvent). Events come on the main thread.
     /// </summary>
     public class AuthenticationLogic : LogicBase<BangGameState>, IDisposable
@@ -27,15 +28,16 @@ namespace RentaBex.Bang.Logic
 
         private const string DebugModuleName = "AuthenticationLogic";
         private const float ReconnectionTimeout = 30f;
+        private const float ReconnectionInterval = 2f;
 
         private bool _isInitialized;
         private Coroutine _waitForConnectionCoroutine;
         private bool _reconnecting;
 
-        // The credentials of the last sign-in, used again after a lost connection.
-        private string _login;
-        private string _password;
-        private string _accessToken;
+        // The credentials of the last sign-in on each connection, used again after a lost connection by whichever
+        // logic watches it then (the view that signed in may be gone with its scene).
+        private static readonly Dictionary<ServerConnection, (string Login, string Password, string AccessToken)> SignIns =
+            new Dictionary<ServerConnection, (string Login, string Password, string AccessToken)>();
 
         public AuthenticationLogic(ServerConnection serverConnection, BangPersistence persistence) : base(serverConnection, persistence)
         { }
@@ -67,18 +69,14 @@ namespace RentaBex.Bang.Logic
         /// <summary>Signs in a debug account with its password.</summary>
         public void AuthenticateUser(string login, string password)
         {
-            _login = login;
-            _password = password;
-            _accessToken = null;
+            SignIns[ServerConnection] = (login, password, null);
             ServerConnection.AsyncAuthRequest(login, password);
         }
 
         /// <summary>Signs in the account to which the sign-in service gave <paramref name="accessToken"/>.</summary>
         public void AuthenticateUserByToken(string loginName, string accessToken)
         {
-            _login = loginName;
-            _password = null;
-            _accessToken = accessToken;
+            SignIns[ServerConnection] = (loginName, null, accessToken);
             ServerConnection.AsyncTokenAuthRequest(loginName, accessToken);
         }
 
@@ -88,7 +86,7 @@ namespace RentaBex.Bang.Logic
             Log("Disconnect" + (manually ? " (manually)" : string.Empty));
             StopWaitingForConnection();
             _reconnecting = false;
-            _login = _password = _accessToken = null;
+            SignIns.Remove(ServerConnection);
             if (manually)
             {
                 Persistence.ConnectedPlayer = null;
@@ -109,9 +107,15 @@ namespace RentaBex.Bang.Logic
         private IEnumerator WaitForConnection()
         {
             float giveUpTime = Time.time + ReconnectionTimeout;
+            float nextAttemptTime = Time.time + ReconnectionInterval;
             while (!ServerConnection.IsConnected && (!_reconnecting || Time.time < giveUpTime))
             {
                 yield return null;
+                if (_reconnecting && Time.time >= nextAttemptTime)
+                {
+                    nextAttemptTime = Time.time + ReconnectionInterval;
+                    ServerConnection.Connect();
+                }
             }
             _waitForConnectionCoroutine = null;
 
@@ -135,18 +139,18 @@ namespace RentaBex.Bang.Logic
 
         private void SignInAgain()
         {
-            if (_accessToken != null)
-            {
-                ServerConnection.AsyncTokenAuthRequest(_login, _accessToken);
-            }
-            else if (_login != null)
-            {
-                ServerConnection.AsyncAuthRequest(_login, _password);
-            }
-            else
+            if (!SignIns.TryGetValue(ServerConnection, out var signIn))
             {
                 _reconnecting = false;
                 ConnectedToServerEvent?.Invoke();
+            }
+            else if (signIn.AccessToken != null)
+            {
+                ServerConnection.AsyncTokenAuthRequest(signIn.Login, signIn.AccessToken);
+            }
+            else
+            {
+                ServerConnection.AsyncAuthRequest(signIn.Login, signIn.Password);
             }
         }
 
@@ -177,7 +181,7 @@ namespace RentaBex.Bang.Logic
         {
             Log("Disconnected from server" + (manuallyDisconnected ? " (manually)" : string.Empty));
             DisconnectedFromServerEvent?.Invoke(manuallyDisconnected);
-            if (!manuallyDisconnected && _login != null)
+            if (!manuallyDisconnected && SignIns.ContainsKey(ServerConnection))
             {
                 _reconnecting = true;
                 StopWaitingForConnection();

@@ -42,8 +42,11 @@ namespace RentaBex.Common.Plugin.Network
 
         private readonly HttpClient _httpClient = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
-        /// <summary>Where the account service listens.</summary>
-        public string BaseAddress { get; set; } = "http://127.0.0.1:8021";
+        /// <summary>The environment variable that points the client at another account service ("http://host:port").</summary>
+        public const string AddressVariable = "BANG_SIGNIN_SERVICE";
+
+        /// <summary>Where the account service listens: <see cref="AddressVariable"/>, else this machine.</summary>
+        public string BaseAddress { get; set; } = Environment.GetEnvironmentVariable(AddressVariable) ?? "http://127.0.0.1:8021";
 
         public event Action<AuthenticationTokens> ConnectionSuccessEvent;
         public event Action<AuthenticationTokens, Partner> AuthenticationSuccessEvent;

@@ -1,0 +1,384 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Assets.Code.Model.Persistence;
+using Assets.Code.View;
+using GameServer;
+using RentaBex.AccountManagement.Samples.UI;
+using RentaBex.AccountManagement.Samples.Views;
+using RentaBex.Bang.Logic;
+using RentaBex.WelviNor.Plugin.Manager;
+using RentaBex.WelviNor.Plugin.Network;
+using RentaBex.WelviNor.Samples.Data.Sketch;
+using RentaBex.WelviNor.Samples.Logic;
+using SignInService;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Bang.Tests
+{
+    /// <summary>
+    /// Accounts through AccountManagementView and its popups, against the sign-in service stand-in and the game server
+    /// stand-in, each on a free loopback port.
+    /// </summary>
+    public class AccountTests : GameTest, IDisposable
+    {
+        private readonly AccountService _service = new AccountService(FreePort());
+
+        private readonly AsyncGameServer _server = new AsyncGameServer(0);
+
+        private readonly List<ServerConnection> _otherConnections = new List<ServerConnection>();
+
+        private readonly List<AuthenticationLogic> _authentications = new List<AuthenticationLogic>();
+
+        private AsyncGameServer _restartedServer;
+
+        public AccountTests()
+        {
+            _service.Start();
+            _server.Start();
+            NordadexNetManager.Instance.RestAPI.BaseAddress = _service.BaseAddress;
+            NordadexNetManager.Instance.ServerConnection.ServerAddress = "127.0.0.1:" + _server.Port;
+            // A new start of the game: nothing kept in memory, the settings on disk.
+            PersistenceManager.Persistence = new BangPersistence();
+            new GameObject("PopupManager").AddComponent<PopupManager>();
+            // The views stand alone here: the main menu loads no scene of another test's table.
+            SceneManager.SceneTable.Clear();
+        }
+
+        public void Dispose()
+        {
+            // The logics the tests made stop watching the shared connection, as the views that own them would.
+            _authentications.ForEach(authentication => authentication.Dispose());
+            NordadexNetManager.Instance.ServerConnection.Transport = null;
+            _otherConnections.ForEach(connection => connection.Transport = null);
+            _server.Stop();
+            _restartedServer?.Stop();
+            EngineLoop.FrameTime = 1f / 30f;
+            _service.Dispose();
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Runs frames until the condition holds, five seconds (wall time) at most: the services answer on their own threads.</summary>
+        private static bool WaitFor(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.ElapsedMilliseconds > 5000)
+                {
+                    return false;
+                }
+                EngineLoop.Frame();
+                Thread.Sleep(2);
+            }
+            return true;
+        }
+
+        private static bool Shown(Popup popup)
+        {
+            return popup.Visibility != Visibility.Hidden;
+        }
+
+        private static T NewPopup<T>(string name) where T : Popup
+        {
+            return new GameObject(name).AddComponent<T>();
+        }
+
+        /// <summary>The view with its six popups, as its scene holds them (blank references would give one popup of a kind).</summary>
+        private static AccountManagementView StartAccountManagement()
+        {
+            AccountManagementView view = new GameObject("AccountManagementView").AddComponent<AccountManagementView>();
+            view.ui = new AccountManagementView.UI
+            {
+                DoYouHaveAnAccountPopup = NewPopup<Popup>("DoYouHaveAnAccountPopup"),
+                LoginPopup = NewPopup<PopupInputField>("LoginPopup"),
+                EnterPasswordPopup = NewPopup<PopupInputField>("EnterPasswordPopup"),
+                ChooseALoginNamePopup = NewPopup<PopupChooseALogin>("ChooseALoginNamePopup"),
+                WelcomePopup = NewPopup<PopupWelcome>("WelcomePopup"),
+                PopupMessage = NewPopup<Popup>("PopupMessage"),
+            };
+            EngineLoop.Frame();
+            return view;
+        }
+
+        /// <summary>Creates an account through the Welcome and Choose-a-login popups; the view shows the confirmation e-mail sent.</summary>
+        private void SignUp(AccountManagementView view, string email, string login, string password)
+        {
+            view.ShowAccountManagement();
+            Assert.True(WaitFor(() => Shown(view.ui.DoYouHaveAnAccountPopup)));
+            view.DoYouHaveAnAccount_No();
+            view.ui.WelcomePopup.uiPopupWelcome.Email.text = email;
+            view.Welcome_SignUP();
+            Assert.True(WaitFor(() => Shown(view.ui.ChooseALoginNamePopup)));
+            view.ui.ChooseALoginNamePopup.uiPopupChooseALogin.Login.text = login;
+            view.ui.ChooseALoginNamePopup.uiPopupChooseALogin.Password.text = password;
+            view.ChooseALogin_OK();
+            Assert.True(WaitFor(() => view.ui.PopupMessage.uiStandard.MessageText.text == I2.Loc.ScriptLocalization.Account.ACCOUNT_CONFIRMATION_EMAIL_SENT));
+            view.ui.PopupMessage.Validate(true);
+        }
+
+        /// <summary>Opens the sign-in popups and gives the login (or e-mail) and the password.</summary>
+        private void EnterLoginAndPassword(AccountManagementView view, string login, string password)
+        {
+            view.ShowAccountManagement();
+            Assert.True(WaitFor(() => Shown(view.ui.DoYouHaveAnAccountPopup)));
+            view.DoYouHaveAnAccount_Yes();
+            view.ui.LoginPopup.uiPopupInputField.InputField.text = login;
+            view.Login_Ok();
+            Assert.True(WaitFor(() => Shown(view.ui.EnterPasswordPopup)));
+            view.ui.EnterPasswordPopup.uiPopupInputField.InputField.text = password;
+            view.EnterPassword_Ok();
+        }
+
+        /// <summary>The main menu and its side panel, which follow the account events.</summary>
+        private static MainMenuView StartMainMenu()
+        {
+            GameObject sidePanel = new GameObject("SidePanelView");
+            sidePanel.transform.SetParent(new GameObject("SidePanel").transform);
+            sidePanel.AddComponent<SidePanelView>();
+            MainMenuView mainMenu = new GameObject("MainMenuView").AddComponent<MainMenuView>();
+            EngineLoop.Frame();
+            return mainMenu;
+        }
+
+        /// <summary>A player signed in to the game server under a name (as a debug account is), on its own connection.</summary>
+        private void SignInPlayer(string name, ServerConnection connection, BangPersistence persistence)
+        {
+            AuthenticationLogic authentication = new AuthenticationLogic(connection, persistence);
+            _authentications.Add(authentication);
+            authentication.ConnectedToServerEvent += () => authentication.AuthenticateUser(name, string.Empty);
+            authentication.Init();
+            authentication.Connect();
+            Assert.True(WaitFor(() => persistence.ConnectedPlayer != null), name + " signed in");
+        }
+
+        /// <summary>A second player, on a connection of its own.</summary>
+        private ServerConnection OtherPlayer(string name, out BangPersistence persistence)
+        {
+            ServerConnection connection = new ServerConnection { ServerAddress = "127.0.0.1:" + _server.Port };
+            _otherConnections.Add(connection);
+            persistence = new BangPersistence();
+            SignInPlayer(name, connection, persistence);
+            return connection;
+        }
+
+        [Fact]
+        public void SignUpThenSignIn()
+        {
+            AccountManagementView view = StartAccountManagement();
+            MainMenuView mainMenu = StartMainMenu();
+            com.zenmerix.Player authenticated = null;
+            view.AuthenticatedEvent += player => authenticated = player;
+            Assert.False(mainMenu.ui.MultiplayerButton.interactable);
+
+            SignUp(view, "ann@example.org", "Ann", "secret");
+            Assert.Equal("confirmation", _service.Mails[0].Kind);
+            Assert.Equal("ann@example.org", _service.Mails[0].To);
+
+            EnterLoginAndPassword(view, "Ann", "secret");
+
+            Assert.True(WaitFor(() => authenticated != null && mainMenu.ui.MultiplayerButton.interactable));
+            Assert.Equal("Ann", authenticated.name);
+            Assert.Same(authenticated, PersistenceManager.Persistence.ConnectedPlayer);
+            Assert.True(SidePanelView.Instance.ui.ProfileTab.ui.Button.interactable);
+            Assert.Equal(I2.Loc.ScriptLocalization.Account.ACCOUNT_SUCCESSFULLY_LOGGED, view.ui.PopupMessage.uiStandard.MessageText.text);
+        }
+
+        [Fact]
+        public void WrongPasswordAndUnknownLoginAreRefusedWithTheViewsMessages()
+        {
+            AccountManagementView view = StartAccountManagement();
+            string authenticationError = null;
+            view.AuthenticationErrorEvent += (message, fromAutoLogin) => authenticationError = message;
+            SignUp(view, "ann@example.org", "Ann", "secret");
+
+            EnterLoginAndPassword(view, "ann@example.org", "wrong");
+
+            string wrongPassword = I2.Loc.ScriptLocalization.Get("Account/ACCOUNT_ERROR_WRONG_PASSWORD");
+            Assert.True(WaitFor(() => authenticationError != null));
+            Assert.Equal(wrongPassword, authenticationError);
+            Assert.Equal(wrongPassword, view.ui.EnterPasswordPopup.uiPopupInputField.ErrorMessage.text);
+            Assert.True(view.ui.EnterPasswordPopup.uiPopupInputField.ErrorMessage.gameObject.activeSelf);
+            Assert.Null(PersistenceManager.Persistence.ConnectedPlayer);
+            Assert.True(string.IsNullOrEmpty(PersistenceManager.Persistence.Settings.RefreshToken));
+
+            // Forgotten password: the reset e-mail goes to the account's address.
+            view.EnterPassword_ResetPassword();
+            Assert.True(WaitFor(() => view.ui.PopupMessage.uiStandard.MessageText.text == I2.Loc.ScriptLocalization.Account.ACCOUNT_RETRIEVE_EMAIL_SENT));
+            Assert.Equal("password_reset", _service.Mails[1].Kind);
+            Assert.Equal("ann@example.org", _service.Mails[1].To);
+
+            view.EnterPassword_Cancel();
+            view.ui.LoginPopup.uiPopupInputField.InputField.text = "Nobody";
+            view.Login_Ok();
+            Assert.True(WaitFor(() => view.ui.LoginPopup.uiPopupInputField.ErrorMessage.gameObject.activeSelf));
+            Assert.Equal(I2.Loc.ScriptLocalization.Account.ACCOUNT_LOGIN_OR_EMAIL_NOT_FOUND, view.ui.LoginPopup.uiPopupInputField.ErrorMessage.text);
+        }
+
+        [Fact]
+        public void UnreachableSignInServiceShowsNoNetwork()
+        {
+            AccountManagementView view = StartAccountManagement();
+            NordadexNetManager.Instance.RestAPI.BaseAddress = "http://127.0.0.1:" + FreePort();
+
+            view.ShowAccountManagement();
+
+            Assert.True(WaitFor(() => view.ui.PopupMessage.uiStandard.MessageText.text == I2.Loc.ScriptLocalization.Account.ACCOUNT_NO_NETWORK));
+            Assert.False(Shown(view.ui.DoYouHaveAnAccountPopup));
+        }
+
+        [Fact]
+        public void SavedRefreshTokenSignsInAgainAtTheNextStart()
+        {
+            AccountManagementView view = StartAccountManagement();
+            MainMenuView mainMenu = StartMainMenu();
+            // Sign-up without choosing a login: the service makes one from the address.
+            view.ShowAccountManagement();
+            Assert.True(WaitFor(() => Shown(view.ui.DoYouHaveAnAccountPopup)));
+            view.DoYouHaveAnAccount_No();
+            view.ui.WelcomePopup.uiPopupWelcome.Email.text = "bob@example.org";
+            view.Welcome_SignUP();
+            Assert.True(WaitFor(() => Shown(view.ui.ChooseALoginNamePopup)));
+            view.ui.ChooseALoginNamePopup.uiPopupChooseALogin.Password.text = "secret";
+            view.ChooseALogin_Skip();
+            Assert.True(WaitFor(() => view.ui.PopupMessage.uiStandard.MessageText.text == I2.Loc.ScriptLocalization.Account.ACCOUNT_CONFIRMATION_EMAIL_SENT));
+            view.ui.PopupMessage.Validate(true);
+            EnterLoginAndPassword(view, "bob@example.org", "secret");
+            Assert.True(WaitFor(() => mainMenu.ui.MultiplayerButton.interactable));
+            Assert.Equal("bob", PersistenceManager.Persistence.ConnectedPlayer.name);
+            view.ui.PopupMessage.Validate(true);
+            Assert.True(WaitFor(() => !Shown(view.ui.PopupMessage)));
+
+            // Sign out: the account view asks first.
+            view.ShowAccountManagement();
+            Assert.Equal(I2.Loc.ScriptLocalization.Account.ACCOUNT_WANT_TO_BE_DISCONNECTED, view.ui.PopupMessage.uiStandard.MessageText.text);
+            view.ui.PopupMessage.Validate(true);
+            Assert.True(WaitFor(() => !mainMenu.ui.MultiplayerButton.interactable));
+            Assert.Null(PersistenceManager.Persistence.ConnectedPlayer);
+            Assert.False(NordadexNetManager.Instance.ServerConnection.IsConnected);
+
+            // The next start: a new player whose settings (and the refresh token in them) come from the disk.
+            PersistenceManager.Persistence = new BangPersistence();
+            EngineLoop.Reset();
+            new GameObject("PopupManager").AddComponent<PopupManager>();
+            view = StartAccountManagement();
+            mainMenu = StartMainMenu();
+
+            Assert.True(WaitFor(() => mainMenu.ui.MultiplayerButton.interactable));
+            Assert.Equal("bob", PersistenceManager.Persistence.ConnectedPlayer.name);
+        }
+
+        [Fact]
+        public void LostConnectionIsWonBackThenGivenUp()
+        {
+            AccountManagementView view = StartAccountManagement();
+            SignUp(view, "ann@example.org", "Ann", "secret");
+            EnterLoginAndPassword(view, "Ann", "secret");
+            Assert.True(WaitFor(() => PersistenceManager.Persistence.ConnectedPlayer != null));
+            // To the saloon: the main menu and its account view are gone, the saloon's AuthenticationView watches the connection.
+            UnityEngine.Object.Destroy(view.gameObject);
+            AuthenticationView authentication = new GameObject("AuthenticationView").AddComponent<AuthenticationView>();
+            authentication.ui.MessagePopup = NewPopup<Popup>("MessagePopup");
+            int disconnected = 0, reconnected = 0, gaveUp = 0;
+            authentication.Disconnected = () => disconnected++;
+            authentication.Reconnected = () => reconnected++;
+            authentication.CantReconnect = () => gaveUp++;
+            EngineLoop.Frame();
+            int port = _server.Port;
+
+            _server.Stop();
+
+            Assert.True(WaitFor(() => disconnected == 1));
+            Assert.Equal(I2.Loc.ScriptLocalization.Script.YOU_ARE_DISCONNECTED, authentication.ui.MessagePopup.uiStandard.MessageText.text);
+            _restartedServer = new AsyncGameServer(port);
+            _restartedServer.Start();
+            Assert.True(WaitFor(() => reconnected == 1 && !Shown(authentication.ui.MessagePopup)));
+            Assert.Equal("Ann", PersistenceManager.Persistence.ConnectedPlayer.name);
+
+            _restartedServer.Stop();
+            // Thirty seconds of game time in fewer frames.
+            EngineLoop.FrameTime = 0.25f;
+
+            Assert.True(WaitFor(() => authentication.ui.MessagePopup.uiStandard.MessageText.text == I2.Loc.ScriptLocalization.Script.CANT_RECONNECT));
+            Assert.Equal(2, disconnected);
+            authentication.ui.MessagePopup.Validate(true);
+            Assert.Equal(1, gaveUp);
+            Assert.False(NordadexNetManager.Instance.ServerConnection.IsConnected);
+        }
+
+        [Fact]
+        public void ChatLineSentByOnePlayerReachesAnother()
+        {
+            SignInPlayer("Ann", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
+            ChatView chat = new GameObject("ChatView").AddComponent<ChatView>();
+            ServerConnection bobConnection = OtherPlayer("Bob", out BangPersistence bobPersistence);
+            ChatLogic bobChat = new ChatLogic(bobConnection, bobPersistence);
+            ChatEntry bobReceived = null;
+            bobChat.ClientChatEvent += entry => bobReceived = entry.PlayerName == "Ann" ? entry : bobReceived;
+            bobChat.Init();
+
+            bobChat.SendChatToLobby("Howdy");
+
+            Assert.True(WaitFor(() => chat.ui.ChatItems.Count == 1));
+            Assert.Equal("Bob", chat.ui.ChatItems[0].ui.PlayerName.text);
+            Assert.Equal("Howdy", chat.ui.ChatItems[0].ui.Text.text);
+            // Unread while the chat tab is closed, until it opens.
+            Assert.True(chat.ui.ChatCountImage.gameObject.activeSelf);
+            Assert.Equal("1", chat.ui.ChatCountText.text);
+            chat.Show();
+            Assert.False(chat.ui.ChatCountImage.gameObject.activeSelf);
+
+            chat.ui.InputField.text = "Hi Bob";
+            chat.ChatInput_OnEndEdit(chat.ui.InputField.text);
+
+            Assert.True(WaitFor(() => bobReceived != null));
+            Assert.Equal("Hi Bob", bobReceived.Text);
+            Assert.Equal(string.Empty, chat.ui.InputField.text);
+        }
+
+        private static bool Listed(LobbyPlayersView players, string name)
+        {
+            return players.ui.PlayerLobbyItems.Exists(item => item.ui.PlayerName.text == name && item.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void FriendAddedIsListed()
+        {
+            SignInPlayer("Ann", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
+            ServerConnection bobConnection = OtherPlayer("Bob", out BangPersistence bobPersistence);
+            int bob = bobPersistence.ConnectedPlayer.w_w_w_id;
+            LobbyPlayersView players = new GameObject("LobbyPlayersView").AddComponent<LobbyPlayersView>();
+            players.ShowPlayersOnline(true);
+            NordadexNetManager.Instance.ServerConnection.EnterLobbyRequest();
+            bobConnection.EnterLobbyRequest();
+            Assert.True(WaitFor(() => Listed(players, "Bob")));
+            players.ShowPlayersFriends(true);
+            Assert.False(Listed(players, "Bob"));
+
+            players.AddToBuddyList(bob);
+
+            Assert.True(WaitFor(() => Listed(players, "Bob")));
+            Assert.Equal(BuddyStatus.Friend, players.GetBuddyStatus(bob));
+
+            players.RemoveFromBuddyList(bob);
+            Assert.True(WaitFor(() => !Listed(players, "Bob")));
+            players.AddToIgnoreList(bob);
+            players.ShowPlayersIgnored(true);
+            Assert.True(WaitFor(() => Listed(players, "Bob")));
+            Assert.Equal(BuddyStatus.Ignored, players.GetBuddyStatus(bob));
+        }
+    }
+}

@@ -1,7 +1,9 @@
 // Unity's part around the game: the player starts the first scene and runs frames; the user presses the buttons.
 //   dotnet run --project example                     boots 0_StartAnimation to the main menu
-//   dotnet run --project example -- solo [players] [seed] [robot]
+//   dotnet run --project example -- solo [players] [seed] [robot] [log]
 //                                                    plays a local game from the Solo button to game over
+//                                                    (robot: presses the local slot's type button, which the game hides for
+//                                                    the user's slot, so the seat stays the user's; log: the game's own log)
 using System;
 using System.Linq;
 using UnityEngine;
@@ -14,6 +16,8 @@ namespace Bang.Example
         public static int Main(string[] args)
         {
             Scenes.Register();
+            if (args.Length > 0 && args[0] == "online")
+                return OnlineRun.Play(args);
             if (!Start.Boot())
                 return 1;
             Start.PrintMainMenu();
@@ -25,7 +29,8 @@ namespace Bang.Example
             int players = args.Length > 1 ? int.Parse(args[1]) : 4;
             int seed = args.Length > 2 ? int.Parse(args[2]) : Environment.TickCount & 0xFFFF;
             bool robotSeat = args.Contains("robot");
-            Console.WriteLine($"Solo game: {players} players, seed {seed}{(robotSeat ? ", the local seat a robot" : "")}");
+            Start.GameLog = args.Contains("log");
+            Console.WriteLine($"Solo game: {players} players, seed {seed}{(robotSeat ? ", a robot asked for the local seat" : "")}");
             return Start.PlaySolo(players, seed, robotSeat) ? 0 : 1;
         }
     }

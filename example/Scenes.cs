@@ -113,6 +113,7 @@ namespace Bang.Example
             var rules = Child<SidePanel>(tabs.RulesTab.transform, "RulesSidePanel");
             tabs.RulesTab.ui.SidePanel = rules;
             var bangopedia = Child<BangopediaPanel>(rules.transform, "BangopediaPanel");
+            bangopedia.BangopediaCardItemPrefab.ui.Icons = Children<Image>(bangopedia.BangopediaCardItemPrefab, "Icon", 3).ToList();
             rules.OnExpand.AddListener(bangopedia.OnExpand);
             bangopedia.ui.ToggleCharacter.onValueChanged.AddListener(bangopedia.ShowCharacters);
             bangopedia.ui.ToggleCards.onValueChanged.AddListener(bangopedia.ShowCards);
@@ -138,9 +139,10 @@ namespace Bang.Example
             create.uiPanel.LocalPlayerSlotUI.IsMainPlayer = true;
             create.uiPanel.LocalPlayerSlotUI.Visibility = Visibility.Visible;
             create.uiPanel.PlayerSlotUICache = Enumerable.Range(1, MaxPlayers - 1).Select(i => Slot(scroll.content, "PlayerSlot" + i)).ToList();
+            OnlineScene.Saloon(saloon);
         }
 
-        private static PlayerSlotUI Slot(Transform parent, string name)
+        internal static PlayerSlotUI Slot(Transform parent, string name)
         {
             var slot = Child<PlayerSlotUI>(parent, name);
             slot.ui._playerSlotsGamePanel = null;
@@ -170,8 +172,10 @@ namespace Bang.Example
                 { CardZone.InPick, ui.PickCarousel },
                 { CardZone.InCenter, ui.CenterCarousel },
                 { CardZone.InActive, ui.ActiveCarousel },
+                // the engine hands out the discard pile's cards in no zone: the board finds them on the discard pile
+                { CardZone.None, ui.DiscardCarousel },
             };
-            foreach (var pair in ui.Carousels)
+            foreach (var pair in ui.Carousels.Where(p => p.Key != CardZone.None))
                 pair.Value.CardZone = pair.Key;
             ui.WeaponsCache = Resources.LoadAll<DataWeapon>("Data/Weapons").ToDictionary(w => w, w => Child<Transform>(view.transform, w.name));
             foreach (Transform weapon in ui.WeaponsCache.Values)
@@ -200,6 +204,7 @@ namespace Bang.Example
 
             Root<InputManager>("InputManager").LargeCarousel = ui.LargeCarousel;
             TutorialScene.Build(view);
+            OnlineScene.Game(view);
             // The board's animated objects: each clip ends by letting the game go on (the clips' animation event)
             var clips = new RuntimeAnimatorController { name = "BoardClips", ClipLength = 0.5f, EndEvents = { "ContinueGame" } };
             foreach (ObjectAnimationEvent animated in view.GetComponentsInChildren<ObjectAnimationEvent>(true))
@@ -226,7 +231,7 @@ namespace Bang.Example
         private static CardItemUI CardItem(Transform slice, SymboleCard symbole)
         {
             var item = Child<CardItemUI>(slice, "CardItem" + symbole);
-            item.ui.ParticleSystems = Children<ParticleSystem>(item, "Particles", 2);
+            item.ui.ParticleSystems = Children<ParticleSystem>(item, "Particles", 3);
             item.gameObject.SetActive(false);
             return item;
         }
@@ -246,7 +251,7 @@ namespace Bang.Example
 
         private static T Root<T>(string name) where T : Component => Own(new GameObject(name).AddComponent<T>());
 
-        private static T Child<T>(Transform parent, string name) where T : Component => (T)Child(parent, name, typeof(T));
+        internal static T Child<T>(Transform parent, string name) where T : Component => (T)Child(parent, name, typeof(T));
 
         private static Component Child(Transform parent, string name, Type type)
         {

@@ -16,6 +16,9 @@ namespace Bang.Example
 {
     public static class Start
     {
+        /// <summary>Whether the game's own log (the logic's and the robots' reasoning) goes to the console while a game runs.</summary>
+        public static bool GameLog;
+
         private static int Seconds(float seconds) => (int)(seconds / EngineLoop.FrameTime) + 1;
 
         /// <summary>Loads the first scene and runs frames until the main menu has played its animation.</summary>
@@ -80,8 +83,9 @@ namespace Bang.Example
                 Press(panel.ui.AddRobotButton);
                 EngineLoop.Run(Seconds(0.6f));
             }
-            if (robotSeat)
-                panel.uiPanel.LocalPlayerSlotUI.ChangePlayerType();
+            // the local slot's type button: the slot shows it for robots only, so a user cannot make the local seat a robot
+            if (robotSeat && !Press(panel.uiPanel.LocalPlayerSlotUI.ui.PlayerTypeIcon.GetComponent<ButtonExtended>()))
+                Console.WriteLine("The local slot's type button is hidden: the local seat stays a user's");
             Console.WriteLine($"Launch: {(panel.ui.LaunchGameButton.interactable ? "on" : "off")}");
             return true;
         }
@@ -93,10 +97,21 @@ namespace Bang.Example
             BangGameplayLogicBase logic = GameplayManager.GameplayLogic;
             int shownEvents = 0;
             var dead = new HashSet<int>();
+            int turns = 0, turnsSaved = 0;
+            bool log = Debug.LogToConsole;
+            Debug.LogToConsole = GameLog;
             bool over = EngineLoop.RunUntil(() =>
             {
                 for (; shownEvents < logic.GameState.Events.Count; shownEvents++)
+                {
                     Console.WriteLine($"  event {shownEvents + 1}: {Describe(logic.GameState.Events[shownEvents])}");
+                    // the local game saves itself when a turn ends, before the next one starts
+                    if (logic.GameState.Events[shownEvents] is StartOfTurnEvent && shownEvents > logic.GameState.PlayerSeats.Count + 1)
+                    {
+                        turns++;
+                        turnsSaved += SavedGames().Length > 0 ? 1 : 0;
+                    }
+                }
                 if (logic.GameState.Events.Count > 1)
                     foreach (var player in logic.GetPlayers().Where(p => p.IsDead && dead.Add(p.Index)))
                         Console.WriteLine($"  dead: player {player.Index} ({player.Role})");
@@ -105,15 +120,37 @@ namespace Bang.Example
                 PlayLocalSeat(view, logic);
                 return false;
             }, maxFrames);
+            Debug.LogToConsole = log;
             if (!over)
             {
                 Console.WriteLine($"No game over after {Time.time:0} s of game time{(EngineLoop.QuitRequested ? " (the application quit)" : "")}; state {logic.State}");
+                GameView.UI board = view.ui;
+                Console.WriteLine($"  board: popup {board.MessagePopup.Visibility}, large carousel {board.LargeCarousel.Visibility} ({board.LargeCarousel.SelectionMode}, {board.LargeCarousel.Cards.Count} cards, canvas {(board.LargeCarouselCanvasGroup.gameObject.activeInHierarchy ? "shown" : "hidden")}), "
+                    + $"apply {(board.ApplyActionButton.gameObject.activeInHierarchy ? "shown" : "hidden")}/{(board.ApplyActionButton.interactable ? "on" : "off")}, end turn {(board.EndTurnButton.gameObject.activeInHierarchy ? "shown" : "hidden")}/{(board.EndTurnButton.interactable ? "on" : "off")}");
                 return false;
             }
             var gameOver = (GameOverEvent)logic.GameState.Events.Last(e => e is GameOverEvent);
             Console.WriteLine($"Game over: {gameOver.GameOverType}");
+            var winnersAlive = new List<Assets.Code.Model.Player>();
+            var winnersDead = new List<Assets.Code.Model.Player>();
+            logic.GetGameOverPlayersLists(gameOver.GameOverType, winnersAlive, winnersDead, new List<Assets.Code.Model.Player>(), new List<Assets.Code.Model.Player>());
+            Console.WriteLine("Winners: " + string.Join(", ", winnersAlive.Concat(winnersDead).Select(p => $"player {p.Index} ({p.Role}{(p.IsDead ? ", dead" : "")})")));
+            EngineLoop.RunUntil(() => view.ui.GameOverPanel.Visibility == Visibility.Visible, Seconds(10));
+            Console.WriteLine($"Saved game: written at {turnsSaved} of {turns} turn changes; {SavedGames().Length} left after the game over panel shows");
+            TurnsSaved = (turnsSaved, turns);
+            Console.WriteLine("Analytics events kept by Amplitude: " + string.Join(", ", Amplitude.Instance.LoggedEvents.GroupBy(e => e.name).Select(g => $"{g.Key} x{g.Count()}")));
             EngineLoop.Run(Seconds(2));
             return true;
+        }
+
+        /// <summary>After a game: at how many of its turn changes a save was there, of how many.</summary>
+        public static (int saved, int turns) TurnsSaved;
+
+        /// <summary>The local game's saves in the data folder.</summary>
+        public static string[] SavedGames()
+        {
+            string folder = System.IO.Path.Combine(Application.persistentDataPath, "RentaBex", "Bang");
+            return System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFiles(folder, "*.sav") : new string[0];
         }
 
         private static string Describe(object e) =>
@@ -129,25 +166,50 @@ namespace Bang.Example
         {
             GameView.UI ui = view.ui;
             TurnPopup popup = ui.MessagePopup;
-            if (popup.Visibility == Visibility.Visible && (Press(popup.ui.OKButtonStartTurn) || Press(popup.ui.OKButton) || Press(popup.ui.YesButton)))
+            if (popup.Visibility == Visibility.Visible && (User("start the turn", popup.ui.OKButtonStartTurn) || User("OK", popup.ui.OKButton) || User("Yes", popup.ui.YesButton)))
                 return;
-            if (ui.LargeCarouselCanvasGroup.gameObject.activeInHierarchy && ui.ApplyActionButton.gameObject.activeInHierarchy)
+            if (ui.LargeCarousel.Visibility == Visibility.Visible && ui.LargeCarouselCanvasGroup.gameObject.activeInHierarchy && ui.ApplyActionButton.gameObject.activeInHierarchy)
             {
                 Carousel carousel = ui.LargeCarousel;
                 bool takeTheHit = carousel.SelectionMode == SelectionMode.LoseLife || (carousel.SelectionMode == SelectionMode.Discard && !carousel.IsSelectionMandatory);
-                if (!takeTheHit && carousel.Cards.Count > 0 && !carousel.Cards.Any(c => c.IsHighlighted))
-                    carousel.Cards[0].Highlight();
-                Press(ui.ApplyActionButton);
+                // the user's clicks on the first cards offered, as InputManager handles a click on a card of the carousel
+                if (!takeTheHit)
+                    foreach (CardUI card in carousel.Cards.Where(c => !c.IsHighlighted).Take(carousel.QuantityCardsToSelect - carousel.Cards.Count(c => c.IsHighlighted)).ToList())
+                    {
+                        card.Highlight();
+                        carousel.ChangeCardHiglighting(card);
+                    }
+                string chosen = string.Join(", ", carousel.Cards.Where(c => c.IsHighlighted).Select(c => c.Card.DataCard.name));
+                User(takeTheHit || chosen.Length == 0 ? $"{carousel.SelectionMode}: take the hit" : $"{carousel.SelectionMode}: choose {chosen}", ui.ApplyActionButton);
                 return;
             }
             PlayerUI inRange = ui.PlayersUI.FirstOrDefault(p => p.IsInRange && p.Player != null);
             if (logic.State == BangStates.ChoosePlayer && inRange != null)
             {
+                Console.WriteLine($"  user: pick player {inRange.Player.Index}");
                 view.PickPlayer(inRange);
                 return;
             }
-            if (logic.State == BangStates.MainTurn && logic.CurrentPlayer != null && logic.CurrentPlayer.IsLocalPlayer)
-                Press(ui.EndTurnButton);
+            // the user ends the turn once the board has settled (a user's half second)
+            if (logic.State == BangStates.MainTurn && logic.CurrentPlayer != null && logic.CurrentPlayer.IsLocalPlayer && ui.LargeCarousel.Visibility == Visibility.Hidden)
+            {
+                if (_mainTurnSince < 0)
+                    _mainTurnSince = Time.time;
+                if (Time.time - _mainTurnSince >= 0.5f && User("end the turn", ui.EndTurnButton))
+                    _mainTurnSince = -1;
+            }
+            else
+                _mainTurnSince = -1;
+        }
+
+        private static float _mainTurnSince = -1;
+
+        private static bool User(string what, ButtonExtended button)
+        {
+            if (!Press(button))
+                return false;
+            Console.WriteLine("  user: " + what);
+            return true;
         }
     }
 }

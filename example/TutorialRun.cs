@@ -14,6 +14,7 @@ namespace Bang.Example
     public static class TutorialRun
     {
         private static int pressedNext = -1;
+        private static bool released;
 
         private static int Seconds(float seconds) => (int)(seconds / EngineLoop.FrameTime) + 1;
 
@@ -24,6 +25,7 @@ namespace Bang.Example
             if (!EngineLoop.RunUntil(() => TutorialManager.Instance != null && GameplayManager.GameplayLogic != null && Tools.IsSceneLoaded(GameView.SceneName), Seconds(20)))
                 return false;
             TutorialManager tutorial = TutorialManager.Instance;
+            pressedNext = -1;
             int shown = -1;
             bool left = false;
             bool done = EngineLoop.RunUntil(() =>
@@ -35,6 +37,7 @@ namespace Bang.Example
                 if (tutorial.CurrentStep != shown)
                 {
                     shown = tutorial.CurrentStep;
+                    released = false;
                     DataTutorial.TutorialStep step = tutorial.DataTutorial.Steps[shown];
                     string text = tutorial.ui.TutorialPopup.gameObject.activeSelf ? tutorial.ui.TutorialPopup.uiStandard.MessageText.text : "-";
                     Console.WriteLine($"Tutorial step {shown + 1}/{tutorial.DataTutorial.Steps.Count}: {step.Tuto_KEY} \"{text}\"");
@@ -64,7 +67,6 @@ namespace Bang.Example
                 pressedNext = tutorial.CurrentStep;
                 return;
             }
-            if (Environment.GetEnvironmentVariable("T9DEBUG") != null) Console.WriteLine($"dbg next={tutorial.ui.NextStepButton.gameObject.activeInHierarchy}/{tutorial.ui.NextStepButton.IsInteractable()} state={logic.State} cur={logic.CurrentPlayer?.Index}");
             // The game's own prompts while the robots play (a robot's shot: take the hit)
             if (ui.MessagePopup.gameObject.activeInHierarchy && (Press("OK", ui.MessagePopup.ui.OKButtonStartTurn) || Press("OK", ui.MessagePopup.ui.OKButton)))
                 return;
@@ -101,7 +103,7 @@ namespace Bang.Example
                     break;
                 case "TUTO_131_PUTREMINGTON":
                 case "TUTO_241_PUTBEER":
-                    Release(view, null);
+                    Release(view, view.CurrentPlayerUI);
                     break;
                 case "TUTO_180_PUTBANG":
                 case "TUTO_260_PUTJAIL":
@@ -127,7 +129,8 @@ namespace Bang.Example
                     Press("Close", ui.CloseLargeCarouselButton);
                     break;
                 case "TUTO_350_CONTINUEGAME":
-                    Press("Main menu", tutorial.ui.MainMenuButton);
+                    if (pressedNext != tutorial.CurrentStep && Press("Main menu", tutorial.ui.MainMenuButton))
+                        pressedNext = tutorial.CurrentStep;
                     break;
             }
         }
@@ -153,13 +156,14 @@ namespace Bang.Example
             InputManager.Instance.StartCoroutine(tutorial.GameEventTriggered(GameEvents.CardSelected));
         }
 
-        /// <summary>The card let go over a player's slice (or over the board).</summary>
+        /// <summary>The card let go over a player's slice (one's own for a card kept in front of one or drunk).</summary>
         private static void Release(GameView view, PlayerUI target)
         {
-            if (InputManager.Instance.CurrentCard == null || InputManager.Instance.CurrentCard.Status != CardUIStatus.Selected)
+            if (released || InputManager.Instance.CurrentCard == null || InputManager.Instance.CurrentCard.Status != CardUIStatus.Selected)
                 return;
-            Console.WriteLine(target != null ? $"  the user lets the card go on player {target.Player.Index}" : "  the user lets the card go on the board");
-            target?.SetHighlighted();
+            released = true;
+            Console.WriteLine($"  the user lets the card go on player {target.Player.Index}");
+            target.SetHighlighted();
             view.PutCard();
         }
     }

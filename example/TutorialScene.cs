@@ -44,6 +44,7 @@ namespace Bang.Example
             ui.SkipTutorialButton = Child<ButtonExtended>(tutorial.transform, "SkipTutorialButton");
             ui.GraphicRaycastFilter = Child<GraphicsRaycastFilter>(tutorial.transform, "GraphicRaycastFilter");
             ui.TextLocalize = ui.TutorialPopup.uiStandard.MessageText.gameObject.AddComponent<Localize>();
+            ui.Finger.gameObject.AddComponent<Image>();
             ui.HandFollowTarget = ui.Finger.gameObject.AddComponent<FollowTarget>();
             ui.HandFollowTarget.enabled = false;
             ui.Arrows = Enumerable.Range(0, 3).Select(i => Child<Image>(tutorial.transform, "Arrow" + i)).ToList();

@@ -232,7 +232,8 @@ namespace Bang.Tests
         public void UnreachableSignInServiceShowsNoNetwork()
         {
             AccountManagementView view = StartAccountManagement();
-            NordadexNetManager.Instance.RestAPI.BaseAddress = "http://127.0.0.1:" + FreePort();
+            // A host that this machine does not find on the network (a reserved name that never resolves).
+            NordadexNetManager.Instance.RestAPI.BaseAddress = "http://nohost.invalid:" + FreePort();
 
             view.ShowAccountManagement();
 

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
+using Assets.Code.Domain.Events;
+using Assets.Code.Domain.Player;
 using Assets.Code.Manager;
 using Assets.Code.Model.Persistence;
 using Assets.Code.View;
@@ -8,6 +12,8 @@ using com.zenmerix.async;
 using GameServer;
 using RentaBex.Bang.Domain;
 using RentaBex.Bang.Logic;
+using RentaBex.Bang.Logic.Gameplay;
+using RentaBex.WelviNor.Plugin.Manager;
 using RentaBex.WelviNor.Plugin.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -63,14 +69,15 @@ namespace Bang.Tests
             return true;
         }
 
-        /// <summary>A player connected, signed in with a name and in the lobby.</summary>
-        private Client SignIn(string name)
+        /// <summary>A player connected, signed in with a name and in the lobby (by default on a connection of its own).</summary>
+        private Client SignIn(string name, ServerConnection connection = null, BangPersistence persistence = null)
         {
             Client client = new Client
             {
-                Connection = new ServerConnection { ServerAddress = "127.0.0.1:" + _server.Port },
-                Persistence = new BangPersistence(),
+                Connection = connection ?? new ServerConnection(),
+                Persistence = persistence ?? new BangPersistence(),
             };
+            client.Connection.ServerAddress = "127.0.0.1:" + _server.Port;
             _clients.Add(client);
             AuthenticationLogic authentication = new AuthenticationLogic(client.Connection, client.Persistence);
             authentication.ConnectedToServerEvent += () => authentication.AuthenticateUser(name, string.Empty);
@@ -212,6 +219,58 @@ namespace Bang.Tests
             Assert.Equal(2, report.active_player);
             Assert.Equal(new[] { 2, 1 }, bob.Connection.DeseralizeData<BangGameState>(report.configuration.data).NextPlayers);
             Assert.Equal(BangMessageType.NextPlayer, message.MessageType);
+        }
+
+        [Fact]
+        public void StartedGameOpensInTheGameViewOnTheDistantLogicAtTheFirstPlayersTurn()
+        {
+            // Alice plays on this device (the game's own connection and persistence); Bob on a connection of his own.
+            PersistenceManager.Persistence = new BangPersistence();
+            Client alice = SignIn("Alice", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
+            Client bob = SignIn("Bob");
+            new GameObject("LoadingCanvas").AddComponent<Canvas>().gameObject.AddComponent<LoadingView>();
+            SceneManager.SceneTable[GameView.SceneName] = () =>
+            {
+                new GameObject("DebugManager").AddComponent<DebugManager>();
+                new GameObject("GameView").AddComponent<GameView>();
+            };
+            GameplayManager.GameplayLogic = null;
+            // The game as OnlineCreateGamePanel.CreateGame makes it, Bob's seat first to play.
+            List<PlayerParameter> parameters = new List<PlayerParameter>
+            {
+                new PlayerParameter(null, string.Empty, PlayerType.Human),
+                new PlayerParameter(null, string.Empty, PlayerType.EmptySlot),
+            };
+            BangGameState state = new BangGameState();
+            state.PlayerSeats.AddRange(parameters.Select((p, i) => p.ToPlayerSeat(i + 1)));
+            state.Events.Add(new GameInitializationEvent(1, parameters, 42));
+            state.Events.Add(new DrawCardEvent(1, 4, null));
+            state.Events.Add(new DrawCardEvent(2, 4, null));
+            state.NextPlayers.AddRange(new[] { 2, 1 });
+            GameConfiguration configuration = new GameConfiguration
+            {
+                min_players = 2,
+                max_players = 2,
+                timeout = 1800,
+                game_mode = GameConfiguration.GameMode.Asynchronous,
+                first_player = 2,
+                data = alice.Connection.SeralizeData(state),
+            };
+            alice.Lobby.CreateOnlineGame(configuration, string.Empty);
+            Assert.True(WaitFor(() => alice.Persistence.CurrentGameDetails != null));
+
+            bob.Lobby.JoinGame(Listed(bob, alice.Persistence.CurrentGameDetails.game_id));
+
+            Assert.True(WaitFor(() => GameplayManager.GameplayLogic != null && GameplayManager.GameplayLogic.State == BangStates.InGame
+                && GameplayManager.GameplayLogic.CurrentPlayer != null));
+            BangDistantGameplayLogic logic = Assert.IsType<BangDistantGameplayLogic>(GameplayManager.GameplayLogic);
+            Assert.Equal(1, logic.LocalPlayer.Index);
+            Assert.Equal(2, logic.CurrentPlayer.Index);
+            Assert.Equal(2, logic.MainPlayer.Index);
+            Assert.Equal(new[] { "Alice", "Bob" }, logic.GameState.PlayerSeats.Select(s => s.Name));
+            // The game's connection is shared with the next tests: the logics stop following it.
+            logic.Dispose();
+            alice.Lobby.Dispose();
         }
 
         [Fact]

@@ -86,6 +86,27 @@ namespace Bang.Tests
         }
 
         [Fact]
+        public void AfterLosingItsOwnDuelThePlayerAimsItsNextCardAtThePlayerItChose()
+        {
+            Launch(4, 11, "DUEL", "JAIL", "STAGECOACH", "BEER", "BANG", "BEER", "PANIC", "MUSTANG",
+                "GATLING", "SALOON", "WELLS_FARGO", "GENERAL_STORE", "INDIANS", "INDIANS", "DUEL", "DUEL");
+
+            // seat 2 answers the Duel with a Bang!, seat 1 has none and loses a life: the Duel is over
+            _logic.CreateEventPlayCardOnPlayer(2, InHand(1, "DUEL"), true);
+            _logic.CreateEventTurnEnded(1, 0, new[] { 2 });
+            Turn(2);
+            _logic.CreateEventDiscardCard(InHand(2, "BANG"), 2);
+            _logic.CreateEventTurnEnded(1, 0, new[] { 1 });
+            Turn(1);
+            _logic.CreateEventPlayerChangeLife(1, -1);
+            _logic.CreateEventEndOfAction();
+
+            _logic.CreateEventPlayCardOnPlayer(3, InHand(1, "JAIL"), false);
+            Assert.True(_logic.GetPlayer(3).IsTargetPlayer);
+            Assert.False(_logic.GetPlayer(1).IsTargetPlayer);
+        }
+
+        [Fact]
         public void BangCannotReachAPlayerOutOfRange()
         {
             Launch(5, 11, "BANG", "SCHOFIELD", "STAGECOACH", "BEER", "MUSTANG", "BEER", "BEER", "BEER");

@@ -1,10 +1,13 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Linq;
+using Assets.Code.Domain.Events;
 using Assets.Code.Manager;
 using Assets.Code.Model.Persistence;
 using Assets.Code.View;
 using Bang.Example;
+using RentaBex.Bang.Logic.Gameplay;
 using RentaBex.WelviNor.Plugin.Manager;
 using I2.Loc;
 using UnityEngine;
@@ -54,6 +57,31 @@ namespace Bang.Tests
 
             Assert.True(Start.Press(panel.ui.AddRobotButton));
             Assert.True(panel.ui.LaunchGameButton.interactable);
+        }
+
+        /// <summary>
+        /// Solo with three robots and a seed; the user's seat is played with the board's buttons. The game ends with winners,
+        /// it was saved at each turn change and the save is gone at game over, and the match reached the analytics.
+        /// </summary>
+        [Fact]
+        public void SeededLocalGameAgainstRobotsReachesGameOverWithAWinner()
+        {
+            Assert.True(Start.Boot());
+
+            Assert.True(Start.PlaySolo(4, 1, false));
+
+            BangGameplayLogicBase logic = GameplayManager.GameplayLogic;
+            var gameOver = (GameOverEvent)logic.GameState.Events.Last(e => e is GameOverEvent);
+            var winnersAlive = new List<Assets.Code.Model.Player>();
+            var winnersDead = new List<Assets.Code.Model.Player>();
+            logic.GetGameOverPlayersLists(gameOver.GameOverType, winnersAlive, winnersDead, new List<Assets.Code.Model.Player>(), new List<Assets.Code.Model.Player>());
+            Assert.NotEmpty(winnersAlive.Concat(winnersDead));
+            Assert.Contains(logic.GetPlayers(), p => p.IsDead);
+            Assert.Contains(logic.GameState.Events, e => e is TurnEndedEvent && e.PlayerLocalID == 1);
+            Assert.True(Start.TurnsSaved.turns > 0);
+            Assert.Equal(Start.TurnsSaved.turns, Start.TurnsSaved.saved);
+            Assert.Empty(Start.SavedGames());
+            Assert.Contains(Amplitude.Instance.LoggedEvents, e => e.name == "MATCH_STOP");
         }
 
         [Fact]

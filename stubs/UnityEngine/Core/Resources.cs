@@ -83,6 +83,7 @@ namespace UnityEngine
         private sealed class AssetReader
         {
             private readonly List<(object target, MemberInfo member, GameObject root, string path)> _references = new List<(object, MemberInfo, GameObject, string)>();
+            private readonly List<(IDictionary dict, object key, Type type, GameObject root, string path)> _entryReferences = new List<(IDictionary, object, Type, GameObject, string)>();
             private string _path;
 
             public AssetReader(string path)
@@ -153,7 +154,13 @@ namespace UnityEngine
                     var dict = (IDictionary)Activator.CreateInstance(actual);
                     Type[] args = actual.GetGenericArguments();
                     foreach (JsonProperty p in e.EnumerateObject())
-                        dict[ReadKey(p.Name, args[0])] = Read(p.Value, args[1], root);
+                    {
+                        object value = Read(p.Value, args[1], root);
+                        if (value is PendingReference pending)
+                            _entryReferences.Add((dict, ReadKey(p.Name, args[0]), args[1], root, pending.Path));
+                        else
+                            dict[ReadKey(p.Name, args[0])] = value;
+                    }
                     return dict;
                 }
                 if (actual == typeof(GameObject))
@@ -220,6 +227,11 @@ namespace UnityEngine
                     Transform found = path == "" ? root.transform : root.transform.Find(path);
                     object value = found == null ? null : memberType == typeof(GameObject) ? found.gameObject : (object)found.gameObject.GetComponent(memberType);
                     Set(target, member, value);
+                }
+                foreach (var (dict, key, type, root, path) in _entryReferences)
+                {
+                    Transform found = root.transform.Find(path);
+                    dict[key] = found == null ? null : type == typeof(GameObject) ? found.gameObject : (object)found.gameObject.GetComponent(type);
                 }
             }
 

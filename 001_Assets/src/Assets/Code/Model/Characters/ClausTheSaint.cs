@@ -13,7 +13,7 @@ namespace Assets.Code.Model.Characters
 
             yield return GameViewManager.GameView.ShowCarousels();
 
-            for (int i = 0; i < GameplayManager.GameplayLogic.GameState.PlayerSeats.Count; ++i)
+            for (int i = 1; i <= GameplayManager.GameplayLogic.GameState.PlayerSeats.Count; ++i)
             {
                 int cardCount = (player.Index == i) ? 2 : 1;
                 GameplayManager.GameplayLogic.CreateEventDrawCards(i, cardCount);

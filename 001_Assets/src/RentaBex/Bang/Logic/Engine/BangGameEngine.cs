@@ -384,7 +384,7 @@ namespace RentaBex.Bang.Logic.Engine
                     indexTargetPlayer = playCardOnPlayerEvent.TargetPlayerLocalID;
                 }
             }
-            if (lastTurnEnded?.NeedResponseOfOtherPlayers?.Length > 0)
+            if (lastTurnEnded?.NeedResponseOfOtherPlayers?.Length > 0 && gameState.Events.IndexOf(lastTurnEnded) > gameState.Events.IndexOf(c.CurrentPlayedCardEvent))
             {
                 indexTargetPlayer = lastTurnEnded.NeedResponseOfOtherPlayers[0];
             }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using System.Net.Http;
+using System.Net;
 using System.Threading.Tasks;
 using RentaBex.WelviNor.Plugin.Manager;
 
@@ -9,15 +9,14 @@ namespace RentaBex.CrossPromo.Plugin.Utils
     /// <summary>Checks that the network can be reached before a web action, then calls back.</summary>
     public static class WebChecker
     {
-        private static readonly HttpClient HttpClient = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
-
-        /// <summary>Asks the sign-in service's machine (RestAPI.BaseAddress): any answer means the network is there.</summary>
+        /// <summary>Asks this machine whether it finds the sign-in service's host (RestAPI.BaseAddress) on the network; the service itself need not run.</summary>
         public static IEnumerator WebRequest(Action successCallback, Action errorCallback = null)
         {
-            Task<HttpResponseMessage> request = HttpClient.GetAsync(NordadexNetManager.Instance.RestAPI.BaseAddress);
-            while (!request.IsCompleted)
+            yield return null;
+            Task<IPAddress[]> lookup = Dns.GetHostAddressesAsync(new Uri(NordadexNetManager.Instance.RestAPI.BaseAddress).DnsSafeHost);
+            while (!lookup.IsCompleted)
                 yield return null;
-            if (request.Status == TaskStatus.RanToCompletion)
+            if (lookup.Status == TaskStatus.RanToCompletion && lookup.Result.Length > 0)
                 successCallback?.Invoke();
             else
                 errorCallback?.Invoke();

@@ -132,11 +132,11 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
                 _isGameStarted = true;
                 _owner.GameState = gameState;
                 _owner.GameStart();
-                _owner.RefreshGameStatus(statusReport);
                 if (gameState.NextPlayers.Count > 0)
                 {
                     _owner.UpdateNextPlayer(gameState.NextPlayers, false);
                 }
+                _owner.RefreshGameStatus(statusReport);
                 return;
             }
 

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Assets.Code.Model.Persistence;
 using Assets.Code.View;
 using GameServer;
@@ -60,31 +56,6 @@ namespace Bang.Tests
             _restartedServer?.Stop();
             EngineLoop.FrameTime = 1f / 30f;
             _service.Dispose();
-        }
-
-        private static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        /// <summary>Runs frames until the condition holds, five seconds (wall time) at most: the services answer on their own threads.</summary>
-        private static bool WaitFor(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (watch.ElapsedMilliseconds > 5000)
-                {
-                    return false;
-                }
-                EngineLoop.Frame();
-                Thread.Sleep(2);
-            }
-            return true;
         }
 
         private static bool Shown(Popup popup)

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Assets.Code.Domain.Events;
 using Assets.Code.Domain.Player;
 using Assets.Code.Manager;
@@ -51,22 +49,6 @@ namespace Bang.Tests
             _clients.ForEach(client => client.Connection.Transport = null);
             _server.Stop();
             SceneManager.SceneTable.Remove(GameView.SceneName);
-        }
-
-        /// <summary>Runs frames until the condition holds, five seconds (wall time) at most: the server answers on its own threads.</summary>
-        private static bool WaitFor(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (watch.ElapsedMilliseconds > 5000)
-                {
-                    return false;
-                }
-                EngineLoop.Frame();
-                Thread.Sleep(2);
-            }
-            return true;
         }
 
         /// <summary>A player connected, signed in with a name and in the lobby (by default on a connection of its own).</summary>
@@ -221,8 +203,8 @@ namespace Bang.Tests
             Assert.Equal(BangMessageType.NextPlayer, message.MessageType);
         }
 
-        [Fact]
-        public void StartedGameOpensInTheGameViewOnTheDistantLogicAtTheFirstPlayersTurn()
+        /// <summary>Alice's game with Bob open in the game view of this device, at Bob's turn: Alice's logic.</summary>
+        private BangDistantGameplayLogic BobsTurnOnThisDevice(out Client alicesClient, out Client bobsClient)
         {
             // Alice plays on this device (the game's own connection and persistence); Bob on a connection of his own.
             PersistenceManager.Persistence = new BangPersistence();
@@ -263,12 +245,41 @@ namespace Bang.Tests
 
             Assert.True(WaitFor(() => GameplayManager.GameplayLogic != null && GameplayManager.GameplayLogic.State == BangStates.InGame
                 && GameplayManager.GameplayLogic.CurrentPlayer != null));
-            BangDistantGameplayLogic logic = Assert.IsType<BangDistantGameplayLogic>(GameplayManager.GameplayLogic);
+            alicesClient = alice;
+            bobsClient = bob;
+            return Assert.IsType<BangDistantGameplayLogic>(GameplayManager.GameplayLogic);
+        }
+
+        [Fact]
+        public void StartedGameOpensInTheGameViewOnTheDistantLogicAtTheFirstPlayersTurn()
+        {
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out _);
+
             Assert.Equal(1, logic.LocalPlayer.Index);
             Assert.Equal(2, logic.CurrentPlayer.Index);
             Assert.Equal(2, logic.MainPlayer.Index);
             Assert.Equal(new[] { "Alice", "Bob" }, logic.GameState.PlayerSeats.Select(s => s.Name));
             // The game's connection is shared with the next tests: the logics stop following it.
+            logic.Dispose();
+            alice.Lobby.Dispose();
+        }
+
+        [Fact]
+        public void CommitOfTheOtherPlayerBeforeItsMessageLeavesTheStateAsItIs()
+        {
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob);
+            int eventCount = logic.GameState.Events.Count;
+            // Bob ends his turn: his commit reaches Alice before his NextPlayer message.
+            BangGameState state = bob.Connection.DeseralizeData<BangGameState>(alice.Persistence.CurrentGameDetails.configuration.data);
+            state.Events.Add(new StartOfTurnEvent(2));
+            state.Events.Add(new TurnEndedEvent(2, -1, -1, null));
+            state.NextPlayers = new List<int> { 1, 2 };
+
+            bob.Connection.CommitActionRequest(alice.Persistence.CurrentGameDetails.game_id, state);
+
+            Assert.True(WaitFor(() => ((StatusReport)alice.Persistence.CurrentGameDetails).active_player == 1));
+            Assert.Equal(eventCount, logic.GameState.Events.Count);
+            Assert.Equal(2, logic.CurrentPlayer.Index);
             logic.Dispose();
             alice.Lobby.Dispose();
         }

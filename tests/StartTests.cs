@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Linq;
 using Assets.Code.Domain.Events;
 using Assets.Code.Manager;
@@ -8,7 +7,6 @@ using Assets.Code.Model.Persistence;
 using Assets.Code.View;
 using Bang.Example;
 using RentaBex.Bang.Logic.Gameplay;
-using RentaBex.WelviNor.Plugin.Manager;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,17 +15,11 @@ using Xunit;
 namespace Bang.Tests
 {
     /// <summary>The start: the scenes of the example's table, booted and pressed as a user would.</summary>
-    public class StartTests : GameTest, System.IDisposable
+    public class StartTests : GameTest
     {
         public StartTests()
         {
             Scenes.Register();
-        }
-
-        /// <summary>The menu's account view subscribed to the one connection manager; the next test starts as a new player would, with a new one.</summary>
-        public void Dispose()
-        {
-            typeof(NordadexNetManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         [Fact]

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Manager;
 using Assets.Code.View;
@@ -27,22 +24,12 @@ namespace Bang.Tests
             NordadexNetManager.Instance.RestAPI.BaseAddress = _service.BaseAddress;
             Scenes.Register();
             Assert.True(Start.Boot());
-            Assert.True(EngineLoop.RunUntil(() => AnalyticsManager.Instance.AnalyticsData != null, 300));
+            Assert.True(WaitFor(() => AnalyticsManager.Instance.AnalyticsData != null));
         }
 
         public void Dispose()
         {
-            typeof(NordadexNetManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             _service.Dispose();
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static List<(string step, string status)> TutorialSteps() =>

@@ -79,6 +79,12 @@ namespace GameServer
                 ClientSession session = new ClientSession(client);
                 lock (_lock)
                 {
+                    // Accepted while Stop closed the others: closed too.
+                    if (_stopped)
+                    {
+                        session.Close();
+                        return;
+                    }
                     _sessions.Add(session);
                 }
                 new Thread(() => ReadLoop(session)) { IsBackground = true, Name = "GameServer client" }.Start();
@@ -100,6 +106,11 @@ namespace GameServer
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException)
             {
+            }
+            catch (Exception e)
+            {
+                // A request that the stand-in cannot handle closes its link, not the process that hosts the server.
+                Console.WriteLine("GameServer - " + e);
             }
             lock (_lock)
             {

@@ -32,6 +32,8 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
 
         private bool _isGameStarted;
 
+        private bool _isReconnected;
+
         public DistantGameplayComponent(ServerConnection serverConnection, IPersistence<TGameState> persistence,
             IDistantGameplayLogic<TGameState, TGameEngine, TMessage> owner)
         {
@@ -59,6 +61,7 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
             _serverConnection.PlayerJoinedEvent += ServerConnection_PlayerJoinedEvent;
             _serverConnection.PlayerTimeoutEvent += ServerConnection_PlayerTimeoutEvent;
             _serverConnection.GameAbortedEvent += ServerConnection_GameAbortedEvent;
+            _serverConnection.ReconnectedToServerEvent += ServerConnection_ReconnectedToServerEvent;
 
             _serverConnection.SetGameLogicInitialized(true);
         }
@@ -100,6 +103,7 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
             _serverConnection.PlayerJoinedEvent -= ServerConnection_PlayerJoinedEvent;
             _serverConnection.PlayerTimeoutEvent -= ServerConnection_PlayerTimeoutEvent;
             _serverConnection.GameAbortedEvent -= ServerConnection_GameAbortedEvent;
+            _serverConnection.ReconnectedToServerEvent -= ServerConnection_ReconnectedToServerEvent;
 
             _serverConnection.SetGameLogicInitialized(false);
         }
@@ -142,11 +146,19 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
 
             _owner.RefreshGameStatus(statusReport);
 
-            // The server has actions that this device missed (it was disconnected): catch up.
-            if (gameState != null && _owner.GameState != null && gameState.Events.Count > _owner.GameState.Events.Count)
+            // The first report after a reconnection has the actions that this device missed: catch up. In play, the
+            // others' commits come before their messages: these bring the actions.
+            bool isReconnected = _isReconnected;
+            _isReconnected = false;
+            if (isReconnected && gameState != null && _owner.GameState != null && gameState.Events.Count > _owner.GameState.Events.Count)
             {
                 _owner.ReplaceGameState(gameState, true);
             }
+        }
+
+        private void ServerConnection_ReconnectedToServerEvent()
+        {
+            _isReconnected = true;
         }
 
         private void ServerConnection_ClientDataEvent(ClientDataRequest clientDataRequest)

@@ -198,6 +198,8 @@ namespace Bang.Example
             ui.MessagePopup.ui.NoButton.Pressed.AddListener(view.QuestionButtonNo);
             ui.MessagePopup.ui.OKButton.Pressed.AddListener(view.StartTurn);
             ui.GameOverExitButton.Pressed.AddListener(view.ExitGame);
+            // the winners' banner: a tap on it goes on to the players' posters and the exit
+            ui.WinnersCanvasGroup.gameObject.AddComponent<ButtonExtended>().Pressed.AddListener(view.StartTurn);
             foreach (Component hidden in new Component[] { ui.MessagePopup, ui.GameOverPanel, ui.GameOverExitButton, ui.PlayerTabsPanel, ui.LargeCarouselCanvasGroup,
                 ui.ApplyActionButton, ui.CloseLargeCarouselButton, ui.TurnInformationPanel, ui.CardInformationPanel, ui.BackBanner, ui.SlotMachineCanvasGroup })
                 hidden.gameObject.SetActive(false);

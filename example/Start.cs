@@ -136,7 +136,8 @@ namespace Bang.Example
             logic.GetGameOverPlayersLists(gameOver.GameOverType, winnersAlive, winnersDead, new List<Assets.Code.Model.Player>(), new List<Assets.Code.Model.Player>());
             Console.WriteLine("Winners: " + string.Join(", ", winnersAlive.Concat(winnersDead).Select(p => $"player {p.Index} ({p.Role}{(p.IsDead ? ", dead" : "")})")));
             EngineLoop.RunUntil(() => view.ui.GameOverPanel.Visibility == Visibility.Visible, Seconds(10));
-            Console.WriteLine($"Saved game: written at {turnsSaved} of {turns} turn changes; {SavedGames().Length} left after the game over panel shows");
+            if (logic is BangLocalGameplayLogic)
+                Console.WriteLine($"Saved game: written at {turnsSaved} of {turns} turn changes; {SavedGames().Length} left after the game over panel shows");
             TurnsSaved = (turnsSaved, turns);
             Console.WriteLine("Analytics events kept by Amplitude: " + string.Join(", ", Amplitude.Instance.LoggedEvents.GroupBy(e => e.name).Select(g => $"{g.Key} x{g.Count()}")));
             EngineLoop.Run(Seconds(2));
@@ -195,7 +196,18 @@ namespace Bang.Example
             {
                 if (_mainTurnSince < 0)
                     _mainTurnSince = Time.time;
-                if (Time.time - _mainTurnSince >= 0.5f && User("end the turn", ui.EndTurnButton))
+                if (Time.time - _mainTurnSince < 0.5f)
+                    return;
+                // a Bang! at the first player in range, dragged from the hand as in the tutorial; else the end of the turn
+                CardUI bang = view.CurrentPlayerUI.CarouselInHand.Cards.Find(c => c.Card.DataCard == DataManager.Instance.BangDataCard && c.Card.IsAvailable);
+                Assets.Code.Model.Player target = bang != null ? logic.GetPlayersInRange(bang.Card).FirstOrDefault() : null;
+                if (target != null)
+                {
+                    TutorialRun.Drag(TutorialManager.Instance, bang, false);
+                    TutorialRun.Release(view, ui.PlayersUI.Find(p => p.Player != null && p.Player.Index == target.Index));
+                    _mainTurnSince = -1;
+                }
+                else if (User("end the turn", ui.EndTurnButton))
                     _mainTurnSince = -1;
             }
             else

@@ -144,10 +144,11 @@ namespace Bang.Example
         }
 
         /// <summary>The drag of a card up from the cards shown, as InputManager turns it into calls.</summary>
-        private static void Drag(TutorialManager tutorial, CardUI card, bool fromLargeCarousel)
+        internal static void Drag(TutorialManager tutorial, CardUI card, bool fromLargeCarousel)
         {
             if (card == null || !card.Card.IsAvailable || card.Status == CardUIStatus.Selected)
                 return;
+            released = false;
             Console.WriteLine($"  the user drags the {card.Card.DataCard.name}");
             InputManager.Instance.CurrentCard = card;
             card.ChangeStatus(CardUIStatus.Selected);
@@ -157,7 +158,7 @@ namespace Bang.Example
         }
 
         /// <summary>The card let go over a player's slice (one's own for a card kept in front of one or drunk).</summary>
-        private static void Release(GameView view, PlayerUI target)
+        internal static void Release(GameView view, PlayerUI target)
         {
             if (released || InputManager.Instance.CurrentCard == null || InputManager.Instance.CurrentCard.Status != CardUIStatus.Selected)
                 return;

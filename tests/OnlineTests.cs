@@ -285,6 +285,25 @@ namespace Bang.Tests
         }
 
         [Fact]
+        public void GameOverOfTheOtherPlayerBringsItsLastStateAndTheOutcomeHere()
+        {
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob);
+            long gameId = alice.Persistence.CurrentGameDetails.game_id;
+            // Bob's turn ends the game: his last state goes with the outcome, with no commit or message of it before.
+            BangGameState state = bob.Connection.DeseralizeData<BangGameState>(alice.Persistence.CurrentGameDetails.configuration.data);
+            state.Events.Add(new StartOfTurnEvent(2));
+            state.Events.Add(new GameOverEvent(2, GameOverType.Outlaw, 0));
+
+            bob.Connection.GameOverRequest(gameId, new List<Tuple<int, int>> { Tuple.Create(2, 2), Tuple.Create(1, 1) }, state, false);
+
+            Assert.True(WaitFor(() => logic.State == BangStates.GameOutcome));
+            Assert.Equal(state.Events.Count, logic.GameState.Events.Count);
+            Assert.Equal(GameStatus.OVER, ((StatusReport)alice.Persistence.CurrentGameDetails).status);
+            logic.Dispose();
+            alice.Lobby.Dispose();
+        }
+
+        [Fact]
         public void LostServerDisconnectsTheClient()
         {
             Client alice = SignIn("Alice");

@@ -384,7 +384,7 @@ namespace GameServer
             game.Report.configuration.data = gameOver.data ?? game.Report.configuration.data;
             game.Report.outcome_not_seen = game.Players.Where(p => !p.is_bot).Select(p => p.id).ToList();
             Console.WriteLine("GameServer - game " + game.Id + " over: " + string.Join(", ", gameOver.player_ids.Select((id, i) => "seat " + id + " score " + gameOver.scores.ElementAtOrDefault(i))));
-            SendReport(game, session);
+            SendReport(game, null);
         }
 
         /// <summary>The player is out of the game: the server plays the seat from now on (is_bot), and its players are told.</summary>

@@ -34,6 +34,8 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
 
         private bool _isReconnected;
 
+        private bool _isGameOver;
+
         public DistantGameplayComponent(ServerConnection serverConnection, IPersistence<TGameState> persistence,
             IDistantGameplayLogic<TGameState, TGameEngine, TMessage> owner)
         {
@@ -153,6 +155,16 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
             if (isReconnected && gameState != null && _owner.GameState != null && gameState.Events.Count > _owner.GameState.Events.Count)
             {
                 _owner.ReplaceGameState(gameState, true);
+            }
+            // The game over reported (to each device, the one that ended it included): the state that ends it, then its outcome.
+            else if (statusReport.status == GameStatus.OVER && !_isGameOver && gameState != null && _owner.GameState != null)
+            {
+                _isGameOver = true;
+                if (gameState.Events.Count > _owner.GameState.Events.Count)
+                {
+                    _owner.ReplaceGameState(gameState, false);
+                }
+                _owner.UpdateNextPlayer(gameState.NextPlayers, false);
             }
         }
 

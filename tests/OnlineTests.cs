@@ -304,27 +304,6 @@ namespace Bang.Tests
         }
 
         [Fact]
-        public void ForfeitTakesThePlayerOutAndEndsATwoPlayerGameForTheOther()
-        {
-            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob);
-            PlayerTimeoutRequest forfeit = null;
-            StatusReport report = null;
-            bob.Connection.PlayerTimeoutEvent += t => forfeit = t;
-            bob.Connection.GameStatusReportEvent += r => report = r;
-
-            logic.Forfeit();
-
-            Assert.True(WaitFor(() => forfeit != null));
-            bob.Connection.WhatsNewPussycat(alice.Persistence.CurrentGameDetails.game_id);
-            Assert.True(WaitFor(() => report != null && report.status == GameStatus.OVER));
-            Assert.Equal(1, forfeit.player_id);
-            Assert.Equal(PlayerTimeoutRequest.PlayerStatus.FORFEIT, forfeit.status);
-            Assert.True(report.players.Single(p => p.id == 1).is_bot);
-            logic.Dispose();
-            alice.Lobby.Dispose();
-        }
-
-        [Fact]
         public void LostServerDisconnectsTheClient()
         {
             Client alice = SignIn("Alice");

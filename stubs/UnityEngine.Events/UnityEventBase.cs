@@ -20,11 +20,6 @@ namespace UnityEngine.Events
             persistentStates[index] = state;
         }
 
-        public UnityEventCallState GetPersistentListenerState(int index)
-        {
-            return index < persistentStates.Count ? persistentStates[index] : UnityEventCallState.RuntimeOnly;
-        }
-
         public abstract void RemoveAllListeners();
     }
 }

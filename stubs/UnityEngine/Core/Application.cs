@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Application: the player's facts, its data folder and Quit.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -29,22 +28,15 @@ namespace UnityEngine
         /// <summary>The environment variable that points the data folder elsewhere.</summary>
         public const string DataPathVariable = "UNITY_PERSISTENT_DATA_PATH";
 
-        /// <summary>The addresses that OpenURL was asked to open (no browser here).</summary>
-        public static readonly List<string> OpenedURLs = new List<string>();
-
         public static bool isPlaying => true;
 
         public static bool isEditor => false;
-
-        public static bool isMobilePlatform => false;
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         public static string version { get; set; } = "1.0";
 
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -62,7 +54,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            OpenedURLs.Add(url);
             Debug.Log("OpenURL: " + url);
         }
 

@@ -32,11 +32,6 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : WaitForSeconds
-    {
-        public WaitForSecondsRealtime(float time) : base(time) { }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
@@ -87,8 +82,6 @@ namespace UnityEngine
         public float progress => isDone ? 1f : 0f;
 
         public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed;
 
@@ -167,7 +160,7 @@ namespace UnityEngine
                 case AsyncOperation op:
                     return op.isDone;
                 case WaitForSeconds _:
-                    return Time.time >= c.resumeTime || (c.waitingFor is WaitForSecondsRealtime && Time.unscaledTime >= c.resumeTime);
+                    return Time.time >= c.resumeTime;
                 default:
                     return Time.frameCount >= c.resumeFrame;
             }
@@ -213,10 +206,6 @@ namespace UnityEngine
                 {
                     case null:
                         c.resumeFrame = Time.frameCount + 1;
-                        return;
-                    case WaitForSecondsRealtime real:
-                        c.waitingFor = real;
-                        c.resumeTime = Time.unscaledTime + real.seconds;
                         return;
                     case WaitForSeconds wait:
                         c.waitingFor = wait;

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public static void Log(object message, Object context) => Log(message);
 
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 
         public static void LogWarning(object message, Object context) => LogWarning(message);

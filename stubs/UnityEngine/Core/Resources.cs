@@ -78,8 +78,6 @@ namespace UnityEngine
             return request;
         }
 
-        public static void UnloadUnusedAssets() { }
-
         private sealed class AssetReader
         {
             private readonly List<(object target, MemberInfo member, GameObject root, string path)> _references = new List<(object, MemberInfo, GameObject, string)>();

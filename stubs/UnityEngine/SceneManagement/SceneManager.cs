@@ -59,8 +59,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static event UnityAction<Scene> sceneUnloaded;
-
         public static int sceneCount => loaded.Count;
 
         internal static Scene sceneForNewObjects
@@ -80,8 +78,6 @@ namespace UnityEngine.SceneManagement
 
         internal static Scene FindByHandle(int handle) =>
             handle == dontDestroyOnLoadScene.handle ? dontDestroyOnLoadScene : loaded.FirstOrDefault(s => s.handle == handle);
-
-        public static Scene GetActiveScene() => _active;
 
         public static bool SetActiveScene(Scene scene)
         {
@@ -105,16 +101,6 @@ namespace UnityEngine.SceneManagement
         {
             var op = new AsyncOperation();
             Pending.Add((sceneName, mode, op));
-            return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var op = new AsyncOperation();
-            Scene scene = GetSceneByName(sceneName);
-            if (scene.IsValid())
-                Unload(scene);
-            op.Complete();
             return op;
         }
 
@@ -163,7 +149,6 @@ namespace UnityEngine.SceneManagement
             loaded.RemoveAll(s => s.handle == scene.handle);
             if (_active == scene)
                 _active = loaded.FirstOrDefault();
-            sceneUnloaded?.Invoke(scene);
         }
 
         internal static void ResetScenes()

@@ -155,7 +155,7 @@ namespace Bang.Example
             return slot;
         }
 
-        private static void Game()
+        public static void Game()
         {
             Root<Camera>("Main Camera").tag = "MainCamera";
             Root<GameplayManager>("GameplayManager");

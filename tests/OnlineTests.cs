@@ -5,12 +5,14 @@ using Assets.Code.Domain.Events;
 using Assets.Code.Domain.Player;
 using Assets.Code.Manager;
 using Assets.Code.Model.Persistence;
+using Assets.Code.Model.UI;
 using Assets.Code.View;
 using com.zenmerix.async;
 using GameServer;
 using RentaBex.Bang.Domain;
 using RentaBex.Bang.Logic;
 using RentaBex.Bang.Logic.Gameplay;
+using RentaBex.WelviNor.Plugin.Domain.Players;
 using RentaBex.WelviNor.Plugin.Manager;
 using RentaBex.WelviNor.Plugin.Network;
 using UnityEngine;
@@ -203,36 +205,28 @@ namespace Bang.Tests
             Assert.Equal(BangMessageType.NextPlayer, message.MessageType);
         }
 
-        /// <summary>Alice's game with Bob open in the game view of this device, at Bob's turn: Alice's logic.</summary>
-        private BangDistantGameplayLogic BobsTurnOnThisDevice(out Client alicesClient, out Client bobsClient)
+        /// <summary>Alice's game with Bob (and Carl for three) open in the game view of this device, at Bob's turn: Alice's logic.</summary>
+        private BangDistantGameplayLogic BobsTurnOnThisDevice(out Client alicesClient, out Client bobsClient, int players = 2)
         {
             // Alice plays on this device (the game's own connection and persistence); Bob on a connection of his own.
             PersistenceManager.Persistence = new BangPersistence();
             Client alice = SignIn("Alice", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
             Client bob = SignIn("Bob");
             new GameObject("LoadingCanvas").AddComponent<Canvas>().gameObject.AddComponent<LoadingView>();
-            SceneManager.SceneTable[GameView.SceneName] = () =>
-            {
-                new GameObject("DebugManager").AddComponent<DebugManager>();
-                new GameObject("GameView").AddComponent<GameView>();
-            };
+            SceneManager.SceneTable[GameView.SceneName] = Example.Scenes.Game;
             GameplayManager.GameplayLogic = null;
             // The game as OnlineCreateGamePanel.CreateGame makes it, Bob's seat first to play.
-            List<PlayerParameter> parameters = new List<PlayerParameter>
-            {
-                new PlayerParameter(null, string.Empty, PlayerType.Human),
-                new PlayerParameter(null, string.Empty, PlayerType.EmptySlot),
-            };
+            List<PlayerParameter> parameters = Enumerable.Range(1, players)
+                .Select(seat => new PlayerParameter(null, string.Empty, seat == 1 ? PlayerType.Human : PlayerType.EmptySlot)).ToList();
             BangGameState state = new BangGameState();
             state.PlayerSeats.AddRange(parameters.Select((p, i) => p.ToPlayerSeat(i + 1)));
             state.Events.Add(new GameInitializationEvent(1, parameters, 42));
-            state.Events.Add(new DrawCardEvent(1, 4, null));
-            state.Events.Add(new DrawCardEvent(2, 4, null));
+            state.Events.AddRange(Enumerable.Range(1, players).Select(seat => new DrawCardEvent(seat, 4, null)));
             state.NextPlayers.AddRange(new[] { 2, 1 });
             GameConfiguration configuration = new GameConfiguration
             {
-                min_players = 2,
-                max_players = 2,
+                min_players = players,
+                max_players = players,
                 timeout = 1800,
                 game_mode = GameConfiguration.GameMode.Asynchronous,
                 first_player = 2,
@@ -242,6 +236,11 @@ namespace Bang.Tests
             Assert.True(WaitFor(() => alice.Persistence.CurrentGameDetails != null));
 
             bob.Lobby.JoinGame(Listed(bob, alice.Persistence.CurrentGameDetails.game_id));
+            if (players == 3)
+            {
+                Client carl = SignIn("Carl");
+                carl.Lobby.JoinGame(Listed(carl, alice.Persistence.CurrentGameDetails.game_id));
+            }
 
             Assert.True(WaitFor(() => GameplayManager.GameplayLogic != null && GameplayManager.GameplayLogic.State == BangStates.InGame
                 && GameplayManager.GameplayLogic.CurrentPlayer != null));
@@ -299,6 +298,52 @@ namespace Bang.Tests
             Assert.True(WaitFor(() => logic.State == BangStates.GameOutcome));
             Assert.Equal(state.Events.Count, logic.GameState.Events.Count);
             Assert.Equal(GameStatus.OVER, ((StatusReport)alice.Persistence.CurrentGameDetails).status);
+            logic.Dispose();
+            alice.Lobby.Dispose();
+        }
+
+        [Fact]
+        public void ForfeitTakesThePlayerOutAndEndsATwoPlayerGameForTheOther()
+        {
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob);
+            PlayerTimeoutRequest forfeit = null;
+            StatusReport report = null;
+            bob.Connection.PlayerTimeoutEvent += t => forfeit = t;
+            bob.Connection.GameStatusReportEvent += r => report = r;
+
+            logic.Forfeit();
+
+            Assert.True(WaitFor(() => forfeit != null));
+            bob.Connection.WhatsNewPussycat(alice.Persistence.CurrentGameDetails.game_id);
+            Assert.True(WaitFor(() => report != null && report.status == GameStatus.OVER));
+            Assert.Equal(1, forfeit.player_id);
+            Assert.Equal(PlayerTimeoutRequest.PlayerStatus.FORFEIT, forfeit.status);
+            Assert.True(report.players.Single(p => p.id == 1).is_bot);
+            logic.Dispose();
+            alice.Lobby.Dispose();
+        }
+
+        [Fact]
+        public void ForfeitedSeatIsPlayedByTheComputerOnTheDeviceOfTheFirstPlayerStillIn()
+        {
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob, 3);
+            long gameId = alice.Persistence.CurrentGameDetails.game_id;
+            GameView view = (GameView)GameViewManager.GameView;
+            StatusReport report = null;
+            bob.Connection.GameStatusReportEvent += r => report = r;
+
+            // Bob leaves the game at his turn: Alice's device plays his seat, Alice tapping the turn popups away.
+            bob.Connection.GameForfeitRequest(gameId);
+
+            Assert.True(WaitFor(() =>
+            {
+                if (view.ui.MessagePopup.Visibility == Visibility.Visible) view.StartTurn();
+                return logic.GameState.Events.Exists(e => e is TurnEndedEvent && e.PlayerLocalID == 2);
+            }));
+            Assert.IsType<RobotPlayerSeat>(logic.GameState.PlayerSeats.Single(s => s.LocalId == 2));
+            bob.Connection.WhatsNewPussycat(gameId);
+            Assert.True(WaitFor(() => report != null && report.players.Single(p => p.id == 2).is_bot));
+            Assert.Contains(bob.Connection.DeseralizeData<BangGameState>(report.configuration.data).Events, e => e is TurnEndedEvent && e.PlayerLocalID == 2);
             logic.Dispose();
             alice.Lobby.Dispose();
         }

@@ -387,7 +387,7 @@ namespace GameServer
             SendReport(game, null);
         }
 
-        /// <summary>The player is out of the game: the server plays the seat from now on (is_bot), and its players are told.</summary>
+        /// <summary>The player is out of the game: the seat is a bot's from now on (is_bot; a device plays it), and its players are told.</summary>
         private void Forfeit(ClientSession session, long gameId)
         {
             ServerGame game = PlayerGame(session, gameId);

@@ -40,6 +40,7 @@ namespace UnityEngine
             Send("LateUpdate");
             Coroutines.Resume(true);
             DestroyQueued();
+            Input.EndFrame();
         }
 
         /// <summary>Runs frames until the condition holds, the application quits or the frame limit is reached; true if the condition holds.</summary>

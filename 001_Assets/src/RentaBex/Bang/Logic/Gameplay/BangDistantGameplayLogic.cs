@@ -180,6 +180,8 @@ namespace RentaBex.Bang.Logic.Gameplay
         public void MessageReceived(BangMessage message)
         {
             Debug.Log("Message Received : " + message.MessageType);
+            // Sent by a robot that this device plays: shown here already.
+            if (message.MessageType != BangMessageType.NextPlayer && GameState.PlayerSeats.Find(ps => ps.LocalId == message.LocalPlayerId) is RobotPlayerSeat) return;
             GameState.Events = message.GameState.Events;
             GameState.NextPlayers = message.GameState.NextPlayers;
             switch (message.MessageType)

@@ -166,6 +166,18 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
                 }
                 _owner.UpdateNextPlayer(gameState.NextPlayers, false);
             }
+            // A player out of the game: its seat changes hands. When the seat to play is this device's robot now, it plays here.
+            else if (gameState != null && _owner.GameState != null
+                && gameState.PlayerSeats.Exists(ps => _owner.GameState.PlayerSeats.Find(known => known.LocalId == ps.LocalId)?.GetType() != ps.GetType()))
+            {
+                _owner.GameState.PlayerSeats = gameState.PlayerSeats;
+                if (statusReport.status == GameStatus.IN_PROGRESS && gameState.NextPlayers.Count > 0
+                    && gameState.PlayerSeats.Find(ps => ps.LocalId == gameState.NextPlayers[0]) is RobotPlayerSeat)
+                {
+                    _owner.ReplaceGameState(gameState, false);
+                    _owner.UpdateNextPlayer(gameState.NextPlayers, true);
+                }
+            }
         }
 
         private void ServerConnection_ReconnectedToServerEvent()
@@ -257,7 +269,8 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
 
         /// <summary>
         /// The seats of the game's players, by seat number (Player.id): the connected player's is local, the others'
-        /// are distant (bots included: the server plays them). Seats already known keep their presence.
+        /// are distant. A player out of the game (is_bot) is played by the computer on the device of the first player
+        /// still in: a robot seat there, a distant one elsewhere. Seats already known keep their presence.
         /// </summary>
         private List<IPlayerSeat> GetPlayerSeats(StatusReport statusReport, List<IPlayerSeat> savedSeats)
         {
@@ -267,12 +280,17 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
             }
             List<IPlayerSeat> knownSeats = _owner.GameState != null ? _owner.GameState.PlayerSeats : new List<IPlayerSeat>();
             List<IPlayerSeat> seats = new List<IPlayerSeat>();
+            Player botsPlayer = statusReport.players.OrderBy(p => p.id).FirstOrDefault(p => !p.is_bot);
             foreach (Player player in statusReport.players.OrderBy(p => p.id))
             {
                 IPlayerSeat seat;
                 if (_persistence.ConnectedPlayer != null && player.w_w_w_id == _persistence.ConnectedPlayer.w_w_w_id)
                 {
                     seat = new LocalPlayerSeat(player.id, player.name);
+                }
+                else if (player.is_bot && botsPlayer != null && _persistence.ConnectedPlayer != null && botsPlayer.w_w_w_id == _persistence.ConnectedPlayer.w_w_w_id)
+                {
+                    seat = new RobotPlayerSeat(player.id, player.name);
                 }
                 else
                 {

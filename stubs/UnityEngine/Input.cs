@@ -5,6 +5,7 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly Gyroscope gyroscope = new Gyroscope();
+        private static readonly System.Collections.Generic.HashSet<KeyCode> keysUp = new System.Collections.Generic.HashSet<KeyCode>();
 
         public static Vector3 mousePosition => Vector3.zero;
         public static bool multiTouchEnabled { get; set; } = true;
@@ -14,8 +15,6 @@ namespace UnityEngine
         public static Gyroscope gyro => gyroscope;
         public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
 
-        private static readonly System.Collections.Generic.HashSet<KeyCode> keysUp = new System.Collections.Generic.HashSet<KeyCode>();
-
         public static bool GetKey(KeyCode key) => false;
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 
@@ -23,6 +22,7 @@ namespace UnityEngine
         public static void ReleaseKey(KeyCode key) => keysUp.Add(key);
 
         internal static void EndFrame() => keysUp.Clear();
+
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;

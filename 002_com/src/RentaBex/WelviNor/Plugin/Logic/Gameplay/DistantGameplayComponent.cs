@@ -280,7 +280,7 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
             }
             List<IPlayerSeat> knownSeats = _owner.GameState != null ? _owner.GameState.PlayerSeats : new List<IPlayerSeat>();
             List<IPlayerSeat> seats = new List<IPlayerSeat>();
-            Player botsPlayer = statusReport.players.OrderBy(p => p.id).FirstOrDefault(p => !p.is_bot);
+            Player firstStillIn = statusReport.players.OrderBy(p => p.id).FirstOrDefault(p => !p.is_bot);
             foreach (Player player in statusReport.players.OrderBy(p => p.id))
             {
                 IPlayerSeat seat;
@@ -288,7 +288,7 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
                 {
                     seat = new LocalPlayerSeat(player.id, player.name);
                 }
-                else if (player.is_bot && botsPlayer != null && _persistence.ConnectedPlayer != null && botsPlayer.w_w_w_id == _persistence.ConnectedPlayer.w_w_w_id)
+                else if (player.is_bot && firstStillIn != null && _persistence.ConnectedPlayer != null && firstStillIn.w_w_w_id == _persistence.ConnectedPlayer.w_w_w_id)
                 {
                     seat = new RobotPlayerSeat(player.id, player.name);
                 }

@@ -85,6 +85,11 @@ namespace Bang.Tests
 
             Assert.True(Start.Press(side.SettingsTab.ui.Button));
             Assert.True(EngineLoop.RunUntil(() => SidePanelView.Instance.Expansion == Expansion.Expanded, 100));
+            AudioSource music = SoundManager.Instance.AudioSourceMusic;
+            settings.uiSettings.MusicToggle.isOn = false;
+            Assert.True(music.mute);
+            settings.uiSettings.MusicToggle.isOn = true;
+            Assert.True(!music.mute && music.volume > 0f);
             settings.uiSettings.MusicSlider.value = 0.25f;
             settings.uiSettings.LanguageButtons.Find(b => b.Language == "French").toggle.isOn = true;
             Assert.True(EngineLoop.RunUntil(() => LocalizationManager.CurrentLanguage == "French", 100));

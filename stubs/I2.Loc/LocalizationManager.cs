@@ -1,6 +1,7 @@
-// Stand-in for I2 Localization's LocalizationManager: current language, term translation (the term itself when no table is loaded), {[PARAM]} substitution and the OnLocalizeEvent.
+// Stand-in for I2 Localization's LocalizationManager: current language (kept for the next start), term translation (the term itself when no table is loaded), {[PARAM]} substitution and the OnLocalizeEvent.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 
 namespace I2.Loc
@@ -19,7 +20,10 @@ namespace I2.Loc
         /// <summary>Enabled Localize components, re-localized when the language changes.</summary>
         private static readonly List<Localize> ActiveLocalizes = new List<Localize>();
 
-        private static string currentLanguage = "English";
+        /// <summary>Where the plug-in keeps the chosen language for the next start (PlayerPrefs' "I2 Language"): a file of the data folder.</summary>
+        private static string StoredLanguage => Path.Combine(UnityEngine.Application.persistentDataPath, "I2Language.txt");
+
+        private static string currentLanguage = (File.Exists(StoredLanguage) ? FindLanguage(File.ReadAllText(StoredLanguage)) : null) ?? "English";
 
         /// <summary>Setting a known language (different from the current one) re-localizes the Localize components and raises OnLocalizeEvent; unknown languages are ignored.</summary>
         public static string CurrentLanguage
@@ -36,6 +40,7 @@ namespace I2.Loc
                     return;
                 }
                 currentLanguage = language;
+                File.WriteAllText(StoredLanguage, language);
                 foreach (Localize localize in ActiveLocalizes.ToArray())
                 {
                     localize.OnLocalize();

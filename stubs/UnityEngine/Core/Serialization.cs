@@ -164,7 +164,8 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in Serialization.SerializedFields(type))
                 {
-                    if (f.GetValue(target) != null)
+                    // a toggle that the scene puts in no group has none
+                    if (f.GetValue(target) != null || target is UI.Toggle && f.FieldType == typeof(UI.ToggleGroup))
                         continue;
                     object blank = Blank(f.FieldType, f.Name, owner);
                     if (blank != null)

@@ -100,6 +100,7 @@ namespace Bang.Example
             settings.uiSettings.MusicSlider.onValueChanged.AddListener(settings.MusicVolumeChanged);
             settings.uiSettings.SoundFXToggle.onValueChanged.AddListener(on => settings.ToggleSoundFX());
             settings.uiSettings.MusicToggle.onValueChanged.AddListener(on => settings.ToggleMusic());
+            settings.uiSettings.NotificationToggle.gameObject.AddComponent<OnlyOnPlatform>().SupportedPlatforms = new List<RuntimePlatform> { RuntimePlatform.IPhonePlayer, RuntimePlatform.Android };
             settings.uiSettings.LanguageButtons = new List<LanguageButton>();
             foreach (string language in I2.Loc.LocalizationManager.GetAllLanguages())
             {
@@ -204,6 +205,11 @@ namespace Bang.Example
                 ui.ApplyActionButton, ui.CloseLargeCarouselButton, ui.TurnInformationPanel, ui.CardInformationPanel, ui.BackBanner, ui.SlotMachineCanvasGroup })
                 hidden.gameObject.SetActive(false);
 
+            var ratio = Root<ScreenRatioManager>("ScreenRatioManager");
+            ratio.ToggleButton.onClick.AddListener(ratio.ToggleLobby);
+            var notch = ui.PlayerInfosCanvasGroup.gameObject.AddComponent<NotchMargin>();
+            notch.ui.RectTransform = (RectTransform)notch.transform;
+            notch.RightMargin = true;
             Root<InputManager>("InputManager").LargeCarousel = ui.LargeCarousel;
             TutorialScene.Build(view);
             OnlineScene.Game(view);

@@ -151,15 +151,16 @@ namespace Bang.Tests
         [Fact]
         public void BugReportAttachesTheGameStateReadableThroughSoldeLix()
         {
+            PersistenceManager.Init();
             var state = NewLocalGame(1700000000, PlayerType.Local, PlayerType.AIEasy);
             state.NextPlayers = new List<int> { 2, 1 };
+            state.Events.Add(new EndOfActionEvent(1, true)); // the end of a card that nobody played
             GameplayManager.GameplayLogic = new BangLocalGameplayLogic { GameState = state };
-            var reporter = new GameObject("BugReporterView").AddComponent<BugReporterView>();
 
-            BugReporterView.Instance.CreateUserReport("Inconsistent events");
+            new BangGameEngine().ComputeEvents(state, 1);
 
-            UserReport report = Assert.Single(reporter.UserReportingScript.Reports);
-            Assert.Equal("Inconsistent events", report.Summary);
+            UserReport report = Assert.Single(Object.FindObjectOfType<UserReportingScript>().Reports);
+            Assert.Equal("ComputeEvents correspondingPlayCardEvent is NULL. Automatic Bug Report", report.Summary);
             UserReportAttachment attachment = Assert.Single(report.Attachments);
             Assert.Equal("GameState.sav", attachment.FileName);
             var read = (BangGameState)new SoldeLix().Deserialize(new MemoryStream(attachment.Data), null, typeof(BangGameState));

@@ -86,6 +86,7 @@ namespace Bang.Example
             foreach (SideTab tab in tabs.SideTabs)
             {
                 tab.ui.SidePanel = null;
+                typeof(SideTab).GetField("_viewName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tab, tab.name);
                 tab.ui.Button.Pressed.AddListener(tab.Toggle);
             }
             tabs.ProfileTab.ui.Button.Pressed.RemoveAllListeners();
@@ -100,6 +101,7 @@ namespace Bang.Example
             settings.uiSettings.MusicSlider.onValueChanged.AddListener(settings.MusicVolumeChanged);
             settings.uiSettings.SoundFXToggle.onValueChanged.AddListener(on => settings.ToggleSoundFX());
             settings.uiSettings.MusicToggle.onValueChanged.AddListener(on => settings.ToggleMusic());
+            Child<ButtonExtended>(settings.transform, "CreditsButton").Pressed.AddListener(settings.ShowCredits);
             settings.uiSettings.LanguageButtons = new List<LanguageButton>();
             foreach (string language in I2.Loc.LocalizationManager.GetAllLanguages())
             {
@@ -113,8 +115,14 @@ namespace Bang.Example
             var rules = Child<SidePanel>(tabs.RulesTab.transform, "RulesSidePanel");
             tabs.RulesTab.ui.SidePanel = rules;
             var bangopedia = Child<BangopediaPanel>(rules.transform, "BangopediaPanel");
+            bangopedia.BangopediaCharacterItemPrefab.ui.LifePoints = Children<Image>(bangopedia.BangopediaCharacterItemPrefab, "LifePoint", 4).ToList();
             bangopedia.BangopediaCardItemPrefab.ui.Icons = Children<Image>(bangopedia.BangopediaCardItemPrefab, "Icon", 3).ToList();
+            foreach (RectTransform category in new[] { bangopedia.ui.CategoryYellowCardContainer, bangopedia.ui.CategoryGreenCardContainer, bangopedia.ui.CategoryBlueCardContainer })
+                category.SetParent(bangopedia.ui.CardsContainer, false);
+            bangopedia.RuleSections = new List<string> { "Goal", "Roles", "Turn", "Distance", "Cards", "Elimination" };
             rules.OnExpand.AddListener(bangopedia.OnExpand);
+            foreach (Toggle toggle in new[] { bangopedia.ui.ToggleCharacter, bangopedia.ui.ToggleCards, bangopedia.ui.ToggleRules })
+                toggle.group = bangopedia.ui.ToggleGroup;
             bangopedia.ui.ToggleCharacter.onValueChanged.AddListener(bangopedia.ShowCharacters);
             bangopedia.ui.ToggleCards.onValueChanged.AddListener(bangopedia.ShowCards);
             bangopedia.ui.ToggleRules.onValueChanged.AddListener(bangopedia.ShowRules);
@@ -242,6 +250,7 @@ namespace Bang.Example
         {
             var hud = Child<PlayerHUD>(canvas, "PlayerHUD" + index);
             hud.ui.LifeSprites = Children<Image>(hud, "Life", 6).ToList();
+            hud.ui.PlayerRoleIcon.gameObject.AddComponent<ButtonExtended>().Pressed.AddListener(hud.TogglePlayerRole);
             hud.gameObject.SetActive(false);
             return hud;
         }
@@ -249,6 +258,7 @@ namespace Bang.Example
         private static void Credits()
         {
             var credits = Root<CreditsView>("CreditsView");
+            credits.Scrollbar.value = 1;
         }
 
         private static T Root<T>(string name) where T : Component => Own(new GameObject(name).AddComponent<T>());

@@ -63,10 +63,12 @@ namespace Bang.Example
             game.CardUIPrefab.ui.Icons = Enumerable.Range(0, 3).Select(i => Child<SpriteRenderer>(game.CardUIPrefab.transform, "Icon" + i)).ToList();
             game.PlayerInfosButton.Pressed.AddListener(() => view.ShowPlayerTabsPanel(-1));
             game.CloseLargeCarouselButton.Pressed.AddListener(view.ClosePlayerTabPanel);
+            var tabs = game.PlayerTabsPanel.gameObject.AddComponent<ToggleGroup>();
             for (int i = 0; i < game.PlayerTabsUI.Count; i++)
             {
                 int index = i + 1;
                 PlayerTabUI tab = game.PlayerTabsUI[i];
+                tab.ui.Toggle.group = tabs;
                 tab.ui.Toggle.onValueChanged.AddListener(tab.OnValueChanged);
                 tab.ui.Toggle.onValueChanged.AddListener(on => { if (on) view.ShowPlayerTabsPanel(index); });
             }

@@ -97,5 +97,27 @@ namespace Bang.Tests
             Assert.Equal(0.25f, read.Settings.MusicVolume);
             Assert.Equal("French", read.Settings.Language);
         }
+
+        [Fact]
+        public void BangopediaListsCharactersRulesAndCardsAndKeepsOneItemACardAfterALanguageChange()
+        {
+            Assert.True(Start.Boot());
+            SidePanelView.UI side = SidePanelView.Instance.ui;
+            BangopediaPanel.UI bangopedia = side.RulesTab.GetComponentInChildren<BangopediaPanel>().ui;
+
+            Assert.True(Start.Press(side.RulesTab.ui.Button));
+            bangopedia.ToggleCharacter.isOn = true;
+            Assert.True(EngineLoop.RunUntil(() => bangopedia.CharactersContainer.GetComponentsInChildren<BangopediaCharacterItem>().Length == DataManager.Instance.DataCharacters.Count, 100));
+            bangopedia.ToggleRules.isOn = true;
+            Assert.True(EngineLoop.RunUntil(() => bangopedia.RulesContainer.GetComponentsInChildren<BangopediaRuleItem>().Length > 0, 100));
+            bangopedia.ToggleCards.isOn = true;
+            Assert.True(EngineLoop.RunUntil(() => bangopedia.CardsContainer.GetComponentsInChildren<BangopediaCardItem>().Length == 44, 100));
+            ((SettingsSidePanel)side.SettingsTab.ui.SidePanel).uiSettings.LanguageButtons.Find(b => b.Language == "French").toggle.isOn = true;
+            Assert.True(EngineLoop.RunUntil(() => LocalizationManager.CurrentLanguage == "French", 100));
+            EngineLoop.Run(10);
+
+            Assert.Equal(44, bangopedia.CardsContainer.GetComponentsInChildren<BangopediaCardItem>().Length);
+            Assert.Contains(Amplitude.Instance.LoggedEvents, e => e.name == "SCREEN_DISPLAY" && (string)e.properties["screen_current"] == "RulesTab");
+        }
     }
 }

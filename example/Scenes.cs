@@ -139,7 +139,33 @@ namespace Bang.Example
             create.uiPanel.LocalPlayerSlotUI.IsMainPlayer = true;
             create.uiPanel.LocalPlayerSlotUI.Visibility = Visibility.Visible;
             create.uiPanel.PlayerSlotUICache = Enumerable.Range(1, MaxPlayers - 1).Select(i => Slot(scroll.content, "PlayerSlot" + i)).ToList();
+
+            // The saved game item prefab: a template outside the list, copied for each save.
+            GameItemUI item = local.PrefabGameItemUI = Child<GameItemUI>(local.transform, "PrefabGameItemUI");
+            item.gameObject.SetActive(false);
+            item.ui.LaunchButton.Pressed.AddListener(item.LoadGame);
+            item.ui.DeleteButton.Pressed.AddListener(item.DeleteLocalGame);
+            PopupButtons(saloon.ui.MessagePopup);
+
+            // The character choice: hidden; its list holds the random character's item, the first.
+            CharacterSelectionPopup characters = saloon.ui.CharacterSelectionPopup;
+            var random = Child<CharacterItemUI>(characters.ui.Container, "RandomCharacterItem");
+            random.ui.Toggle.group = characters.ui.ToggleGroup;
+            characters.ui.CharacterItems.Add(random);
+            PopupButtons(characters);
+            characters.gameObject.SetActive(false);
             OnlineScene.Saloon(saloon);
+        }
+
+        /// <summary>A popup's validate and cancel buttons; Enter and Escape press them when the popup has no action of its own.</summary>
+        private static void PopupButtons(Popup popup)
+        {
+            var validate = Child<ButtonExtended>(popup.transform, "Validate");
+            var cancel = Child<ButtonExtended>(popup.transform, "Cancel");
+            validate.Pressed.AddListener(() => popup.Validate(true));
+            cancel.Pressed.AddListener(() => popup.Cancel(true));
+            popup.uiStandard.ValidateButton = validate;
+            popup.uiStandard.CancelButton = cancel;
         }
 
         internal static PlayerSlotUI Slot(Transform parent, string name)

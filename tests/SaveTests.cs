@@ -7,6 +7,7 @@ using Assets.Code.Domain.Events;
 using Assets.Code.Domain.Player;
 using Assets.Code.Manager;
 using Assets.Code.Model;
+using Bang.Example;
 using RentaBex.Bang.Logic.Engine;
 using RentaBex.Bang.Logic.Gameplay;
 using RentaBex.WelviNor.Plugin.Domain.GameConfiguration;
@@ -112,34 +113,34 @@ namespace Bang.Tests
         [Fact]
         public void SaloonListsTheSavesDeletesOneFromItsItemAndResumesTheOtherIntoTheLocalLogic()
         {
-            PersistenceManager.Init();
             BangGameState kept = NewLocalGame(1700000000, PlayerType.Local, PlayerType.AIEasy, PlayerType.AIEasy);
             kept.NextPlayers = new List<int> { 2, 3, 1 };
             SaveManager.SaveGameState(kept, "RentaBex/Bang/bang_a_v1.sav");
             SaveManager.SaveGameState(NewLocalGame(1700000100, PlayerType.Local, PlayerType.AIEasy), "RentaBex/Bang/bang_b_v1.sav");
-            var saloon = new GameObject("SaloonView").AddComponent<SaloonView>();
-            new GameObject("PopupManager").AddComponent<PopupManager>();
-            LocalGamePanel panel = saloon.ui.LocalGamePanel;
-            Assert.True(EngineLoop.RunUntil(() => panel.Visibility == Visibility.Visible, 200));
+            Scenes.Register();
+            Assert.True(Start.Boot());
+            Assert.True(Start.Press(MainMenuView.Instance.ui.SoloButton));
+            Assert.True(EngineLoop.RunUntil(() => SaloonView.Instance?.ui.LocalGamePanel.Visibility == Visibility.Visible, 400));
+            LocalGamePanel panel = SaloonView.Instance.ui.LocalGamePanel;
 
             List<GameItemUI> items = panel.ui.ScrollRect.content.GetComponentsInChildren<GameItemUI>().Where(i => i.Visibility == Visibility.Visible).ToList();
             Assert.Equal(new[] { "RentaBex/Bang/bang_a_v1.sav", "RentaBex/Bang/bang_b_v1.sav" }, items.Select(i => i.FileName));
 
-            items[1].DeleteLocalGame();
-            EngineLoop.Run(1);
-            saloon.ui.MessagePopup.Validate(true);
+            // the confirmation: Escape cancels it, its validate button deletes the save
+            Popup confirmation = SaloonView.Instance.ui.MessagePopup;
+            Assert.True(Start.Press(items[1].ui.DeleteButton));
+            Assert.Equal(Visibility.Showing, confirmation.Visibility);
+            Input.ReleaseKey(KeyCode.Escape);
+            Assert.True(EngineLoop.RunUntil(() => confirmation.Visibility == Visibility.Hidden, 100));
+            Assert.Equal(2, SaveManager.GetLocalGameState<BangGameState>(SavePattern).Count);
+            Assert.True(Start.Press(items[1].ui.DeleteButton));
+            Assert.True(Start.Press((ButtonExtended)confirmation.uiStandard.ValidateButton));
             Assert.True(EngineLoop.RunUntil(() => !items[1].gameObject.activeSelf, 200));
             Assert.Equal(new[] { "RentaBex/Bang/bang_a_v1.sav" }, SaveManager.GetLocalGameState<BangGameState>(SavePattern).Keys);
 
-            new GameObject("LoadingCanvas").AddComponent<Canvas>().gameObject.AddComponent<LoadingView>();
-            UnityEngine.SceneManagement.SceneManager.SceneTable["4_Game"] = () =>
-            {
-                new GameObject("DebugManager").AddComponent<DebugManager>();
-                new GameObject("GameView").AddComponent<Assets.Code.View.GameView>();
-            };
             GameplayManager.GameplayLogic = null;
-            items[0].LoadGame();
-            Assert.True(EngineLoop.RunUntil(() => GameplayManager.GameplayLogic != null, 2000));
+            Assert.True(Start.Press(items[0].ui.LaunchButton));
+            Assert.True(EngineLoop.RunUntil(() => GameplayManager.GameplayLogic?.GameState.Events.Count > kept.Events.Count, 2000));
 
             var logic = Assert.IsType<BangLocalGameplayLogic>(GameplayManager.GameplayLogic);
             Assert.True(logic.IsGameJustLoaded());

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Events.UnityEvent and UnityEvent<T0>: runtime listeners that Invoke really calls.
+// Stand-in for Unity's UnityEngine.Events.UnityEvent and UnityEvent<T0>: listeners that Invoke really calls. The scene's
+// listeners (persistent calls in Unity) are held with the others, so Instantiate copies them, pointed at the copy.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +8,8 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
+        [SerializeField]
+        private List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call)
         {
@@ -36,7 +38,8 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        [SerializeField]
+        private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call)
         {

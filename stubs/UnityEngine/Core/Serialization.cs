@@ -112,6 +112,8 @@ namespace UnityEngine
                     return null;
                 case Object o:
                     return map.TryGetValue(o, out Object mapped) ? mapped : o;
+                case Delegate d when d.Target is Object target && map.TryGetValue(target, out Object copy):
+                    return Delegate.CreateDelegate(d.GetType(), copy, d.Method);
                 case string _:
                     return value;
                 case Array array:

@@ -136,6 +136,7 @@ namespace Bang.Example
             var local = saloon.ui.LocalGamePanel;
             var create = saloon.ui.LocalCreateGamePanel;
             local.PanelNext = create;
+            Child<ButtonExtended>(local.transform, "NewGameButton").Pressed.AddListener(local.ShowNext);
             create.LocalPlayerDefaultNames = new[] { "Lucky", "Calamity", "Slab", "Rose", "Willy", "Black Jack", "Suzy" };
             create.ui.AddHumanButton.Pressed.AddListener(create.AddHumanToLocalGame);
             create.ui.AddRobotButton.Pressed.AddListener(create.AddRobotToLocalGame);

@@ -74,7 +74,7 @@ namespace Bang.Example
             Press(MainMenuView.Instance.ui.SoloButton);
             if (!EngineLoop.RunUntil(() => SaloonView.Instance != null && SaloonView.Instance.ui.LocalGamePanel.Visibility == Visibility.Visible, Seconds(20)))
                 return false;
-            SaloonView.Instance.ui.LocalGamePanel.ShowNext();
+            Press(SaloonView.Instance.ui.LocalGamePanel.transform.Find("NewGameButton").GetComponent<ButtonExtended>());
             LocalCreateGamePanel panel = SaloonView.Instance.ui.LocalCreateGamePanel;
             if (!EngineLoop.RunUntil(() => panel.Visibility == Visibility.Visible, Seconds(5)))
                 return false;

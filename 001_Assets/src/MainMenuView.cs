@@ -68,7 +68,7 @@ public class MainMenuView : MonoBehaviour, IAnalyticsView {
     AccountManagementView.Instance.AccountManagementEndedEvent += AccountManagementView_AccountManagementEndedEvent;
     AccountManagementView.Instance.AuthenticationErrorEvent += AccountManagementView_AuthenticationErrorEvent;
 
-    this.ui.MultiplayerButton.interactable = false;
+    this.ui.MultiplayerButton.interactable = NordadexNetManager.Instance.ServerConnection.IsConnected && PersistenceManager.Persistence.ConnectedPlayer != null;
     this.ui.ExitButton.gameObject.SetActive(false);
     this.Loading();
     this.SendAnalyticsScreenDisplay();

@@ -87,10 +87,7 @@ namespace RentaBex.Bang.Logic
             StopWaitingForConnection();
             _reconnecting = false;
             SignIns.Remove(ServerConnection);
-            if (manually)
-            {
-                Persistence.ConnectedPlayer = null;
-            }
+            Persistence.ConnectedPlayer = null;
             ServerConnection.Transport = null;
         }
 
@@ -123,6 +120,7 @@ namespace RentaBex.Bang.Logic
             {
                 Log("Can't reconnect to server");
                 _reconnecting = false;
+                Persistence.ConnectedPlayer = null;
                 CantReconnectToServerEvent?.Invoke();
             }
             else if (_reconnecting)

@@ -1,9 +1,14 @@
 // Unity's part for online play: what the 2_Saloon scene sets on its online panels (their navigation, player slots,
-// game item prefab, the configuration popup's durations, the buttons' listeners) and the AuthenticationView that the
-// saloon and game scenes hold to follow the server connection.
+// game item prefab, the configuration popup's durations, the buttons' listeners), the AuthenticationView that the
+// saloon and game scenes hold to follow the server connection, the main menu's account popups, and the side panel's
+// Lobby and Chat tabs.
 using System.Linq;
 using Assets.Code.View;
+using RentaBex.AccountManagement.Samples.Views;
+using RentaBex.Common.Plugin.UI;
+using RentaBex.WelviNor.Samples.Logic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Bang.Example
@@ -22,7 +27,9 @@ namespace Bang.Example
 
             // The game item prefab: a template outside the lists, copied for each game listed.
             online.PrefabGameItemUI = Scenes.Child<GameItemUI>(online.transform, "PrefabGameItemUI");
+            online.PrefabGameItemUI.gameObject.AddComponent<GameItemButtons>();
             online.PrefabGameItemUI.gameObject.SetActive(false);
+            Button(online, "BackButton", online.ShowPrevious);
 
             create.ui.AddSlot.Pressed.AddListener(create.AddEmptySlot);
             create.ui.CreateGameButton.Pressed.AddListener(create.CreateGame);
@@ -36,7 +43,9 @@ namespace Bang.Example
             create.uiPanel.PlayerSlotUICache = slots.Skip(1).ToList();
             waiting.uiPanel.PlayerSlotUICache = Slots(waiting).ToList();
 
-            Authentication().CantReconnect = saloon.CantReconnnect;
+            AuthenticationView authentication = Authentication();
+            authentication.CantReconnect = saloon.CantReconnnect;
+            authentication.CancelReconnection = saloon.CantReconnnect;
         }
 
         public static void Game(GameView view)
@@ -52,16 +61,127 @@ namespace Bang.Example
         {
             var authentication = new GameObject("AuthenticationView").AddComponent<AuthenticationView>();
             authentication.ui.MessagePopup = Scenes.Child<Popup>(authentication.transform, "MessagePopup");
+            Buttons(authentication.ui.MessagePopup);
             return authentication;
+        }
+
+        /// <summary>The main menu's account popups: their validate and cancel buttons, the password popup's reset link.</summary>
+        public static void Accounts(AccountManagementView view)
+        {
+            AccountManagementView.UI popups = view.ui;
+            Buttons(popups.DoYouHaveAnAccountPopup, view.DoYouHaveAnAccount_Yes, view.DoYouHaveAnAccount_No);
+            Buttons(popups.LoginPopup, view.Login_Ok, view.Login_Cancel);
+            Buttons(popups.EnterPasswordPopup, view.EnterPassword_Ok, view.EnterPassword_Cancel);
+            Button(popups.EnterPasswordPopup, "ResetPasswordButton", view.EnterPassword_ResetPassword);
+            Buttons(popups.WelcomePopup, view.Welcome_SignUP, view.Welcome_Cancel);
+            Buttons(popups.ChooseALoginNamePopup, view.ChooseALogin_OK, view.ChooseALogin_Skip);
+            // The login typed is looked up: a free one turns the validate button on.
+            popups.ChooseALoginNamePopup.uiPopupChooseALogin.Login.onValueChanged.AddListener(view.ChooseALogin_OnInputChange);
+            Buttons(popups.PopupMessage);
+        }
+
+        /// <summary>The side panel's online tabs: the players in the lobby, and the lobby chat (read when its tab opens).</summary>
+        public static void SidePanel(SidePanelView.UI tabs)
+        {
+            tabs.LobbyTab.ui.SidePanel = Scenes.Child<SidePanel>(tabs.LobbyTab.transform, "LobbySidePanel");
+            Players(Scenes.Child<LobbyPlayersView>(tabs.LobbyTab.ui.SidePanel.transform, "LobbyPlayersView"));
+            SidePanel chatPanel = tabs.ChatTab.ui.SidePanel = Scenes.Child<SidePanel>(tabs.ChatTab.transform, "ChatSidePanel");
+            ChatView chat = Scenes.Child<ChatView>(chatPanel.transform, "ChatView");
+            Chat(chat);
+            chatPanel.OnExpand.AddListener(chat.Show);
+            chatPanel.OnCollapse.AddListener(chat.Hide);
+        }
+
+        /// <summary>The players list: its tabs (online, friends, ignored) in one group, the items' list, the item prefab.</summary>
+        public static void Players(LobbyPlayersView players)
+        {
+            LobbyPlayersView.UI ui = players.ui;
+            ui.PlayersTab.isOn = true;
+            TabToggle ignoredTab = Scenes.Child<TabToggle>(players.transform, "IgnoredTab");
+            ToggleGroup group = players.gameObject.AddComponent<ToggleGroup>();
+            ui.PlayersTab.group = ui.FriendsTab.group = ignoredTab.group = group;
+            ui.PlayersTab.onValueChanged.AddListener(players.ShowPlayersOnline);
+            ui.FriendsTab.onValueChanged.AddListener(players.ShowPlayersFriends);
+            ignoredTab.onValueChanged.AddListener(players.ShowPlayersIgnored);
+            ui.PlayerLobbyItemsParent.content = Content(ui.PlayerLobbyItemsParent);
+            players.PlayerLobbyItemPrefab = Scenes.Child<PlayerLobbyItem>(players.transform, "PlayerLobbyItemPrefab");
+            var buttons = players.PlayerLobbyItemPrefab.gameObject.AddComponent<PlayerLobbyItemButtons>();
+            foreach (ButtonExtended button in new[] { buttons.BuddyButton, buttons.IgnoreButton, buttons.RemoveButton })
+                button.targetGraphic = button.gameObject.AddComponent<Image>();
+            players.PlayerLobbyItemPrefab.gameObject.SetActive(false);
+        }
+
+        /// <summary>The lobby chat: the lines' list; the end of the field's edit sends the line.</summary>
+        public static void Chat(ChatView chat)
+        {
+            chat.ui.ChatItemsParent.content = Content(chat.ui.ChatItemsParent);
+            chat.ui.InputField.onEndEdit.AddListener(chat.ChatInput_OnEndEdit);
+        }
+
+        /// <summary>A popup's validate and cancel buttons; without listeners of their own, they validate or cancel the popup (its actions).</summary>
+        private static void Buttons(Popup popup, UnityAction validate = null, UnityAction cancel = null)
+        {
+            Object.Destroy(popup.uiStandard.ValidateButton.gameObject);
+            Object.Destroy(popup.uiStandard.CancelButton.gameObject);
+            popup.uiStandard.ValidateButton = Button(popup, "ValidateButton", validate ?? (() => popup.Validate(true)));
+            popup.uiStandard.CancelButton = Button(popup, "CancelButton", cancel ?? (() => popup.Cancel(true)));
+        }
+
+        private static ButtonExtended Button(Component parent, string name, UnityAction listener)
+        {
+            var button = Scenes.Child<ButtonExtended>(parent.transform, name);
+            button.targetGraphic = button.gameObject.AddComponent<Image>();
+            button.Pressed.AddListener(listener);
+            return button;
+        }
+
+        private static RectTransform Content(ScrollRect scroll)
+        {
+            var content = (RectTransform)new GameObject("Content").transform;
+            content.SetParent(scroll.transform, false);
+            return content;
         }
 
         /// <summary>The panel's list of player slots (a scroll view's content).</summary>
         private static PlayerSlotUI[] Slots(PlayerSlotsGamePanel panel)
         {
             var scroll = Scenes.Child<ScrollRect>(panel.transform, "PlayerSlots");
-            scroll.content = (RectTransform)new GameObject("Content").transform;
-            scroll.content.SetParent(scroll.transform, false);
+            scroll.content = Content(scroll);
             return Enumerable.Range(0, Scenes.MaxPlayers).Select(i => Scenes.Slot(scroll.content, "PlayerSlot" + i)).ToArray();
+        }
+
+        /// <summary>The game item prefab's buttons call the item they are on: in each copy, the copy.</summary>
+        private class GameItemButtons : MonoBehaviour
+        {
+            private void Awake()
+            {
+                GameItemUI item = GetComponent<GameItemUI>();
+                item.ui.LaunchButton.Pressed.AddListener(item.LoadGame);
+                item.ui.ShowOpenedGameButton.Pressed.AddListener(item.ShowOpenedGame);
+                item.ui.AcceptButton.Pressed.AddListener(item.AcceptInvitation);
+                item.ui.RejectButton.Pressed.AddListener(item.DeclineInvitation);
+            }
+        }
+
+        /// <summary>The players list item prefab's buttons: the item's player to the buddy list, to the ignore list, or off the list shown.</summary>
+        public class PlayerLobbyItemButtons : MonoBehaviour
+        {
+            public ButtonExtended BuddyButton, IgnoreButton, RemoveButton;
+
+            private void Awake()
+            {
+                PlayerLobbyItem item = GetComponent<PlayerLobbyItem>();
+                LobbyPlayersView players = LobbyPlayersView.Instance;
+                BuddyButton.Pressed.AddListener(() => players.AddToBuddyList(item.Player.w_w_w_id));
+                IgnoreButton.Pressed.AddListener(() => players.AddToIgnoreList(item.Player.w_w_w_id));
+                RemoveButton.Pressed.AddListener(() =>
+                {
+                    if (players.GetBuddyStatus(item.Player.w_w_w_id) == BuddyStatus.Ignored)
+                        players.RemoveFromIgnoreList(item.Player.w_w_w_id);
+                    else
+                        players.RemoveFromBuddyList(item.Player.w_w_w_id);
+                });
+            }
         }
     }
 }

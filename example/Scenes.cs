@@ -73,7 +73,7 @@ namespace Bang.Example
             menu.ui.MultiplayerButton.Pressed.AddListener(menu.ShowMultiplayerView);
             menu.ui.TutorialButton.Pressed.AddListener(menu.ShowTutorialView);
             menu.ui.ExitButton.Pressed.AddListener(menu.ExitGame);
-            Root<AccountManagementView>("AccountManagementView");
+            OnlineScene.Accounts(Root<AccountManagementView>("AccountManagementView"));
             Root<PopupManager>("PopupManager");
             SidePanel();
         }
@@ -90,6 +90,7 @@ namespace Bang.Example
             }
             tabs.ProfileTab.ui.Button.Pressed.RemoveAllListeners();
             tabs.ProfileTab.ui.Button.Pressed.AddListener(view.ShowAccountManagementView);
+            OnlineScene.SidePanel(tabs);
 
             var settings = Child<SettingsSidePanel>(tabs.SettingsTab.transform, "SettingsSidePanel");
             tabs.SettingsTab.ui.SidePanel = settings;

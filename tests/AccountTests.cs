@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using Assets.Code.Model.Persistence;
 using Assets.Code.View;
+using Bang.Example;
 using GameServer;
 using RentaBex.AccountManagement.Samples.UI;
 using RentaBex.AccountManagement.Samples.Views;
+using RentaBex.Common.Plugin.UI;
 using RentaBex.Bang.Logic;
 using RentaBex.WelviNor.Plugin.Manager;
 using RentaBex.WelviNor.Plugin.Network;
@@ -68,7 +70,13 @@ namespace Bang.Tests
             return new GameObject(name).AddComponent<T>();
         }
 
-        /// <summary>The view with its six popups, as its scene holds them (blank references would give one popup of a kind).</summary>
+        /// <summary>The user's press on a popup's validate button, or its cancel button.</summary>
+        private static void Press(Popup popup, bool validate = true)
+        {
+            Assert.True(Start.Press((ButtonExtended)(validate ? popup.uiStandard.ValidateButton : popup.uiStandard.CancelButton)));
+        }
+
+        /// <summary>The view with its six popups and their buttons, as its scene holds them (blank references would give one popup of a kind).</summary>
         private static AccountManagementView StartAccountManagement()
         {
             AccountManagementView view = new GameObject("AccountManagementView").AddComponent<AccountManagementView>();
@@ -81,6 +89,7 @@ namespace Bang.Tests
                 WelcomePopup = NewPopup<PopupWelcome>("WelcomePopup"),
                 PopupMessage = NewPopup<Popup>("PopupMessage"),
             };
+            OnlineScene.Accounts(view);
             EngineLoop.Frame();
             return view;
         }
@@ -90,15 +99,17 @@ namespace Bang.Tests
         {
             view.ShowAccountManagement();
             Assert.True(WaitFor(() => Shown(view.ui.DoYouHaveAnAccountPopup)));
-            view.DoYouHaveAnAccount_No();
+            Press(view.ui.DoYouHaveAnAccountPopup, false);
             view.ui.WelcomePopup.uiPopupWelcome.Email.text = email;
-            view.Welcome_SignUP();
+            Press(view.ui.WelcomePopup);
             Assert.True(WaitFor(() => Shown(view.ui.ChooseALoginNamePopup)));
             view.ui.ChooseALoginNamePopup.uiPopupChooseALogin.Login.text = login;
             view.ui.ChooseALoginNamePopup.uiPopupChooseALogin.Password.text = password;
-            view.ChooseALogin_OK();
+            // The login typed is free: the validate button turns on.
+            Assert.True(WaitFor(() => view.ui.ChooseALoginNamePopup.uiStandard.ValidateButton.interactable));
+            Press(view.ui.ChooseALoginNamePopup);
             Assert.True(WaitFor(() => view.ui.PopupMessage.uiStandard.MessageText.text == I2.Loc.ScriptLocalization.Account.ACCOUNT_CONFIRMATION_EMAIL_SENT));
-            view.ui.PopupMessage.Validate(true);
+            Press(view.ui.PopupMessage);
         }
 
         /// <summary>Opens the sign-in popups and gives the login (or e-mail) and the password.</summary>
@@ -106,12 +117,12 @@ namespace Bang.Tests
         {
             view.ShowAccountManagement();
             Assert.True(WaitFor(() => Shown(view.ui.DoYouHaveAnAccountPopup)));
-            view.DoYouHaveAnAccount_Yes();
+            Press(view.ui.DoYouHaveAnAccountPopup);
             view.ui.LoginPopup.uiPopupInputField.InputField.text = login;
-            view.Login_Ok();
+            Press(view.ui.LoginPopup);
             Assert.True(WaitFor(() => Shown(view.ui.EnterPasswordPopup)));
             view.ui.EnterPasswordPopup.uiPopupInputField.InputField.text = password;
-            view.EnterPassword_Ok();
+            Press(view.ui.EnterPasswordPopup);
         }
 
         /// <summary>The main menu and its side panel, which follow the account events.</summary>
@@ -187,14 +198,17 @@ namespace Bang.Tests
             Assert.True(string.IsNullOrEmpty(PersistenceManager.Persistence.Settings.RefreshToken));
 
             // Forgotten password: the reset e-mail goes to the account's address.
-            view.EnterPassword_ResetPassword();
+            Assert.True(Start.Press(view.ui.EnterPasswordPopup.transform.Find("ResetPasswordButton").GetComponent<ButtonExtended>()));
             Assert.True(WaitFor(() => view.ui.PopupMessage.uiStandard.MessageText.text == I2.Loc.ScriptLocalization.Account.ACCOUNT_RETRIEVE_EMAIL_SENT));
             Assert.Equal("password_reset", _service.Mails[1].Kind);
             Assert.Equal("ann@example.org", _service.Mails[1].To);
 
-            view.EnterPassword_Cancel();
+            // Back to the password, then to the login.
+            Assert.True(WaitFor(() => !Shown(view.ui.EnterPasswordPopup)));
+            Press(view.ui.PopupMessage);
+            Press(view.ui.EnterPasswordPopup, false);
             view.ui.LoginPopup.uiPopupInputField.InputField.text = "Nobody";
-            view.Login_Ok();
+            Press(view.ui.LoginPopup);
             Assert.True(WaitFor(() => view.ui.LoginPopup.uiPopupInputField.ErrorMessage.gameObject.activeSelf));
             Assert.Equal(I2.Loc.ScriptLocalization.Account.ACCOUNT_LOGIN_OR_EMAIL_NOT_FOUND, view.ui.LoginPopup.uiPopupInputField.ErrorMessage.text);
         }
@@ -220,24 +234,24 @@ namespace Bang.Tests
             // Sign-up without choosing a login: the service makes one from the address.
             view.ShowAccountManagement();
             Assert.True(WaitFor(() => Shown(view.ui.DoYouHaveAnAccountPopup)));
-            view.DoYouHaveAnAccount_No();
+            Press(view.ui.DoYouHaveAnAccountPopup, false);
             view.ui.WelcomePopup.uiPopupWelcome.Email.text = "bob@example.org";
-            view.Welcome_SignUP();
+            Press(view.ui.WelcomePopup);
             Assert.True(WaitFor(() => Shown(view.ui.ChooseALoginNamePopup)));
             view.ui.ChooseALoginNamePopup.uiPopupChooseALogin.Password.text = "secret";
-            view.ChooseALogin_Skip();
+            Press(view.ui.ChooseALoginNamePopup, false);
             Assert.True(WaitFor(() => view.ui.PopupMessage.uiStandard.MessageText.text == I2.Loc.ScriptLocalization.Account.ACCOUNT_CONFIRMATION_EMAIL_SENT));
-            view.ui.PopupMessage.Validate(true);
+            Press(view.ui.PopupMessage);
             EnterLoginAndPassword(view, "bob@example.org", "secret");
             Assert.True(WaitFor(() => mainMenu.ui.MultiplayerButton.interactable));
             Assert.Equal("bob", PersistenceManager.Persistence.ConnectedPlayer.name);
-            view.ui.PopupMessage.Validate(true);
+            Press(view.ui.PopupMessage);
             Assert.True(WaitFor(() => !Shown(view.ui.PopupMessage)));
 
             // Sign out: the account view asks first.
             view.ShowAccountManagement();
             Assert.Equal(I2.Loc.ScriptLocalization.Account.ACCOUNT_WANT_TO_BE_DISCONNECTED, view.ui.PopupMessage.uiStandard.MessageText.text);
-            view.ui.PopupMessage.Validate(true);
+            Press(view.ui.PopupMessage);
             Assert.True(WaitFor(() => !mainMenu.ui.MultiplayerButton.interactable));
             Assert.Null(PersistenceManager.Persistence.ConnectedPlayer);
             Assert.False(NordadexNetManager.Instance.ServerConnection.IsConnected);
@@ -296,6 +310,7 @@ namespace Bang.Tests
         {
             SignInPlayer("Ann", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
             ChatView chat = new GameObject("ChatView").AddComponent<ChatView>();
+            OnlineScene.Chat(chat);
             ServerConnection bobConnection = OtherPlayer("Bob", out BangPersistence bobPersistence);
             ChatLogic bobChat = new ChatLogic(bobConnection, bobPersistence);
             ChatEntry bobReceived = null;
@@ -313,8 +328,9 @@ namespace Bang.Tests
             chat.Show();
             Assert.False(chat.ui.ChatCountImage.gameObject.activeSelf);
 
+            // The user types a line and ends the edit.
             chat.ui.InputField.text = "Hi Bob";
-            chat.ChatInput_OnEndEdit(chat.ui.InputField.text);
+            chat.ui.InputField.onEndEdit.Invoke(chat.ui.InputField.text);
 
             Assert.True(WaitFor(() => bobReceived != null));
             Assert.Equal("Hi Bob", bobReceived.Text);
@@ -326,31 +342,61 @@ namespace Bang.Tests
             return players.ui.PlayerLobbyItems.Exists(item => item.ui.PlayerName.text == name && item.gameObject.activeSelf);
         }
 
+        /// <summary>The players list as its tab holds it, Ann and the other players in the lobby.</summary>
+        private static LobbyPlayersView PlayersInTheLobby(params ServerConnection[] others)
+        {
+            LobbyPlayersView players = new GameObject("LobbyPlayersView").AddComponent<LobbyPlayersView>();
+            OnlineScene.Players(players);
+            NordadexNetManager.Instance.ServerConnection.EnterLobbyRequest();
+            Array.ForEach(others, connection => connection.EnterLobbyRequest());
+            return players;
+        }
+
+        /// <summary>The user's press on a button of the listed player's item.</summary>
+        private static void Press(LobbyPlayersView players, string name, Func<OnlineScene.PlayerLobbyItemButtons, ButtonExtended> button)
+        {
+            PlayerLobbyItem item = players.ui.PlayerLobbyItems.Find(i => i.ui.PlayerName.text == name && i.gameObject.activeSelf);
+            Assert.True(Start.Press(button(item.GetComponent<OnlineScene.PlayerLobbyItemButtons>())));
+        }
+
         [Fact]
         public void FriendAddedIsListed()
         {
             SignInPlayer("Ann", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
             ServerConnection bobConnection = OtherPlayer("Bob", out BangPersistence bobPersistence);
             int bob = bobPersistence.ConnectedPlayer.w_w_w_id;
-            LobbyPlayersView players = new GameObject("LobbyPlayersView").AddComponent<LobbyPlayersView>();
-            players.ShowPlayersOnline(true);
-            NordadexNetManager.Instance.ServerConnection.EnterLobbyRequest();
-            bobConnection.EnterLobbyRequest();
+            LobbyPlayersView players = PlayersInTheLobby(bobConnection);
             Assert.True(WaitFor(() => Listed(players, "Bob")));
-            players.ShowPlayersFriends(true);
-            Assert.False(Listed(players, "Bob"));
 
-            players.AddToBuddyList(bob);
+            Press(players, "Bob", buttons => buttons.BuddyButton);
+            players.ui.FriendsTab.isOn = true;
 
             Assert.True(WaitFor(() => Listed(players, "Bob")));
             Assert.Equal(BuddyStatus.Friend, players.GetBuddyStatus(bob));
 
-            players.RemoveFromBuddyList(bob);
+            Press(players, "Bob", buttons => buttons.RemoveButton);
             Assert.True(WaitFor(() => !Listed(players, "Bob")));
-            players.AddToIgnoreList(bob);
-            players.ShowPlayersIgnored(true);
+            players.ui.PlayersTab.isOn = true;
+            Press(players, "Bob", buttons => buttons.IgnoreButton);
+            players.transform.Find("IgnoredTab").GetComponent<TabToggle>().isOn = true;
             Assert.True(WaitFor(() => Listed(players, "Bob")));
             Assert.Equal(BuddyStatus.Ignored, players.GetBuddyStatus(bob));
+        }
+
+        [Fact]
+        public void PlayersWhoLeaveTheLobbyOrLoseTheLinkAreNoLongerListed()
+        {
+            SignInPlayer("Ann", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
+            ServerConnection bobConnection = OtherPlayer("Bob", out _);
+            ServerConnection carlConnection = OtherPlayer("Carl", out _);
+            LobbyPlayersView players = PlayersInTheLobby(bobConnection, carlConnection);
+            Assert.True(WaitFor(() => Listed(players, "Bob") && Listed(players, "Carl")));
+
+            bobConnection.ExitLobbyRequest();
+            carlConnection.Transport = null;
+
+            Assert.True(WaitFor(() => !Listed(players, "Bob") && !Listed(players, "Carl")));
+            Assert.True(Listed(players, "Ann"));
         }
     }
 }

@@ -116,6 +116,7 @@ namespace GameServer
             {
                 _sessions.Remove(session);
                 LeavePresentGame(session);
+                SendLobbyPlayers();
             }
             session.Close();
         }
@@ -137,13 +138,11 @@ namespace GameServer
                 case EnterLobbyRequest _:
                     session.InLobby = true;
                     session.Send(OpenGames());
-                    SendToLobby(new LobbyPlayerListRequest
-                    {
-                        players = _sessions.Where(s => s.InLobby).Select(s => new SmallPlayer { name = s.Player.name, w_w_w_id = s.Player.w_w_w_id }).ToList(),
-                    });
+                    SendLobbyPlayers();
                     break;
                 case ExitLobbyRequest _:
                     session.InLobby = false;
+                    SendLobbyPlayers();
                     break;
                 case LobbyCreateGameRequest create:
                     CreateLobbyGame(session, create);

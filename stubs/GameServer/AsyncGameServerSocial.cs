@@ -42,10 +42,14 @@ namespace GameServer
             }
         }
 
-        /// <summary>To every player in the lobby (the list of players there changed).</summary>
-        private void SendToLobby(object message)
+        /// <summary>The players in the lobby, to each of them (the list changed: a player came in, left or lost the link).</summary>
+        private void SendLobbyPlayers()
         {
-            _sessions.Where(s => s.InLobby).ToList().ForEach(s => s.Send(message));
+            LobbyPlayerListRequest list = new LobbyPlayerListRequest
+            {
+                players = _sessions.Where(s => s.InLobby).Select(s => new SmallPlayer { name = s.Player.name, w_w_w_id = s.Player.w_w_w_id }).ToList(),
+            };
+            _sessions.Where(s => s.InLobby).ToList().ForEach(s => s.Send(list));
         }
 
         private static List<int> List(Dictionary<int, List<int>> lists, int wwwId)

@@ -1,4 +1,5 @@
-// Stand-in for TextMesh Pro's TMPro.TMP_InputField: editable text whose changes notify onValueChanged.
+// Stand-in for TextMesh Pro's TMPro.TMP_InputField: editable text whose changes notify onValueChanged; onEndEdit, which
+// the user's end of edit (Enter, or a press elsewhere) would send: with no keyboard here, the start sends it for the user.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,8 +17,16 @@ namespace TMPro
         [SerializeField]
         private string m_Text = string.Empty;
 
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
         [field: SerializeField]
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+
+        [field: SerializeField]
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 
         public string text
         {

@@ -8,7 +8,6 @@ using RentaBex.AccountManagement.Samples.Views;
 using RentaBex.Common.Plugin.UI;
 using RentaBex.WelviNor.Samples.Logic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Bang.Example
@@ -26,10 +25,13 @@ namespace Bang.Example
             waiting.IsOnline = true;
 
             // The game item prefab: a template outside the lists, copied for each game listed.
-            online.PrefabGameItemUI = Scenes.Child<GameItemUI>(online.transform, "PrefabGameItemUI");
-            online.PrefabGameItemUI.gameObject.AddComponent<GameItemButtons>();
-            online.PrefabGameItemUI.gameObject.SetActive(false);
-            Button(online, "BackButton", online.ShowPrevious);
+            GameItemUI item = online.PrefabGameItemUI = Scenes.Child<GameItemUI>(online.transform, "PrefabGameItemUI");
+            item.gameObject.SetActive(false);
+            item.ui.LaunchButton.Pressed.AddListener(item.LoadGame);
+            item.ui.ShowOpenedGameButton.Pressed.AddListener(item.ShowOpenedGame);
+            item.ui.AcceptButton.Pressed.AddListener(item.AcceptInvitation);
+            item.ui.RejectButton.Pressed.AddListener(item.DeclineInvitation);
+            Scenes.Button(online, "BackButton", online.ShowPrevious);
 
             create.ui.AddSlot.Pressed.AddListener(create.AddEmptySlot);
             create.ui.CreateGameButton.Pressed.AddListener(create.CreateGame);
@@ -61,7 +63,7 @@ namespace Bang.Example
         {
             var authentication = new GameObject("AuthenticationView").AddComponent<AuthenticationView>();
             authentication.ui.MessagePopup = Scenes.Child<Popup>(authentication.transform, "MessagePopup");
-            Buttons(authentication.ui.MessagePopup);
+            Scenes.Buttons(authentication.ui.MessagePopup);
             return authentication;
         }
 
@@ -69,15 +71,15 @@ namespace Bang.Example
         public static void Accounts(AccountManagementView view)
         {
             AccountManagementView.UI popups = view.ui;
-            Buttons(popups.DoYouHaveAnAccountPopup, view.DoYouHaveAnAccount_Yes, view.DoYouHaveAnAccount_No);
-            Buttons(popups.LoginPopup, view.Login_Ok, view.Login_Cancel);
-            Buttons(popups.EnterPasswordPopup, view.EnterPassword_Ok, view.EnterPassword_Cancel);
-            Button(popups.EnterPasswordPopup, "ResetPasswordButton", view.EnterPassword_ResetPassword);
-            Buttons(popups.WelcomePopup, view.Welcome_SignUP, view.Welcome_Cancel);
-            Buttons(popups.ChooseALoginNamePopup, view.ChooseALogin_OK, view.ChooseALogin_Skip);
+            Scenes.Buttons(popups.DoYouHaveAnAccountPopup, view.DoYouHaveAnAccount_Yes, view.DoYouHaveAnAccount_No);
+            Scenes.Buttons(popups.LoginPopup, view.Login_Ok, view.Login_Cancel);
+            Scenes.Buttons(popups.EnterPasswordPopup, view.EnterPassword_Ok, view.EnterPassword_Cancel);
+            Scenes.Button(popups.EnterPasswordPopup, "ResetPasswordButton", view.EnterPassword_ResetPassword);
+            Scenes.Buttons(popups.WelcomePopup, view.Welcome_SignUP, view.Welcome_Cancel);
+            Scenes.Buttons(popups.ChooseALoginNamePopup, view.ChooseALogin_OK, view.ChooseALogin_Skip);
             // The login typed is looked up: a free one turns the validate button on.
             popups.ChooseALoginNamePopup.uiPopupChooseALogin.Login.onValueChanged.AddListener(view.ChooseALogin_OnInputChange);
-            Buttons(popups.PopupMessage);
+            Scenes.Buttons(popups.PopupMessage);
         }
 
         /// <summary>The side panel's online tabs: the players in the lobby, and the lobby chat (read when its tab opens).</summary>
@@ -106,8 +108,9 @@ namespace Bang.Example
             ui.PlayerLobbyItemsParent.content = Content(ui.PlayerLobbyItemsParent);
             players.PlayerLobbyItemPrefab = Scenes.Child<PlayerLobbyItem>(players.transform, "PlayerLobbyItemPrefab");
             var buttons = players.PlayerLobbyItemPrefab.gameObject.AddComponent<PlayerLobbyItemButtons>();
-            foreach (ButtonExtended button in new[] { buttons.BuddyButton, buttons.IgnoreButton, buttons.RemoveButton })
-                button.targetGraphic = button.gameObject.AddComponent<Image>();
+            buttons.BuddyButton.Pressed.AddListener(buttons.AddToBuddyList);
+            buttons.IgnoreButton.Pressed.AddListener(buttons.AddToIgnoreList);
+            buttons.RemoveButton.Pressed.AddListener(buttons.Remove);
             players.PlayerLobbyItemPrefab.gameObject.SetActive(false);
         }
 
@@ -116,23 +119,6 @@ namespace Bang.Example
         {
             chat.ui.ChatItemsParent.content = Content(chat.ui.ChatItemsParent);
             chat.ui.InputField.onEndEdit.AddListener(chat.ChatInput_OnEndEdit);
-        }
-
-        /// <summary>A popup's validate and cancel buttons; without listeners of their own, they validate or cancel the popup (its actions).</summary>
-        private static void Buttons(Popup popup, UnityAction validate = null, UnityAction cancel = null)
-        {
-            Object.Destroy(popup.uiStandard.ValidateButton.gameObject);
-            Object.Destroy(popup.uiStandard.CancelButton.gameObject);
-            popup.uiStandard.ValidateButton = Button(popup, "ValidateButton", validate ?? (() => popup.Validate(true)));
-            popup.uiStandard.CancelButton = Button(popup, "CancelButton", cancel ?? (() => popup.Cancel(true)));
-        }
-
-        private static ButtonExtended Button(Component parent, string name, UnityAction listener)
-        {
-            var button = Scenes.Child<ButtonExtended>(parent.transform, name);
-            button.targetGraphic = button.gameObject.AddComponent<Image>();
-            button.Pressed.AddListener(listener);
-            return button;
         }
 
         private static RectTransform Content(ScrollRect scroll)
@@ -150,37 +136,23 @@ namespace Bang.Example
             return Enumerable.Range(0, Scenes.MaxPlayers).Select(i => Scenes.Slot(scroll.content, "PlayerSlot" + i)).ToArray();
         }
 
-        /// <summary>The game item prefab's buttons call the item they are on: in each copy, the copy.</summary>
-        private class GameItemButtons : MonoBehaviour
-        {
-            private void Awake()
-            {
-                GameItemUI item = GetComponent<GameItemUI>();
-                item.ui.LaunchButton.Pressed.AddListener(item.LoadGame);
-                item.ui.ShowOpenedGameButton.Pressed.AddListener(item.ShowOpenedGame);
-                item.ui.AcceptButton.Pressed.AddListener(item.AcceptInvitation);
-                item.ui.RejectButton.Pressed.AddListener(item.DeclineInvitation);
-            }
-        }
-
         /// <summary>The players list item prefab's buttons: the item's player to the buddy list, to the ignore list, or off the list shown.</summary>
         public class PlayerLobbyItemButtons : MonoBehaviour
         {
             public ButtonExtended BuddyButton, IgnoreButton, RemoveButton;
 
-            private void Awake()
+            private int Player => GetComponent<PlayerLobbyItem>().Player.w_w_w_id;
+
+            public void AddToBuddyList() => LobbyPlayersView.Instance.AddToBuddyList(Player);
+
+            public void AddToIgnoreList() => LobbyPlayersView.Instance.AddToIgnoreList(Player);
+
+            public void Remove()
             {
-                PlayerLobbyItem item = GetComponent<PlayerLobbyItem>();
-                LobbyPlayersView players = LobbyPlayersView.Instance;
-                BuddyButton.Pressed.AddListener(() => players.AddToBuddyList(item.Player.w_w_w_id));
-                IgnoreButton.Pressed.AddListener(() => players.AddToIgnoreList(item.Player.w_w_w_id));
-                RemoveButton.Pressed.AddListener(() =>
-                {
-                    if (players.GetBuddyStatus(item.Player.w_w_w_id) == BuddyStatus.Ignored)
-                        players.RemoveFromIgnoreList(item.Player.w_w_w_id);
-                    else
-                        players.RemoveFromBuddyList(item.Player.w_w_w_id);
-                });
+                if (LobbyPlayersView.Instance.GetBuddyStatus(Player) == BuddyStatus.Ignored)
+                    LobbyPlayersView.Instance.RemoveFromIgnoreList(Player);
+                else
+                    LobbyPlayersView.Instance.RemoveFromBuddyList(Player);
             }
         }
     }

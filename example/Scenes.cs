@@ -14,6 +14,7 @@ using Assets.Code.View;
 using Assets.Code.View.UI;
 using RentaBex.AccountManagement.Samples.Views;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -156,27 +157,33 @@ namespace Bang.Example
             item.gameObject.SetActive(false);
             item.ui.LaunchButton.Pressed.AddListener(item.LoadGame);
             item.ui.DeleteButton.Pressed.AddListener(item.DeleteLocalGame);
-            PopupButtons(saloon.ui.MessagePopup);
+            Buttons(saloon.ui.MessagePopup);
 
             // The character choice: hidden; its list holds the random character's item, the first.
             CharacterSelectionPopup characters = saloon.ui.CharacterSelectionPopup;
             var random = Child<CharacterItemUI>(characters.ui.Container, "RandomCharacterItem");
             random.ui.Toggle.group = characters.ui.ToggleGroup;
             characters.ui.CharacterItems.Add(random);
-            PopupButtons(characters);
+            Buttons(characters);
             characters.gameObject.SetActive(false);
             OnlineScene.Saloon(saloon);
         }
 
-        /// <summary>A popup's validate and cancel buttons; Enter and Escape press them when the popup has no action of its own.</summary>
-        private static void PopupButtons(Popup popup)
+        /// <summary>A popup's validate and cancel buttons; without listeners of their own, they validate or cancel the popup (its actions).</summary>
+        internal static void Buttons(Popup popup, UnityAction validate = null, UnityAction cancel = null)
         {
-            var validate = Child<ButtonExtended>(popup.transform, "Validate");
-            var cancel = Child<ButtonExtended>(popup.transform, "Cancel");
-            validate.Pressed.AddListener(() => popup.Validate(true));
-            cancel.Pressed.AddListener(() => popup.Cancel(true));
-            popup.uiStandard.ValidateButton = validate;
-            popup.uiStandard.CancelButton = cancel;
+            UnityEngine.Object.Destroy(popup.uiStandard.ValidateButton.gameObject);
+            UnityEngine.Object.Destroy(popup.uiStandard.CancelButton.gameObject);
+            popup.uiStandard.ValidateButton = Button(popup, "ValidateButton", validate ?? (() => popup.Validate(true)));
+            popup.uiStandard.CancelButton = Button(popup, "CancelButton", cancel ?? (() => popup.Cancel(true)));
+        }
+
+        internal static ButtonExtended Button(Component parent, string name, UnityAction listener)
+        {
+            var button = Child<ButtonExtended>(parent.transform, name);
+            button.targetGraphic = button.gameObject.AddComponent<Image>();
+            button.Pressed.AddListener(listener);
+            return button;
         }
 
         internal static PlayerSlotUI Slot(Transform parent, string name)

@@ -15,7 +15,7 @@ using Xunit;
 namespace Bang.Tests
 {
     /// <summary>
-    /// Each test starts on an empty player whose data folder is a new temporary folder, with a new connection manager:
+    /// Each test starts on an empty player whose data folder is a new temporary folder, with a new persistence and a new connection manager:
     /// the logics that an earlier test left following its connection (and reconnecting it) follow the old one.
     /// </summary>
     public abstract class GameTest
@@ -26,6 +26,7 @@ namespace Bang.Tests
         {
             Environment.SetEnvironmentVariable(Application.DataPathVariable, DataPath);
             EngineLoop.Reset();
+            PersistenceManager.Persistence = new Assets.Code.Model.Persistence.BangPersistence();
             typeof(NordadexNetManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 

@@ -252,8 +252,11 @@ namespace Bang.Tests
         [Fact]
         public void StartedGameOpensInTheGameViewOnTheDistantLogicAtTheFirstPlayersTurn()
         {
-            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out _);
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob);
+            // Bob shoots as the game opens here: his character draws its gun on this board.
+            bob.Connection.MultiCastDataRequest(alice.Persistence.CurrentGameDetails.game_id, new List<int> { 1 }, new BangMessage(logic.GameState, BangMessageType.BeginShoot, 2, 2));
 
+            Assert.True(WaitFor(() => ((GameView)GameViewManager.GameView).GetPlayerUI(2).CharacterMesh.FindChildRecursively("BoneGun")?.childCount > 0));
             Assert.Equal(1, logic.LocalPlayer.Index);
             Assert.Equal(2, logic.CurrentPlayer.Index);
             Assert.Equal(2, logic.MainPlayer.Index);

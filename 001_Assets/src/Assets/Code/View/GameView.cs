@@ -208,8 +208,6 @@ namespace Assets.Code.View
                 yield break;
             }
 
-            yield return HideLocalPlayerInfos(false);
-
             if (GameplayManager.GameplayLogic.GameState.PlayerSeats.Count == 0)
             {
                 yield break;
@@ -239,6 +237,8 @@ namespace Assets.Code.View
             RefreshBoard(true, true);
 
             HideCarousels(true);
+
+            yield return HideLocalPlayerInfos(false);
 
             yield return TutorialManager.Instance?.GameEventTriggered(GameEvents.BeforePlayerTurnPopupIsShownStep1);
             yield return TutorialManager.Instance?.GameEventTriggered(GameEvents.BeforePlayerTurnPopupIsShownStep2);

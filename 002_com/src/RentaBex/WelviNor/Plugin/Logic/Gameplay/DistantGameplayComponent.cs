@@ -187,7 +187,8 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
 
         private void ServerConnection_ClientDataEvent(ClientDataRequest clientDataRequest)
         {
-            if (clientDataRequest.game_id != GameId)
+            // Before the first report there is no game here to show a message on; the state that report brings holds its action.
+            if (clientDataRequest.game_id != GameId || !_isGameStarted)
             {
                 return;
             }

@@ -112,9 +112,9 @@ namespace Bang.Example
                         turnsSaved += SavedGames().Length > 0 ? 1 : 0;
                     }
                 }
-                if (logic.GameState.Events.Count > 1)
-                    foreach (var player in logic.GetPlayers().Where(p => p.IsDead && dead.Add(p.Index)))
-                        Console.WriteLine($"  dead: player {player.Index} ({player.Role})");
+                // a death is the board's tombstone (GameView.KillPlayer), shown once no Beer saved the player
+                foreach (PlayerUI slice in view.ui.PlayersUI.Where(p => p.Tombstone.IsVisible && dead.Add(p.Player.Index)))
+                    Console.WriteLine($"  dead: player {slice.Player.Index} ({slice.Player.Role})");
                 if (logic.GameState.Events.Any(e => e is GameOverEvent))
                     return true;
                 PlayLocalSeat(view, logic);

@@ -78,9 +78,12 @@ namespace Bang.Example
             LocalCreateGamePanel panel = SaloonView.Instance.ui.LocalCreateGamePanel;
             if (!EngineLoop.RunUntil(() => panel.Visibility == Visibility.Visible, Seconds(5)))
                 return false;
-            for (int i = 1; i < players; i++)
+            // the panel shows the players of the last local game: a robot more, or a slot's delete button, until there are as many as asked
+            List<PlayerSlotUI> slots = panel.uiPanel.PlayerSlotUICache;
+            while (slots.Count(s => s.IsVisible()) + 1 != players)
             {
-                Press(panel.ui.AddRobotButton);
+                if (!Press(slots.Count(s => s.IsVisible()) + 1 < players ? panel.ui.AddRobotButton : slots.Last(s => s.IsVisible()).ui.DeleteButton))
+                    return false;
                 EngineLoop.Run(Seconds(0.6f));
             }
             // the local slot's type button: the slot shows it for robots only, so a user cannot make the local seat a robot

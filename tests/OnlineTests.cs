@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Code.Domain.Cards;
 using Assets.Code.Domain.Events;
 using Assets.Code.Domain.Player;
 using Assets.Code.Manager;
@@ -12,6 +13,7 @@ using GameServer;
 using RentaBex.Bang.Domain;
 using RentaBex.Bang.Logic;
 using RentaBex.Bang.Logic.Gameplay;
+using RentaBex.WelviNor.Plugin.Domain.GameState;
 using RentaBex.WelviNor.Plugin.Domain.Players;
 using RentaBex.WelviNor.Plugin.Manager;
 using RentaBex.WelviNor.Plugin.Network;
@@ -205,8 +207,9 @@ namespace Bang.Tests
             Assert.Equal(BangMessageType.NextPlayer, message.MessageType);
         }
 
-        /// <summary>Alice's game with Bob (and Carl for three) open in the game view of this device, at Bob's turn: Alice's logic.</summary>
-        private BangDistantGameplayLogic BobsTurnOnThisDevice(out Client alicesClient, out Client bobsClient, int players = 2)
+        /// <summary>Alice's game with Bob (and Carl for three) open in the game view of this device, at Bob's turn (or at Alice's
+        /// after the events <paramref name="played"/>): Alice's logic.</summary>
+        private BangDistantGameplayLogic BobsTurnOnThisDevice(out Client alicesClient, out Client bobsClient, int players = 2, IEvent[] played = null)
         {
             // Alice plays on this device (the game's own connection and persistence); Bob on a connection of his own.
             PersistenceManager.Persistence = new BangPersistence();
@@ -222,14 +225,15 @@ namespace Bang.Tests
             state.PlayerSeats.AddRange(parameters.Select((p, i) => p.ToPlayerSeat(i + 1)));
             state.Events.Add(new GameInitializationEvent(1, parameters, 42));
             state.Events.AddRange(Enumerable.Range(1, players).Select(seat => new DrawCardEvent(seat, 4, null)));
-            state.NextPlayers.AddRange(new[] { 2, 1 });
+            state.Events.AddRange(played ?? new IEvent[0]);
+            state.NextPlayers.AddRange(played == null ? new[] { 2, 1 } : new[] { 1, 2 });
             GameConfiguration configuration = new GameConfiguration
             {
                 min_players = players,
                 max_players = players,
                 timeout = 1800,
                 game_mode = GameConfiguration.GameMode.Asynchronous,
-                first_player = 2,
+                first_player = state.NextPlayers[0],
                 data = alice.Connection.SeralizeData(state),
             };
             alice.Lobby.CreateOnlineGame(configuration, string.Empty);
@@ -262,6 +266,29 @@ namespace Bang.Tests
             Assert.Equal(2, logic.MainPlayer.Index);
             Assert.Equal(new[] { "Alice", "Bob" }, logic.GameState.PlayerSeats.Select(s => s.Name));
             // The game's connection is shared with the next tests: the logics stop following it.
+            logic.Dispose();
+            alice.Lobby.Dispose();
+        }
+
+        [Fact]
+        public void TurnPlayedBackAfterTheTargetsHitEndsOnlyOnceItsCardIsOver()
+        {
+            // Alice's Bang! hit Bob: her device plays her turn back, its user ending the turn as soon as the board lets him.
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out _, played: new IEvent[]
+            {
+                new StartOfTurnEvent(1), new PlayCardOnPlayerEvent(1, 3, CardContext.Unknown, CardZone.Hand, 2, true, "Bang"),
+                new TurnEndedEvent(1, 1, 0, new[] { 2 }), new StartOfTurnEvent(2), new PlayerChangeLife(2, 2, -1), new TurnEndedEvent(2, -1, -1, null),
+            });
+            GameView view = (GameView)GameViewManager.GameView;
+
+            Assert.True(WaitFor(() =>
+            {
+                if (view.ui.MessagePopup.Visibility == Visibility.Visible) view.StartTurn();
+                else if (view.ui.MessagePopup.Visibility == Visibility.Hidden) Example.Start.Press(view.ui.EndTurnButton);
+                return logic.GameState.Events.Last() is TurnEndedEvent ended && ended.PlayerLocalID == 1;
+            }));
+            // The Bang! is over in the events: a device that opens the game at Alice's next turn does not play it again.
+            Assert.Contains(logic.GameState.Events.SkipWhile(e => !(e is PlayerChangeLife)), e => e is EndOfActionEvent);
             logic.Dispose();
             alice.Lobby.Dispose();
         }

@@ -577,15 +577,17 @@ namespace RentaBex.Bang.Logic.Gameplay
 
                 yield return TutorialManager.Instance?.GameEventTriggered(GameEvents.MainPlayerPlayBack);
 
-                State = BangStates.MainTurn;
                 yield return GameViewManager.GameView.ShowPlayerTurnPopup(CurrentPlayer, targetPlayer, CurrentCard);
                 yield return GameViewManager.GameView.ShowCarousels();
 
+                State = BangStates.MainTurn;
                 yield return ResumeCard(CurrentCard, actionsToPlay);
 
                 yield return MoveCardToDiscard(CurrentCard, false);
 
                 yield return CheckMurderPenalty();
+
+                GameViewManager.GameView.RefreshBoard();
 
                 if (CurrentPlayer.IsBot && !IsPlayerTurnOver(lastTurnEndedOfCurrentPlayer.NeedResponseFromPlayer))
                 {

@@ -4,6 +4,7 @@ using System.Linq;
 using Assets.Code.Domain.Events;
 using Assets.Code.Manager;
 using Assets.Code.Model.Persistence;
+using Assets.Code.UI;
 using Assets.Code.View;
 using Bang.Example;
 using RentaBex.Bang.Logic.Gameplay;
@@ -117,8 +118,9 @@ namespace Bang.Tests
             Assert.True(EngineLoop.RunUntil(() => bangopedia.RulesContainer.GetComponentsInChildren<BangopediaRuleItem>().Length > 0, 100));
             bangopedia.ToggleCards.isOn = true;
             Assert.True(EngineLoop.RunUntil(() => bangopedia.CardsContainer.GetComponentsInChildren<BangopediaCardItem>().Length == 44, 100));
-            ((SettingsSidePanel)side.SettingsTab.ui.SidePanel).uiSettings.LanguageButtons.Find(b => b.Language == "French").toggle.isOn = true;
-            Assert.True(EngineLoop.RunUntil(() => LocalizationManager.CurrentLanguage == "French", 100));
+            LanguageButton other = ((SettingsSidePanel)side.SettingsTab.ui.SidePanel).uiSettings.LanguageButtons.Find(b => b.Language != LocalizationManager.CurrentLanguage);
+            other.toggle.isOn = true;
+            Assert.True(EngineLoop.RunUntil(() => LocalizationManager.CurrentLanguage == other.Language, 100));
             EngineLoop.Run(10);
 
             Assert.Equal(44, bangopedia.CardsContainer.GetComponentsInChildren<BangopediaCardItem>().Length);

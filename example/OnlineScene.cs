@@ -32,10 +32,17 @@ namespace Bang.Example
             item.ui.AcceptButton.Pressed.AddListener(item.AcceptInvitation);
             item.ui.RejectButton.Pressed.AddListener(item.DeclineInvitation);
             Scenes.Button(online, "BackButton", online.ShowPrevious);
+            Scenes.Button(online, "NewGameButton", online.ShowNext);
+            PasswordPopup password = saloon.ui.PasswordPopup;
+            Scenes.Buttons(password, password.Validate, password.Close);
 
             create.ui.AddSlot.Pressed.AddListener(create.AddEmptySlot);
             create.ui.CreateGameButton.Pressed.AddListener(create.CreateGame);
-            create.ui.GameConfigurationPopup.DurationsInMinutes = new[] { 5, 15, 30, 60, 180, 720, 1440 };
+            Scenes.Button(create, "GameConfigurationButton", create.ShowGameConfigurationPopup);
+            GameConfigurationPopup configuration = create.ui.GameConfigurationPopup;
+            configuration.DurationsInMinutes = new[] { 5, 15, 30, 60, 180, 720, 1440 };
+            configuration.ui.DurationSlider.onValueChanged.AddListener(configuration.OnGameDurationChange);
+            Scenes.Buttons(configuration, configuration.Validate, configuration.Close);
             waiting.ui.LeaveButton.Pressed.AddListener(waiting.ShowPrevious);
 
             PlayerSlotUI[] slots = Slots(create);

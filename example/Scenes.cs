@@ -104,7 +104,7 @@ namespace Bang.Example
             settings.uiSettings.SoundFXToggle.onValueChanged.AddListener(on => settings.ToggleSoundFX());
             settings.uiSettings.MusicToggle.onValueChanged.AddListener(on => settings.ToggleMusic());
             settings.uiSettings.NotificationToggle.gameObject.AddComponent<OnlyOnPlatform>().SupportedPlatforms = new List<RuntimePlatform> { RuntimePlatform.IPhonePlayer, RuntimePlatform.Android };
-            Child<ButtonExtended>(settings.transform, "CreditsButton").Pressed.AddListener(settings.ShowCredits);
+            Button(settings, "CreditsButton", settings.ShowCredits);
             settings.uiSettings.LanguageButtons = new List<LanguageButton>();
             foreach (string language in I2.Loc.LocalizationManager.GetAllLanguages())
             {
@@ -138,7 +138,7 @@ namespace Bang.Example
             var local = saloon.ui.LocalGamePanel;
             var create = saloon.ui.LocalCreateGamePanel;
             local.PanelNext = create;
-            Child<ButtonExtended>(local.transform, "NewGameButton").Pressed.AddListener(local.ShowNext);
+            Button(local, "NewGameButton", local.ShowNext);
             create.LocalPlayerDefaultNames = new[] { "Lucky", "Calamity", "Slab", "Rose", "Willy", "Black Jack", "Suzy" };
             create.ui.AddHumanButton.Pressed.AddListener(create.AddHumanToLocalGame);
             create.ui.AddRobotButton.Pressed.AddListener(create.AddRobotToLocalGame);

@@ -57,6 +57,10 @@ namespace Bang.Example
             return true;
         }
 
+        /// <summary>The user's press on a popup's validate button, or its cancel button.</summary>
+        public static bool Press(Popup popup, bool validate) =>
+            Press((ButtonExtended)(validate ? popup.uiStandard.ValidateButton : popup.uiStandard.CancelButton));
+
         /// <summary>Solo, the local game panel, a robot per extra player, Launch; then the game to its end.</summary>
         public static bool PlaySolo(int players, int seed, bool robotSeat)
         {

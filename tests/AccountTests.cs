@@ -41,8 +41,6 @@ namespace Bang.Tests
             _server.Start();
             NordadexNetManager.Instance.RestAPI.BaseAddress = _service.BaseAddress;
             NordadexNetManager.Instance.ServerConnection.ServerAddress = "127.0.0.1:" + _server.Port;
-            // A new start of the game: nothing kept in memory, the settings on disk.
-            PersistenceManager.Persistence = new BangPersistence();
             new GameObject("PopupManager").AddComponent<PopupManager>();
             // The views stand alone here: the main menu loads no scene of another test's table.
             SceneManager.SceneTable.Clear();
@@ -73,7 +71,7 @@ namespace Bang.Tests
         /// <summary>The user's press on a popup's validate button, or its cancel button.</summary>
         private static void Press(Popup popup, bool validate = true)
         {
-            Assert.True(Start.Press((ButtonExtended)(validate ? popup.uiStandard.ValidateButton : popup.uiStandard.CancelButton)));
+            Assert.True(Start.Press(popup, validate));
         }
 
         /// <summary>The view with its six popups and their buttons, as its scene holds them (blank references would give one popup of a kind).</summary>

@@ -212,7 +212,6 @@ namespace Bang.Tests
         private BangDistantGameplayLogic BobsTurnOnThisDevice(out Client alicesClient, out Client bobsClient, int players = 2, IEvent[] played = null)
         {
             // Alice plays on this device (the game's own connection and persistence); Bob on a connection of his own.
-            PersistenceManager.Persistence = new BangPersistence();
             Client alice = SignIn("Alice", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
             Client bob = SignIn("Bob");
             new GameObject("LoadingCanvas").AddComponent<Canvas>().gameObject.AddComponent<LoadingView>();

@@ -225,7 +225,7 @@ namespace Bang.Tests
         }
 
         [Fact]
-        public void SavedRefreshTokenSignsInAgainAtTheNextStart()
+        public void SavedRefreshTokenSignsInAgainAtTheNextStartOnceTheGameServerListens()
         {
             AccountManagementView view = StartAccountManagement();
             MainMenuView mainMenu = StartMainMenu();
@@ -254,12 +254,23 @@ namespace Bang.Tests
             Assert.Null(PersistenceManager.Persistence.ConnectedPlayer);
             Assert.False(NordadexNetManager.Instance.ServerConnection.IsConnected);
 
-            // The next start: a new player whose settings (and the refresh token in them) come from the disk.
+            // The next start, before the game server listens: a new player whose settings (and the refresh token in
+            // them) come from the disk.
+            int port = _server.Port;
+            _server.Stop();
             PersistenceManager.Persistence = new BangPersistence();
             EngineLoop.Reset();
             new GameObject("PopupManager").AddComponent<PopupManager>();
             view = StartAccountManagement();
             mainMenu = StartMainMenu();
+            for (int frame = 0; frame < 30; frame++)
+            {
+                EngineLoop.Frame();
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.False(NordadexNetManager.Instance.ServerConnection.IsConnected);
+            _restartedServer = new AsyncGameServer(port);
+            _restartedServer.Start();
 
             Assert.True(WaitFor(() => mainMenu.ui.MultiplayerButton.interactable));
             Assert.Equal("bob", PersistenceManager.Persistence.ConnectedPlayer.name);

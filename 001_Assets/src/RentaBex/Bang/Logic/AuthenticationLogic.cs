@@ -13,9 +13,10 @@ namespace RentaBex.Bang.Logic
 {
     /// <summary>
     /// Signs the player in to the game server. The connection itself is the transport that is plugged into the
-    /// ServerConnection: Connect waits for it (ConnectedToServerEvent). When the connection is lost, the logic connects
-    /// again every ReconnectionInterval seconds and signs in again with the same credentials (ReconnectedToServerEvent), or gives up after
-    /// ReconnectionTimeout seconds (CantReconnectToServerEvent). Events come on the main thread.
+    /// ServerConnection: Connect waits for it, trying again every ReconnectionInterval seconds (ConnectedToServerEvent).
+    /// When the connection is lost, the logic connects again the same way and signs in again with the same credentials
+    /// (ReconnectedToServerEvent), or gives up after ReconnectionTimeout seconds (CantReconnectToServerEvent). Events come on
+    /// the main thread.
     /// </summary>
     public class AuthenticationLogic : LogicBase<BangGameState>, IDisposable
     {
@@ -108,7 +109,7 @@ namespace RentaBex.Bang.Logic
             while (!ServerConnection.IsConnected && (!_reconnecting || Time.time < giveUpTime))
             {
                 yield return null;
-                if (_reconnecting && Time.time >= nextAttemptTime)
+                if (Time.time >= nextAttemptTime)
                 {
                     nextAttemptTime = Time.time + ReconnectionInterval;
                     ServerConnection.Connect();

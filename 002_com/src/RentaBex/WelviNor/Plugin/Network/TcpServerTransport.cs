@@ -24,6 +24,9 @@ namespace RentaBex.WelviNor.Plugin.Network
 
         private static readonly SoldeLix Model = new SoldeLix();
 
+        /// <summary>The address of the last attempt that no server answered, until one does: the refusal is logged once.</summary>
+        private static string _unreachableAddress;
+
         private readonly TcpClient _client;
 
         private readonly Stream _stream;
@@ -61,11 +64,13 @@ namespace RentaBex.WelviNor.Plugin.Network
                 try
                 {
                     await client.ConnectAsync(host, port);
+                    _unreachableAddress = null;
                     return new TcpServerTransport(client);
                 }
                 catch (SocketException e)
                 {
-                    Debug.LogWarning("TcpServerTransport - no game server at " + address + " : " + e.Message);
+                    if (Interlocked.Exchange(ref _unreachableAddress, address) != address)
+                        Debug.LogWarning("TcpServerTransport - no game server at " + address + " : " + e.Message);
                     client.Dispose();
                     return null;
                 }

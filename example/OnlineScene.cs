@@ -33,6 +33,7 @@ namespace Bang.Example
             item.ui.RejectButton.Pressed.AddListener(item.DeclineInvitation);
             Scenes.Button(online, "BackButton", online.ShowPrevious);
             Scenes.Button(online, "NewGameButton", online.ShowNext);
+            Scenes.Button(create, "BackButton", create.ShowPrevious);
             PasswordPopup password = saloon.ui.PasswordPopup;
             Scenes.Buttons(password, password.Validate, password.Close);
 
@@ -86,6 +87,12 @@ namespace Bang.Example
             Scenes.Buttons(popups.ChooseALoginNamePopup, view.ChooseALogin_OK, view.ChooseALogin_Skip);
             // The login typed is looked up: a free one turns the validate button on.
             popups.ChooseALoginNamePopup.uiPopupChooseALogin.Login.onValueChanged.AddListener(view.ChooseALogin_OnInputChange);
+            // Typing in a field hides the error shown.
+            popups.LoginPopup.uiPopupInputField.InputField.onValueChanged.AddListener(view.Login_OnInputChange);
+            popups.EnterPasswordPopup.uiPopupInputField.InputField.onValueChanged.AddListener(view.EnterPassword_OnInputChange);
+            popups.WelcomePopup.uiPopupWelcome.Email.onValueChanged.AddListener(text => view.Welcome_HideErrorMessage());
+            popups.ChooseALoginNamePopup.uiPopupChooseALogin.Login.onValueChanged.AddListener(text => view.ChooseALogin_HideErrorMessage());
+            popups.ChooseALoginNamePopup.uiPopupChooseALogin.Password.onValueChanged.AddListener(text => view.ChooseALogin_HideErrorMessage());
             Scenes.Buttons(popups.PopupMessage);
         }
 

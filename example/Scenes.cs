@@ -105,6 +105,14 @@ namespace Bang.Example
             settings.uiSettings.MusicToggle.onValueChanged.AddListener(on => settings.ToggleMusic());
             settings.uiSettings.NotificationToggle.gameObject.AddComponent<OnlyOnPlatform>().SupportedPlatforms = new List<RuntimePlatform> { RuntimePlatform.IPhonePlayer, RuntimePlatform.Android };
             Button(settings, "CreditsButton", settings.ShowCredits);
+            Button(settings.uiSettings.InGameFrame, "ExitButton", settings.ExitGame);
+            // The links' addresses are the scene's values, not in the sources.
+            Button(settings, "SupportButton", settings.ShowSupport);
+            Button(settings, "PrivacyPolicyButton", settings.ShowPrivacyPolicy);
+            Button(settings, "FacebookButton", settings.ShowFacebook);
+            Button(settings, "InstagramButton", settings.ShowInstagram);
+            Button(settings, "YoutubeButton", settings.ShowYoutube);
+            Button(settings, "TwitterButton", settings.ShowTwitter);
             settings.uiSettings.LanguageButtons = new List<LanguageButton>();
             foreach (string language in I2.Loc.LocalizationManager.GetAllLanguages())
             {
@@ -138,7 +146,9 @@ namespace Bang.Example
             var local = saloon.ui.LocalGamePanel;
             var create = saloon.ui.LocalCreateGamePanel;
             local.PanelNext = create;
+            Button(local, "BackButton", local.ShowPrevious);
             Button(local, "NewGameButton", local.ShowNext);
+            Button(create, "BackButton", create.ShowPrevious);
             create.LocalPlayerDefaultNames = new[] { "Lucky", "Calamity", "Slab", "Rose", "Willy", "Black Jack", "Suzy" };
             create.ui.AddHumanButton.Pressed.AddListener(create.AddHumanToLocalGame);
             create.ui.AddRobotButton.Pressed.AddListener(create.AddRobotToLocalGame);
@@ -196,6 +206,7 @@ namespace Bang.Example
             slot.ui.PlayerTypeIcon.gameObject.AddComponent<ButtonExtended>().Pressed.AddListener(slot.ChangePlayerType);
             slot.ui.DeleteButton.Pressed.AddListener(slot.Hide);
             slot.ui.EditPlayerNameButton.Pressed.AddListener(slot.EditPlayerName);
+            slot.ui.PlayerNameInputField.onEndEdit.AddListener(name => slot.ValidatePlayerName());
             return slot;
         }
 

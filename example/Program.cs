@@ -26,8 +26,8 @@ namespace Bang.Example
             if (args.Length == 0 || args[0] != "solo")
                 return 0;
 
-            int players = args.Length > 1 ? int.Parse(args[1]) : 4;
-            int seed = args.Length > 2 ? int.Parse(args[2]) : Environment.TickCount & 0xFFFF;
+            int players = args.Length > 1 && int.TryParse(args[1], out int count) ? count : 4;
+            int seed = args.Length > 2 && int.TryParse(args[2], out int number) ? number : Environment.TickCount & 0xFFFF;
             bool robotSeat = args.Contains("robot");
             Start.GameLog = args.Contains("log");
             Console.WriteLine($"Solo game: {players} players, seed {seed}{(robotSeat ? ", a robot asked for the local seat" : "")}");

@@ -282,7 +282,6 @@ namespace Bang.Example
             player.Index = index;
             player.Player = new Assets.Code.Model.Player(0);
             player.PlayerAnimationEvent.PlayerUI = player;
-            Children<Transform>(player.CharacterAnchor, "Anchor", 8);
             player.gameObject.SetActive(false);
             player.CardItems = EnumValues<SymboleCard>().ToDictionary(s => s, s => CardItem(player.transform, s));
             player.LocalCarouselInHand.CardZone = CardZone.InHand;

@@ -97,7 +97,7 @@ public class AIManager : SerializedMonoBehaviour
                     }
 
                     float omniscienceCoeff = AI.OmniscienceCurve.Evaluate(progressionPercent);
-                    cardscoreTargetRoleScore = omniscienceCoeff * bangCurve.Curve[cardScore.TargetPlayer.Role].Evaluate(progressionPercent);
+                    cardscoreTargetRoleScore = bangCurve.Curve[cardScore.TargetPlayer.Role].Evaluate(progressionPercent);
 
                     cardScoreScore = omniscienceCoeff * cardscoreTargetRoleScore + (1f - omniscienceCoeff) * psScore;
                     cardScoreScore *= 100f;
@@ -834,7 +834,7 @@ public class AIManager : SerializedMonoBehaviour
             return playedCard.Turn.CompareTo(pc2.Item2.Turn);
         });
 
-        int progressionValue = BaseProgression;
+        int progressionValue = 0;
 
         // Initialise la hasmap pour tous les joueurs, avec les proportions de cartes non visibles dans le jeu
         players.ForEach(p => InitSuspicionPercents(p, p.Index == player.Index, ref suspicionsPercents, countPerRole));
@@ -857,7 +857,8 @@ public class AIManager : SerializedMonoBehaviour
 
             progressionValue += dataCard.AIProgressionValue;
 
-            float progressionPercent = ComputeProgressionPercent(ref progressionValue);
+            int cardProgressionValue = progressionValue;
+            float progressionPercent = ComputeProgressionPercent(ref cardProgressionValue);
 
             Player playedCardPlayer = players.Find(p => p.Index == playerId);
             Player targetPlayer = players.Find(p => p.Index == targetPlayerId);

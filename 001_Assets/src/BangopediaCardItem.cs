@@ -15,6 +15,7 @@ public class BangopediaCardItem : MonoBehaviour
         ui.CardName.text = dataCard.Name;
         ui.CardDescription.text = dataCard.DescriptionLong;
         ui.CardName.color = ResourceManager.Instance.CardColorType[dataCard.TypeCard];
+        ui.Icons.ForEach(icon => icon.gameObject.SetActive(false));
         for (var i = 0; i < dataCard.Icons.Count; i++)
         {
             ui.Icons[i].sprite = dataCard.Icons[i];

@@ -45,6 +45,11 @@ public class BangopediaPanel : MonoBehaviour
         }
     }
 
+    public void OnDestroy()
+    {
+        LocalizationManager.OnLocalizeEvent -= LocalizationManager_OnLocalizeEvent;
+    }
+
 
     public void OnExpand()
     {
@@ -100,6 +105,7 @@ public class BangopediaPanel : MonoBehaviour
             yield return ui.LoadingBarrel.Hide();
         }
 
+        ui.CharactersPanel.DOKill();
         ui.CharactersPanel.gameObject.SetActive(true);
         ui.CharactersPanel.alpha = 0;
         ui.CharactersPanel.DOFade(1, 0.2f);
@@ -112,7 +118,7 @@ public class BangopediaPanel : MonoBehaviour
     {
         var l = new List<DataCharacter>(DataManager.Instance.DataCharacters);
         l.Sort((c1, c2) => c1.Name.CompareTo(c2.Name));
-        var lc = ui.CharactersContainer.GetComponentsInChildren<BangopediaCharacterItem>();
+        var lc = ui.CharactersContainer.GetComponentsInChildren<BangopediaCharacterItem>(true);
         var i = 0;
         foreach (var c in l)
         {
@@ -154,6 +160,7 @@ public class BangopediaPanel : MonoBehaviour
             yield return ui.LoadingBarrel.Hide();
         }
 
+        ui.CardsPanel.DOKill();
         ui.CardsPanel.gameObject.SetActive(true);
         ui.CardsPanel.alpha = 0;
         ui.CardsPanel.DOFade(1, 0.2f);
@@ -166,7 +173,7 @@ public class BangopediaPanel : MonoBehaviour
     {
         var l = new List<DataCard>(DataManager.Instance.DataCards);
         l.Sort((c1, c2) => c1.NameWithoutMarkup.CompareTo(c2.NameWithoutMarkup));
-        var lc = ui.CardsContainer.GetComponentsInChildren<BangopediaCardItem>();
+        var lc = ui.CardsContainer.GetComponentsInChildren<BangopediaCardItem>(true);
         var i = 0;
         foreach (var dataCard in l)
         {
@@ -219,6 +226,7 @@ public class BangopediaPanel : MonoBehaviour
             yield return ui.LoadingBarrel.Hide();
         }
 
+        ui.RulesPanel.DOKill();
         ui.RulesPanel.gameObject.SetActive(true);
         ui.RulesPanel.alpha = 0;
         ui.RulesPanel.DOFade(1, 0.2f);
@@ -229,7 +237,7 @@ public class BangopediaPanel : MonoBehaviour
 
     private IEnumerator RefreshRules()
     {
-        var lri = ui.RulesContainer.GetComponentsInChildren<BangopediaRuleItem>();
+        var lri = ui.RulesContainer.GetComponentsInChildren<BangopediaRuleItem>(true);
         var i = 0;
         foreach (var ruleSection in RuleSections)
         {

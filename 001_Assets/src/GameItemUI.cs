@@ -89,12 +89,12 @@ public class GameItemUI : MonoBehaviour
         ui.ShowOpenedGameButton.gameObject.SetActive(gameItemType == GameItemType.OpenedGame);		
 
         gameObject.SetActive(true);
-        Refresh();
 
         if (Visibility == Visibility.Hidden)
             ui.LayoutElement.DOPreferredSize(new Vector2(1, 124), 0.5f);
 
         Visibility = Visibility.Visible;
+        Refresh();
     }
 
     void Refresh()
@@ -262,7 +262,7 @@ public class GameItemUI : MonoBehaviour
         parameters = new Dictionary<string, object>();
         parameters.Add("TOTAL_PLAYERS", statusReport.configuration.max_players.ToString());
         parameters.Add("DURATION", Tools.DurationFromSeconds((int)clock.clock.remaining / 1000));
-		parameters.Add("ROLE_ICON", $"<sprite name=\"{LobbyResourceManager.Instance.RoleSprites[localPlayer.Role].name}\"/>");
+		parameters.Add("ROLE_ICON", $"<sprite name=\"{LobbyResourceManager.Instance.RoleSprites.GetValueOrDefault(localPlayer.Role)?.name}\"/>");
         parameters.Add("ROLE_NAME", ScriptLocalization.Get("Script/" + localPlayer.Role.ToString().ToUpper()));
 
 		if (localPlayer == activePlayer)
@@ -326,9 +326,8 @@ public class GameItemUI : MonoBehaviour
 
         parameters = new Dictionary<string, object>();
         parameters.Add("TOTAL_PLAYERS", statusReport.configuration.max_players.ToString());
-        var now = DateTime.Now;
-        parameters.Add("DURATION", Tools.DurationFromSeconds((int)DateTime.Now.ToUniversalTime().Subtract(now).TotalSeconds));
-        parameters.Add("ROLE_ICON", $"<sprite name=\"{LobbyResourceManager.Instance.RoleSprites[localPlayer.Role].name}\"/>");
+        parameters.Add("DURATION", Tools.DurationFromSeconds((int)duration.TotalSeconds));
+        parameters.Add("ROLE_ICON", $"<sprite name=\"{LobbyResourceManager.Instance.RoleSprites.GetValueOrDefault(localPlayer.Role)?.name}\"/>");
         parameters.Add("ROLE_NAME", ScriptLocalization.Get("Script/" + localPlayer.Role.ToString().ToUpper()));
 		parameters.Add("WARNING_ICON", "<sprite name=\"Icon_Warning\"/>");
 

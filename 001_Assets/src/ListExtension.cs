@@ -48,7 +48,7 @@ public static class ListExtension
 
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i].Equals(data))
+            if (Equals(list[i], data))
                 result.Add(i);
         }
 

@@ -21,6 +21,7 @@ public class LoadingBarrel : MonoBehaviour
 
     float _duration;
     float _startTime;
+    Coroutine _showCoroutine;
 
     public void Show(float duration = 0)
     {
@@ -31,7 +32,7 @@ public class LoadingBarrel : MonoBehaviour
         _duration = duration;
 
         gameObject.SetActive(true);
-        StartCoroutine(ShowAsync());
+        _showCoroutine = StartCoroutine(ShowAsync());
     }
 
     IEnumerator ShowAsync()
@@ -56,7 +57,8 @@ public class LoadingBarrel : MonoBehaviour
         float toSleep = Mathf.Max(0, _duration - (Time.time - _startTime)) + 0.1f;
         yield return new WaitForSeconds(toSleep);
 
-        StopCoroutine(ShowAsync());
-        yield return ui.CanvasGroup.DOFade(0, 0.2f).OnComplete(() => ui.RectTransform.gameObject.SetActive(false));
+        if (_showCoroutine != null)
+            StopCoroutine(_showCoroutine);
+        yield return ui.CanvasGroup.DOFade(0, 0.2f).OnComplete(() => ui.RectTransform.gameObject.SetActive(false)).WaitForCompletion();
     }
 }

@@ -9,8 +9,14 @@ public class NormalEditor : MonoBehaviour
     public Mesh Mesh => m_mesh;
     private void OnEnable()
     {
-        m_mesh = GetComponent<MeshFilter>().mesh;
-        m_normals = m_mesh.normals;
+        if (m_mesh == null)
+        {
+            m_mesh = GetComponent<MeshFilter>().mesh;
+        }
+        if (m_normals == null || m_normals.Length == 0)
+        {
+            m_normals = m_mesh.normals;
+        }
     }
 
     public void ApplyNewNormals()

@@ -62,11 +62,11 @@ public class NotchMargin : SerializedMonoBehaviour
         }
         if (TopMargin)
         {
-            y = safeArea.yMin + TopMarginDelta;
+            y = -((Screen.height - safeArea.yMax) + TopMarginDelta);
         }
         if (BottomMargin)
         {
-            y = safeArea.yMax + BottomMarginDelta;
+            y = safeArea.yMin + BottomMarginDelta;
         }
 
         if (Symmetry)

@@ -220,7 +220,7 @@ public class OnlineCreateGamePanel : PlayerSlotsGamePanel, IAnalyticsView
         dictionaryParams.Add("PLAYER_NAME", PersistenceManager.Persistence.ConnectedPlayer.name);
         LocalizationManager.ApplyLocalizationParams(ref gameOf, dictionaryParams, true);
 
-        string password = ui.GameConfigurationPopup.ui.PasswordInputField.text;
+        string password = _password;
         bool isPrivatePassword = !string.IsNullOrEmpty(password);
 
         // Build the GameState

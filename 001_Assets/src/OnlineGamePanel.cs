@@ -225,7 +225,7 @@ public class OnlineGamePanel : PanelOutGame, IAnalyticsView
             RefreshOpenedGameItem(game);
         }
 
-        var ogiToCache = _openedGameItems.FindAll(ogi => !ogi.IsRefreshed);
+        var ogiToCache = _openedGameItems.FindAllAndRemove(ogi => !ogi.IsRefreshed);
         ogiToCache.ForEach(gi =>
         {
             gi.GameDetails = null;
@@ -255,6 +255,12 @@ public class OnlineGamePanel : PanelOutGame, IAnalyticsView
         if (openedGameItem == null)
         {
             openedGameItem = _cacheGameItemUI.Find(gi => !gi.gameObject.activeSelf);
+            if (openedGameItem != null)
+            {
+                _cacheGameItemUI.Remove(openedGameItem);
+                openedGameItem.transform.SetParent(ui.OpenedGamesContainer.transform);
+                _openedGameItems.Add(openedGameItem);
+            }
         }
 
         // if not existing, create one

@@ -48,7 +48,7 @@ public class Panel : MonoBehaviour, UIFrontElement
         Visibility = Visibility.Hiding;
         PopupManager.Instance.HideUIFrontElement(this);
         CanvasGroup.DOKill();
-        yield return CanvasGroup.DOFade(0f, 0.2f);
+        yield return CanvasGroup.DOFade(0f, 0.2f).WaitForCompletion();
         Visibility = Visibility.Hidden;
         gameObject.SetActive(false);
     }

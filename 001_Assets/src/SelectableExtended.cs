@@ -119,7 +119,10 @@ public class SelectableExtended : Selectable
             if (Type == ButtonType.Button)
             {
                 self.transform.DOScale(1f, _durationUp).SetEase(Ease.OutElastic);
-                self.targetGraphic.DOColor(_initialColor, _durationUp);
+                if (self.targetGraphic != null)
+                {
+                    self.targetGraphic.DOColor(_initialColor, _durationUp);
+                }
             }
             else if (Type == ButtonType.MainMenu)
             {

@@ -109,7 +109,10 @@ public class SettingsSidePanel : SidePanel
 
 	public void SoundFXVolumeChanged(float value)
 	{
-		_previousSoundFXVolume = value;
+		if (value > 0f)
+		{
+			_previousSoundFXVolume = value;
+		}
 		uiSettings.SoundFXToggle.SetToggleStateWithoutEvent(uiSettings.SoundFXSlider.value > 0f);
 		SoundManager.Instance.SetSoundFXVolume(uiSettings.SoundFXSlider.value);
 	}
@@ -132,7 +135,10 @@ public class SettingsSidePanel : SidePanel
 
 	public void MusicVolumeChanged(float value)
 	{
-		_previousMusicVolume = value;
+		if (value > 0f)
+		{
+			_previousMusicVolume = value;
+		}
 		uiSettings.MusicToggle.SetToggleStateWithoutEvent(uiSettings.MusicSlider.value > 0f);
 		SoundManager.Instance.SetMusicVolume(uiSettings.MusicSlider.value);
 	}

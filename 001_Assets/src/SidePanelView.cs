@@ -201,7 +201,7 @@ public class SidePanelView : SerializedMonoBehaviour
 		ui.RectTransform.DOKill();
 
 		ui.RectTransform.anchoredPosition = _initialPosition;
-		yield return ui.RectTransform.DOAnchorPosX(ui.RectTransform.sizeDelta.x + 216f, 0.3f).SetEase(Ease.OutCubic);
+		yield return ui.RectTransform.DOAnchorPosX(ui.RectTransform.sizeDelta.x + 216f, 0.3f).SetEase(Ease.OutCubic).WaitForCompletion();
 
 		Visibility = Visibility.Hidden;
 	}

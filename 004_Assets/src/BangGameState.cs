@@ -7,7 +7,6 @@ using Sirenix.OdinInspector;
 
 [Serializable()]
 [ProtoContract]
-[ProtoInclude(10, typeof(GameStateBase))]
 public class BangGameState: GameStateBase
 {
     [ProtoMember(3)]

@@ -31,7 +31,7 @@ namespace UnityEngine
             isPlaying = true;
         }
 
-        public void PlayOneShot(AudioClip clip)
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             if (clip == null)
             {

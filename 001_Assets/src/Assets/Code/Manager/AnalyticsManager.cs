@@ -139,9 +139,10 @@ namespace Assets.Code.Manager
 
         private void OnApplicationFocus (bool focus)
         {
-            if (focus)
+            if (focus && _timeOnPause > 0f)
             {
                 AppBoot (true);
+                _timeOnPause = 0f;
             }
         }
 

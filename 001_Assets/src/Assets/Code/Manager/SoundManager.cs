@@ -130,7 +130,7 @@ namespace Assets.Code.Manager
             if (AudioSourceSoundFX != null)
             {
                 AudioSourceSoundFX.loop = false;
-                AudioSourceSoundFX.PlayOneShot(audioClip);
+                AudioSourceSoundFX.PlayOneShot(audioClip, volumeModifier);
             }
         }
 

@@ -132,7 +132,7 @@ namespace Assets.Code.Model
         {
             if (obj is Player)
             {
-                return base.Equals((Player)obj);
+                return Equals((Player)obj);
             }
 
             return false;

@@ -929,7 +929,7 @@ namespace Assets.Code.View
                 int playerIndex = (LocalPlayer.Index - 1 + i) % GameplayManager.GameplayLogic.GameState.PlayerSeats.Count;
                 Model.Player player = players.Find(p => p.Index == playerIndex + 1);
                 PlayerUI playerUI = ui.PlayersUI[playerIndex];
-                PlayerHUD playerHUD = ui.PlayersHUD[i];
+                PlayerHUD playerHUD = ui.PlayersHUD[playerIndex];
 
                 playerUI.RefreshSliceMaterial(player);
                 playerHUD.Refresh(player, playerRoles[player.Index]);

@@ -105,11 +105,11 @@ namespace Assets.Code.View
                 if (playerItem == null)
                 {
                     playerItem = Instantiate(PlayerLobbyItemPrefab, ui.PlayerLobbyItemsParent.content);
+                    ui.PlayerLobbyItems.Add(playerItem);
                 }
 
                 playerItem.gameObject.SetActive(true);
                 playerItem.ui.PlayerName.text = player.name;
-                ui.PlayerLobbyItems.Add(playerItem);
             }
             else
             {

@@ -227,6 +227,7 @@ namespace RentaBex.Bang.Logic
                 WhatsNewPussycat();
                 yield return new WaitForSeconds(5f);
             }
+            _askServerAsyncCoroutine = null;
         }
 
         private void ServerConnection_GameCreatedEvent(GameCreatedRequest gameCreatedRequest)

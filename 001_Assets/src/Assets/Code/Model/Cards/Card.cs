@@ -50,6 +50,8 @@ namespace Assets.Code.Model.Cards
             ShowBack = false;
             Value = cardToClone.Value;
             Point = cardToClone.Point;
+            Id = cardToClone.Id;
+            IsSpecialCard = cardToClone.IsSpecialCard;
         }
         void ComputeValueAndPoint()
         {

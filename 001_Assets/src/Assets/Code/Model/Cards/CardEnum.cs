@@ -24,7 +24,7 @@ namespace Assets.Code.Model.Cards
     public enum CardQuantityType
     {
         Fixed = 1,
-        PlayerCount = 1,
+        PlayerCount = 2,
     }
 
     public enum CardValue : int

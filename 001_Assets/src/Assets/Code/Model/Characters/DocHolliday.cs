@@ -21,7 +21,7 @@ namespace Assets.Code.Model.Characters
 
         public IEnumerator ApplyAbility(Player player)
         {
-            List<Card> cards = GameplayManager.GameplayLogic.GetPlayerCards(player.Index, CardZone.Table);
+            List<Card> cards = GameplayManager.GameplayLogic.GetPlayerCards(player.Index, CardZone.Hand);
             if (cards.Count < 2)
             {
                 yield return GameViewManager.GameView.ShowMessage(ScriptLocalization.Game.NOT_ENOUGH_CARD_FOR_ABILITY, View.MessageType.Information);
@@ -46,7 +46,7 @@ namespace Assets.Code.Model.Characters
                     List<Player> players = GameplayManager.GameplayLogic.GetPlayersInRange(cardBang);
                     var choosePlayer = GameViewManager.GameView.ChoosePlayer(players, player.DataCharacter.AbilityInstruction2);
                     yield return choosePlayer;
-                    yield return GameplayManager.GameplayLogic.PutCard(cardBang, choosePlayer.Current.SelectedPlayer.Index);
+                    yield return GameplayManager.GameplayLogic.PutCard(cardBang, choosePlayer.Current.SelectedPlayer?.Index);
                }
                else yield return GameViewManager.GameView.HideLargeCarousel(null, null, false, true);
             }

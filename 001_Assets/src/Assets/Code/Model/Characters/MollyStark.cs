@@ -14,7 +14,7 @@ namespace Assets.Code.Model.Characters
         {
             if (card.DataCard == DuelDataCard) yield break;
             
-            LogAbility<IWhenNoMoreCardInHand>(player);
+            LogAbility<IWhenPlayCardOutOfTurn>(player);
             
             yield return ShowAbilityEffect(player);
 

@@ -333,7 +333,7 @@ namespace Assets.Code.Model.UI
                     playerUI.SetInRange();
                     
                     // If the card is an attack, we highlight the missed symbole 
-                    TargetLoseLife aTargetLoseLifeAction = InputManager.Instance.CurrentCard.Card.GetCardActionOfType<TargetLoseLife>();
+                    TargetLoseLife aTargetLoseLifeAction = Card.GetCardActionOfType<TargetLoseLife>();
                     if (aTargetLoseLifeAction != null && aTargetLoseLifeAction.CanBeAvoid && aTargetLoseLifeAction.To == Target.TargetPlayer)
                         playerUI.SetMissedSymboleHighlighted();
                 }

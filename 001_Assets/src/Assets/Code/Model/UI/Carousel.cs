@@ -286,6 +286,10 @@ namespace Assets.Code.Model.UI
                         }
                         else
                         {
+                            if (card.Seq != null && !card.Seq.IsComplete())
+                            {
+                                card.Seq.Kill();
+                            }
                             card.transform.localPosition = position;
                             card.transform.localRotation = Quaternion.Euler(rotation);
                             card.transform.localScale = scale;

@@ -152,7 +152,7 @@ namespace Assets.Code.Model.UI
 				SliceGlowMeshFilter.sharedMesh = mesh;
 
 				// Character mesh
-				if (CharacterAnchor.childCount == 8)
+				if (CharacterAnchor.childCount == 0)
 				{
 					CharacterMesh = GameObject.Instantiate(Player.DataCharacter.Prefab).transform;
 					CharacterMesh.SetParent(CharacterAnchor, worldPositionStays: false);

@@ -41,7 +41,7 @@ namespace RentaBex.AccountManagement.Samples.UI
             uiPopupInputField.InputField.Select();
             uiPopupInputField.InputField.ActivateInputField();
             uiPopupInputField.InputField.selectionFocusPosition = 0;
-            uiPopupInputField.InputField.MoveTextEnd(false);
+            uiPopupInputField.InputField.MoveTextEnd(true);
         }
 
         private void    InputField_OnValueChanged(string text)

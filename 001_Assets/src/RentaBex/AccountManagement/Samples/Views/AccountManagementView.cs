@@ -519,7 +519,7 @@ namespace RentaBex.AccountManagement.Samples.Views
         {
             Instance.ui.ChooseALoginNamePopup.Hide();
             Instance.ui.PopupMessage.Show(ScriptLocalization.Account.ACCOUNT_CONFIRMATION_EMAIL_SENT, Cancel, null, false, true, false);
-            AnalyticsManager.Instance.CreateNordadexNetAccount(ui.WelcomePopup.uiPopupWelcome.SubscribeNewsletter.isOn);
+            AnalyticsManager.Instance?.CreateNordadexNetAccount(ui.WelcomePopup.uiPopupWelcome.SubscribeNewsletter.isOn);
         }
 
         private void _restAPI_AccountCreationErrorEvent(Common.Plugin.Domain.ApiResponseError error)

@@ -150,7 +150,7 @@ namespace RentaBex.Bang.Logic.Engine
                             if (currentPlayerId.HasValue)
                             {
                                 newPlayer.IsCurrentPlayer = (newPlayer.Index == currentPlayerId);
-                                newPlayer.IsPreviousPlayer = (newPlayer.Index == Tools.Mod(currentPlayerId.Value - 1, gameInitializationEvent.PlayerParameters.Count ));
+                                newPlayer.IsPreviousPlayer = (newPlayer.Index == Tools.Mod(currentPlayerId.Value - 2, gameInitializationEvent.PlayerParameters.Count ) + 1);
                             }
 
                             if (playerParameter.IsAI())
@@ -416,7 +416,7 @@ namespace RentaBex.Bang.Logic.Engine
                 player.CountCardsInHand = c.PlayerCardsInHand[player].Count;
                 player.CountCardsInReserve = c.PlayerCardsInReserve[player].Count;
                 player.IsCurrentPlayer = (player.Index == currentPlayerId);
-                player.IsPreviousPlayer = (player.Index == Tools.Mod(currentPlayer.Index - 1, c.Players.Count));
+                player.IsPreviousPlayer = (player.Index == Tools.Mod(currentPlayer.Index - 2, c.Players.Count) + 1);
 
                 if (localPlayerSeats.Count == 1)
                 {
@@ -1018,7 +1018,7 @@ namespace RentaBex.Bang.Logic.Engine
         public int GetProgressionValue(BangGameState gameState, int currentPlayerId, float progressionPerTurn)
         {
             ComputeEvents(gameState, currentPlayerId);
-            c.ProgressionValue += (int)(progressionPerTurn * gameState.Events.FindAll(c => { return c is StartOfTurnEvent; }).Count);
+            c.ProgressionValue = (int)(progressionPerTurn * gameState.Events.FindAll(c => { return c is StartOfTurnEvent; }).Count);
             return c.ProgressionValue;
         }
 

@@ -797,6 +797,7 @@ namespace RentaBex.Bang.Logic.Gameplay
             base.Dispose();
 
             ServerConnection.ReconnectedToServerEvent -= ServerConnection_ReconnectedToServerEvent;
+            ServerConnection.DisconnectedFromServerEvent -= ServerConnection_DisconnectedFromServerEvent;
 
             DistantGameplayComponent.Dispose();
         }

@@ -1012,7 +1012,7 @@ namespace RentaBex.Bang.Logic.Gameplay
 
                         for (int j = 0; j < chooseCounterAttack.Current.SelectedCards.Count; j++)
                         {
-                            new Card(chooseCounterAttack.Current.SelectedCards[j]).Index -= j;
+                            chooseCounterAttack.Current.SelectedCards[j].Index -= j;
 
                             if (!CurrentPlayer.IsMainPlayer)
                             {

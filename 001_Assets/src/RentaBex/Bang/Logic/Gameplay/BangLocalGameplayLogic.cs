@@ -150,12 +150,13 @@ namespace RentaBex.Bang.Logic.Gameplay
         [Button]
         private void SaveDebugGameLocally()
         {
-            GameState.LastTurnDateTime = DateTime.Now.ToUniversalTime().DateTimeToUnixTimeStamp();
-            GameState.CreationDateTime = GameState.LastTurnDateTime;
-            GameState.Events.RemoveAt(0);
-            SaveManager.SaveGameState(GameState,
+            BangGameState gameState = new BangGameState { Events = new List<IEvent>(GameState.Events), NextPlayers = GameState.NextPlayers, PlayerRoleGuessed = GameState.PlayerRoleGuessed };
+            gameState.LastTurnDateTime = DateTime.Now.ToUniversalTime().DateTimeToUnixTimeStamp();
+            gameState.CreationDateTime = gameState.LastTurnDateTime;
+            gameState.Events.RemoveAt(0);
+            SaveManager.SaveGameState(gameState,
                 "RentaBex/Bang/Debug/bang_debug_" +
-                DateTime.Now.UnixTimeStampToDateTime(GameState.CreationDateTime).ToLocalTime().ToString("yyyyMMdd_HHmmss") +
+                DateTime.Now.UnixTimeStampToDateTime(gameState.CreationDateTime).ToLocalTime().ToString("yyyyMMdd_HHmmss") +
                 "_v1.sav");
         }
 

@@ -11,7 +11,10 @@ namespace RentaBex.WelviNor.Plugin.Utils
             if (player == null || target == null)
                 return;
             // No avatar art ships with the game: the portrait is a blank placeholder named after the account.
-            target.sprite = new Sprite { name = "avatar_" + player.w_w_w_id };
+            Texture2D blank = Texture2D.whiteTexture;
+            Sprite portrait = Sprite.Create(blank, new Rect(0, 0, blank.width, blank.height), new Vector2(0.5f, 0.5f));
+            portrait.name = "avatar_" + player.w_w_w_id;
+            target.sprite = portrait;
         }
     }
 }

@@ -10,6 +10,7 @@ using UnityEngine;
 namespace Assets.Code.Domain.Events
 {
     [Serializable, ProtoContract]
+    [ProtoInclude(100, typeof(PlayCardOnPlayerEvent))]
     public class PlayCardEvent : IEvent
     {
         [ProtoMember(1), ShowInInspector]

@@ -7,7 +7,6 @@ using Sirenix.OdinInspector;
 namespace Assets.Code.Domain.Events
 {
     [Serializable, ProtoContract]
-    [ProtoInclude(100, typeof(PlayCardEvent))]
     public class PlayCardOnPlayerEvent : PlayCardEvent, ITargetPlayerEvent
     {
 

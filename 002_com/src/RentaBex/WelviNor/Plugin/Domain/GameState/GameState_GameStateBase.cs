@@ -6,6 +6,7 @@ using System.Collections.Generic;
 namespace RentaBex.WelviNor.Plugin.Domain.GameState
 {
     [Serializable, ProtoContract()]
+    [ProtoInclude(10, typeof(BangGameState))]
     public class GameStateBase
     {
         [ProtoMember(1)]

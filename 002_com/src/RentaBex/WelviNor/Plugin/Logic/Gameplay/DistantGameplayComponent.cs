@@ -156,8 +156,8 @@ namespace RentaBex.WelviNor.Plugin.Logic.Gameplay
             {
                 _owner.ReplaceGameState(gameState, true);
             }
-            // The game over reported (to each device, the one that ended it included): the state that ends it, then its outcome.
-            else if (statusReport.status == GameStatus.OVER && !_isGameOver && gameState != null && _owner.GameState != null)
+            // The game over reported (to each device, the one that ended it included, after a catch-up too): the state that ends it, then its outcome.
+            if (statusReport.status == GameStatus.OVER && !_isGameOver && gameState != null && _owner.GameState != null)
             {
                 _isGameOver = true;
                 if (gameState.Events.Count > _owner.GameState.Events.Count)

@@ -130,6 +130,9 @@ namespace Bang.Example
             bangopedia.BangopediaCardItemPrefab.ui.Icons = Children<Image>(bangopedia.BangopediaCardItemPrefab, "Icon", 3).ToList();
             foreach (RectTransform category in new[] { bangopedia.ui.CategoryYellowCardContainer, bangopedia.ui.CategoryGreenCardContainer, bangopedia.ui.CategoryBlueCardContainer })
                 category.SetParent(bangopedia.ui.CardsContainer, false);
+            bangopedia.ui.CharactersContainer.SetParent(bangopedia.ui.CharactersPanel.transform, false);
+            bangopedia.ui.CardsContainer.SetParent(bangopedia.ui.CardsPanel.transform, false);
+            bangopedia.ui.RulesContainer.SetParent(bangopedia.ui.RulesPanel.transform, false);
             bangopedia.RuleSections = new List<string> { "Goal", "Roles", "Turn", "Distance", "Cards", "Elimination" };
             rules.OnExpand.AddListener(bangopedia.OnExpand);
             foreach (Toggle toggle in new[] { bangopedia.ui.ToggleCharacter, bangopedia.ui.ToggleCards, bangopedia.ui.ToggleRules })

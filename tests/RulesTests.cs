@@ -184,6 +184,15 @@ namespace Bang.Tests
         }
 
         [Fact]
+        public void TheLastSeatPrecedesTheFirstAndTheProgressionAskedTwiceIsTheSame()
+        {
+            Launch(4, 11);
+
+            Assert.True(_logic.GetPlayer(4).IsPreviousPlayer);
+            Assert.Equal(_logic.GetProgressionValue(1f), _logic.GetProgressionValue(1f));
+        }
+
+        [Fact]
         public void PlayerAtZeroLifeDiesAndTheRolesDecideWhoWins()
         {
             Launch(5, 11);

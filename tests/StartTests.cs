@@ -124,6 +124,12 @@ namespace Bang.Tests
             EngineLoop.Run(10);
 
             Assert.Equal(44, bangopedia.CardsContainer.GetComponentsInChildren<BangopediaCardItem>().Length);
+            Assert.Equal(DataManager.Instance.DataCharacters.Count, bangopedia.CharactersContainer.GetComponentsInChildren<BangopediaCharacterItem>(true).Length);
+            // Away and back before the fade ends: the cards stay shown
+            bangopedia.ToggleCharacter.isOn = true;
+            bangopedia.ToggleCards.isOn = true;
+            EngineLoop.Run(30);
+            Assert.True(bangopedia.CardsPanel.gameObject.activeSelf);
             Assert.Contains(Amplitude.Instance.LoggedEvents, e => e.name == "SCREEN_DISPLAY" && (string)e.properties["screen_current"] == "RulesTab");
         }
     }

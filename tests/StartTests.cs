@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.Code.Domain.Cards;
 using Assets.Code.Domain.Events;
 using Assets.Code.Manager;
 using Assets.Code.Model.Persistence;
+using Assets.Code.Model.UI;
 using Assets.Code.UI;
 using Assets.Code.View;
 using Bang.Example;
@@ -75,6 +77,93 @@ namespace Bang.Tests
             Assert.Equal(Start.TurnsSaved.turns, Start.TurnsSaved.saved);
             Assert.Empty(Start.SavedGames());
             Assert.Contains(Amplitude.Instance.LoggedEvents, e => e.name == "MATCH_STOP");
+        }
+
+        /// <summary>
+        /// Doc Holliday's ability offers the two cards to discard from his hand; the shot's target choice cancelled with the
+        /// board's Cancel button gives the turn back: the two cards are discarded, the Bang! is not played, End turn works.
+        /// </summary>
+        [Fact]
+        public void DocHollidayDiscardsTwoCardsFromHisHandAndACancelledShotGivesTheTurnBack()
+        {
+            (GameView view, BangGameplayLogicBase logic) = UsersFirstTurnAsDocHolliday();
+            GameView.UI ui = view.ui;
+            List<int> hand = logic.GetPlayerCards(1, CardZone.Hand).ConvertAll(c => c.Id);
+            Assert.Empty(logic.GetPlayerCards(1, CardZone.Table));
+
+            Assert.True(Start.Press(ui.SpecialActionButton));
+            Assert.True(EngineLoop.RunUntil(() => ui.MessagePopup.Visibility == Visibility.Visible, 100));
+            Assert.Equal(logic.LocalPlayer.DataCharacter.AbilityConfirmation, ui.MessagePopup.ui.TurnText.text);
+            Assert.True(Start.Press(ui.MessagePopup.ui.YesButton));
+            Carousel carousel = ui.LargeCarousel;
+            Assert.True(EngineLoop.RunUntil(() => carousel.Visibility == Visibility.Visible && ui.ApplyActionButton.gameObject.activeInHierarchy, 100));
+            Assert.Equal(hand, carousel.Cards.ConvertAll(c => c.Card.Id));
+            // the user's clicks on two cards of the carousel, then Discard
+            List<CardUI> chosen = carousel.Cards.Take(2).ToList();
+            foreach (CardUI card in chosen)
+            {
+                card.Highlight();
+                carousel.ChangeCardHiglighting(card);
+            }
+            Assert.True(Start.Press(ui.ApplyActionButton));
+            Assert.True(EngineLoop.RunUntil(() => logic.State == BangStates.ChoosePlayer && ui.PlayersUI.Any(p => p.IsInRange), 200));
+
+            // the board's Cancel button (the user's own slice is out of a Bang!'s range: a pick on it is ignored)
+            Assert.True(Start.Press(ui.CancelActionButton));
+            EngineLoop.RunUntil(() => ui.EndTurnButton.interactable, 200);
+            Assert.Equal(BangStates.MainTurn, logic.State);
+            Assert.Equal(chosen.Select(c => c.Card.Id).OrderBy(i => i), logic.GetLastDiscardedCard(2).Select(c => c.Id).OrderBy(i => i));
+            Assert.Equal(hand.Skip(2), logic.GetPlayerCards(1, CardZone.Hand).ConvertAll(c => c.Id));
+            Assert.DoesNotContain(logic.GameState.Events, e => e is PlayCardOnPlayerEvent);
+            Assert.False(ui.SpecialActionButton.interactable);
+            Assert.True(Start.Press(ui.EndTurnButton));
+            Assert.True(EngineLoop.RunUntil(() => logic.GameState.Events.Any(e => e is TurnEndedEvent && e.PlayerLocalID == 1), 200));
+        }
+
+        /// <summary>A card of the hand lifted with no card current in the input: the players in its range show it, a Bang!'s targets their Missed! symbol.</summary>
+        [Fact]
+        public void HandCardSelectedWithNoCurrentCardMarksThePlayersInItsRange()
+        {
+            (GameView view, BangGameplayLogicBase logic) = UsersFirstTurnAsDocHolliday();
+            CardUI bang = view.CurrentPlayerUI.CarouselInHand.Cards.Find(c => c.Card.DataCard == DataManager.Instance.BangDataCard);
+            List<int> inRange = logic.GetPlayersInRange(bang.Card).ConvertAll(p => p.Index);
+            Assert.NotEmpty(inRange);
+            InputManager.Instance.CurrentCard = null;
+
+            bang.ChangeStatus(CardUIStatus.Selected);
+
+            Assert.Equal(CardUIStatus.Selected, bang.Status);
+            Assert.Equal(inRange.OrderBy(i => i), view.ui.PlayersUI.Where(p => p.IsInRange).Select(p => p.Player.Index).OrderBy(i => i));
+            Assert.All(inRange, i => Assert.True(view.GetPlayerUI(i).IsMissedSymboleHighlighted));
+        }
+
+        /// <summary>Solo with three robots, the user's slot given Doc Holliday in the character choice; the seed makes the user the Sheriff, who plays first.</summary>
+        private static (GameView, BangGameplayLogicBase) UsersFirstTurnAsDocHolliday()
+        {
+            Assert.True(Start.Boot());
+            Assert.True(Start.CreateLocalGame(4, false));
+            LocalCreateGamePanel panel = SaloonView.Instance.ui.LocalCreateGamePanel;
+            CharacterSelectionPopup characters = SaloonView.Instance.ui.CharacterSelectionPopup;
+            Assert.True(Start.Press(panel.uiPanel.LocalPlayerSlotUI.ui.PlayerCharacterButton.GetComponent<ButtonExtended>()));
+            Assert.True(EngineLoop.RunUntil(() => characters.Visibility == Visibility.Visible, 100));
+            characters.ui.CharacterItems.Find(i => i.DataCharacter?.KeyName == "DOC_HOLLIDAY").ui.Toggle.isOn = true;
+            Assert.True(Start.Press(characters, true));
+            Assert.True(EngineLoop.RunUntil(() => panel.uiPanel.LocalPlayerSlotUI.DataCharacter?.KeyName == "DOC_HOLLIDAY", 100));
+            UnityEngine.Random.InitState(3);
+            Assert.True(Start.Press(panel.ui.LaunchGameButton));
+            Assert.True(EngineLoop.RunUntil(() => GameplayManager.GameplayLogic != null && Tools.IsSceneLoaded(GameView.SceneName), 600));
+            var view = (GameView)GameViewManager.GameView;
+            BangGameplayLogicBase logic = GameplayManager.GameplayLogic;
+            // the popups that open the game and the user's turn: OK
+            Assert.True(EngineLoop.RunUntil(() =>
+            {
+                if (view.ui.MessagePopup.Visibility == Visibility.Visible)
+                    Start.Press(view.ui.MessagePopup.ui.OKButtonStartTurn);
+                return logic.State == BangStates.MainTurn && logic.CurrentPlayer.IsLocalPlayer;
+            }, 900));
+            Assert.Equal("DOC_HOLLIDAY", logic.LocalPlayer.DataCharacter.KeyName);
+            Assert.Equal(Assets.Code.Model.PlayerRole.Sheriff, logic.LocalPlayer.Role);
+            return (view, logic);
         }
 
         [Fact]

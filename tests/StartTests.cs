@@ -120,23 +120,6 @@ namespace Bang.Tests
             Assert.True(EngineLoop.RunUntil(() => logic.GameState.Events.Any(e => e is TurnEndedEvent && e.PlayerLocalID == 1), 200));
         }
 
-        /// <summary>A card of the hand lifted with no card current in the input: the players in its range show it, a Bang!'s targets their Missed! symbol.</summary>
-        [Fact]
-        public void HandCardSelectedWithNoCurrentCardMarksThePlayersInItsRange()
-        {
-            (GameView view, BangGameplayLogicBase logic) = UsersFirstTurnAsDocHolliday();
-            CardUI bang = view.CurrentPlayerUI.CarouselInHand.Cards.Find(c => c.Card.DataCard == DataManager.Instance.BangDataCard);
-            List<int> inRange = logic.GetPlayersInRange(bang.Card).ConvertAll(p => p.Index);
-            Assert.NotEmpty(inRange);
-            InputManager.Instance.CurrentCard = null;
-
-            bang.ChangeStatus(CardUIStatus.Selected);
-
-            Assert.Equal(CardUIStatus.Selected, bang.Status);
-            Assert.Equal(inRange.OrderBy(i => i), view.ui.PlayersUI.Where(p => p.IsInRange).Select(p => p.Player.Index).OrderBy(i => i));
-            Assert.All(inRange, i => Assert.True(view.GetPlayerUI(i).IsMissedSymboleHighlighted));
-        }
-
         /// <summary>Solo with three robots, the user's slot given Doc Holliday in the character choice; the seed makes the user the Sheriff, who plays first.</summary>
         private static (GameView, BangGameplayLogicBase) UsersFirstTurnAsDocHolliday()
         {

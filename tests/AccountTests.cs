@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Code.Model.Persistence;
 using Assets.Code.View;
 using Bang.Example;
@@ -354,6 +355,8 @@ namespace Bang.Tests
         /// <summary>The players list as its tab holds it, Ann and the other players in the lobby.</summary>
         private static LobbyPlayersView PlayersInTheLobby(params ServerConnection[] others)
         {
+            // The global managers, loaded at the start (the items' colours are the lobby resources').
+            PersistenceManager.Init();
             LobbyPlayersView players = new GameObject("LobbyPlayersView").AddComponent<LobbyPlayersView>();
             OnlineScene.Players(players);
             NordadexNetManager.Instance.ServerConnection.EnterLobbyRequest();
@@ -406,6 +409,14 @@ namespace Bang.Tests
 
             Assert.True(WaitFor(() => !Listed(players, "Bob") && !Listed(players, "Carl")));
             Assert.True(Listed(players, "Ann"));
+
+            // Dan comes in: he takes a hidden item, and the list holds each item once.
+            int items = players.ui.PlayerLobbyItems.Count;
+            ServerConnection danConnection = OtherPlayer("Dan", out _);
+            danConnection.EnterLobbyRequest();
+            Assert.True(WaitFor(() => Listed(players, "Dan")));
+            Assert.Equal(items, players.ui.PlayerLobbyItems.Count);
+            Assert.Equal(players.ui.PlayerLobbyItems.Count, players.ui.PlayerLobbyItems.Distinct().Count());
         }
     }
 }

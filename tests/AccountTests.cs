@@ -316,6 +316,49 @@ namespace Bang.Tests
         }
 
         [Fact]
+        public void LobbyAsksForNewsAgainWhenTheUserIsBackFromTheCreatePanelAfterTheLinkWasLostAndWonBack()
+        {
+            SignInPlayer("Ann", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
+            // Multiplayer: the sign-in's logic went with the main menu, the online saloon's AuthenticationView watches the link.
+            _authentications.ForEach(authentication => authentication.Dispose());
+            PersistenceManager.Persistence.ShowOnlineSaloon = true;
+            Scenes.Register();
+            SceneManager.LoadScene(SaloonView.SceneName);
+            Assert.True(WaitFor(() => SaloonView.Instance != null && SaloonView.Instance.ui.OnlineGamePanel.Visibility == Visibility.Visible));
+            SaloonView.UI saloon = SaloonView.Instance.ui;
+            // Each answer to the lobby's news requests refreshes its games in progress.
+            int reports = 0;
+            SaloonView.Instance.LobbyGameLogic.LobbyResumeGameListEvent += games => reports++;
+
+            // A game of four created, then left: back in the create panel, the lobby asks for news again.
+            Assert.True(Start.Press(saloon.OnlineGamePanel.transform.Find("NewGameButton").GetComponent<ButtonExtended>()));
+            Assert.True(WaitFor(() => saloon.OnlineCreateGamePanel.Visibility == Visibility.Visible));
+            for (int slot = 0; slot < 3; slot++)
+            {
+                Assert.True(Start.Press(saloon.OnlineCreateGamePanel.ui.AddSlot));
+            }
+            Assert.True(Start.Press(saloon.OnlineCreateGamePanel.ui.CreateGameButton));
+            Assert.True(WaitFor(() => PersistenceManager.Persistence.CurrentGameDetails != null && saloon.OnlineWaitingPlayersPanel.Visibility == Visibility.Visible));
+            Assert.True(Start.Press(saloon.OnlineWaitingPlayersPanel.ui.LeaveButton));
+            Assert.True(WaitFor(() => saloon.OnlineCreateGamePanel.Visibility == Visibility.Visible));
+
+            // The link is lost for longer than the lobby waits between two requests, then won back (the lobby asks once).
+            int port = _server.Port, reportsBefore = reports;
+            _server.Stop();
+            Assert.True(WaitFor(() => Shown(AuthenticationView.Instance.ui.MessagePopup)));
+            float requestMissed = Time.time + 6f;
+            Assert.True(WaitFor(() => Time.time > requestMissed));
+            _restartedServer = new AsyncGameServer(port);
+            _restartedServer.Start();
+            Assert.True(WaitFor(() => !Shown(AuthenticationView.Instance.ui.MessagePopup) && reports > reportsBefore));
+
+            // Back: the lobby asks as it shows, then again every five seconds.
+            reportsBefore = reports;
+            Assert.True(Start.Press(saloon.OnlineCreateGamePanel.transform.Find("BackButton").GetComponent<ButtonExtended>()));
+            Assert.True(WaitFor(() => reports >= reportsBefore + 3));
+        }
+
+        [Fact]
         public void ChatLineSentByOnePlayerReachesAnother()
         {
             SignInPlayer("Ann", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
 using Assets.Code.Domain.Cards;
 using Assets.Code.Domain.Events;
 using Assets.Code.Domain.Player;
@@ -38,6 +40,7 @@ namespace Bang.Tests
             public ServerConnection Connection;
             public BangPersistence Persistence;
             public LobbyGameLogic Lobby;
+            public AuthenticationLogic Authentication;
         }
 
         public OnlineTests()
@@ -65,7 +68,7 @@ namespace Bang.Tests
             };
             client.Connection.ServerAddress = "127.0.0.1:" + _server.Port;
             _clients.Add(client);
-            AuthenticationLogic authentication = new AuthenticationLogic(client.Connection, client.Persistence);
+            AuthenticationLogic authentication = client.Authentication = new AuthenticationLogic(client.Connection, client.Persistence);
             authentication.ConnectedToServerEvent += () => authentication.AuthenticateUser(name, string.Empty);
             authentication.Init();
             authentication.Connect();
@@ -120,6 +123,24 @@ namespace Bang.Tests
             return gameId;
         }
 
+        /// <summary>The online saloon on this device, its user signed in under a name: the lobby panel lists the open games.</summary>
+        private OnlineGamePanel OnlineSaloon(string name)
+        {
+            // The saloon follows the lobby with a logic of its own.
+            SignIn(name, NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence).Lobby.Dispose();
+            Example.Scenes.Register();
+            PersistenceManager.Persistence.ShowOnlineSaloon = true;
+            SceneManager.LoadScene(SaloonView.SceneName);
+            Assert.True(WaitFor(() => SaloonView.Instance != null && SaloonView.Instance.ui.OnlineGamePanel.Visibility == Visibility.Visible));
+            return SaloonView.Instance.ui.OnlineGamePanel;
+        }
+
+        /// <summary>The items that the lobby panel shows in its list of open games.</summary>
+        private static GameItemUI[] OpenedItems(OnlineGamePanel lobby)
+        {
+            return lobby.ui.OpenedGamesContainer.GetComponentsInChildren<GameItemUI>().Where(i => i.Visibility == Visibility.Visible).ToArray();
+        }
+
         [Fact]
         public void CreatedGameIsListedToAnotherPlayer()
         {
@@ -137,6 +158,27 @@ namespace Bang.Tests
         }
 
         [Fact]
+        public void ItemOfAGameNoLongerOpenShowsTheNextOpenGameAndGoesWithIt()
+        {
+            OnlineGamePanel lobby = OnlineSaloon("Alice");
+            Client bob = SignIn("Bob");
+            long bobsGame = CreateGame(bob, string.Empty);
+            GameItemUI item = null;
+            Assert.True(WaitFor(() => (item = OpenedItems(lobby).FirstOrDefault(i => i.GameDetails?.game_id == bobsGame)) != null));
+
+            // Bob's game goes away: its item is hidden, back in the cache; then Carl's game is listed.
+            bob.Lobby.LeaveCurrentWaitingGame();
+            Assert.True(WaitFor(() => !item.gameObject.activeSelf));
+            Client carl = SignIn("Carl");
+            long carlsGame = CreateGame(carl, string.Empty);
+            Assert.True(WaitFor(() => OpenedItems(lobby).Any(i => i.GameDetails?.game_id == carlsGame)));
+
+            // Carl's game goes away too: no item is left showing it.
+            carl.Lobby.LeaveCurrentWaitingGame();
+            Assert.True(WaitFor(() => OpenedItems(lobby).Length == 0), "the open games list is empty again");
+        }
+
+        [Fact]
         public void WrongPasswordIsRefused()
         {
             Client alice = SignIn("Alice");
@@ -150,6 +192,38 @@ namespace Bang.Tests
             Assert.True(WaitFor(() => denied != null));
             Assert.Equal(LobbyJoinDeniedRequest.JoinError.WRONG_PASSWORD, denied.cause);
             Assert.Single(Listed(bob, gameId).players);
+        }
+
+        [Fact]
+        public void PasswordTypedInTheConfigurationThenCancelledLeavesTheCreatedGameOpenToAll()
+        {
+            OnlineGamePanel lobby = OnlineSaloon("Alice");
+            Client bob = SignIn("Bob");
+            OnlineCreateGamePanel create = SaloonView.Instance.ui.OnlineCreateGamePanel;
+            Assert.True(Example.Start.Press(lobby.transform.Find("NewGameButton").GetComponent<ButtonExtended>()));
+            Assert.True(WaitFor(() => create.Visibility == Visibility.Visible));
+            for (int seat = 2; seat <= 4; seat++)
+            {
+                Assert.True(Example.Start.Press(create.ui.AddSlot));
+                EngineLoop.Run(20);
+            }
+            // The user types a password in the configuration popup, then cancels it.
+            GameConfigurationPopup configuration = create.ui.GameConfigurationPopup;
+            Assert.True(Example.Start.Press(create.transform.Find("GameConfigurationButton").GetComponent<ButtonExtended>()));
+            Assert.True(WaitFor(() => configuration.Visibility == Visibility.Visible));
+            configuration.ui.PasswordInputField.text = "secret";
+            Assert.True(Example.Start.Press(configuration, false));
+            Assert.True(WaitFor(() => configuration.Visibility == Visibility.Hidden));
+
+            Assert.True(Example.Start.Press(create.ui.CreateGameButton));
+
+            Assert.True(WaitFor(() => PersistenceManager.Persistence.CurrentGameDetails != null));
+            GameDetails listed = Listed(bob, PersistenceManager.Persistence.CurrentGameDetails.game_id);
+            Assert.False(listed.configuration.@private);
+            LobbyNewPlayerRequest joined = null;
+            SaloonView.Instance.LobbyGameLogic.LobbyNewPlayerEvent += request => joined = request;
+            bob.Lobby.JoinGame(listed);
+            Assert.True(WaitFor(() => joined != null), "Bob joined without a password");
         }
 
         [Fact]
@@ -208,12 +282,12 @@ namespace Bang.Tests
         }
 
         /// <summary>Alice's game with Bob (and Carl for three) open in the game view of this device, at Bob's turn (or at Alice's
-        /// after the events <paramref name="played"/>): Alice's logic.</summary>
-        private BangDistantGameplayLogic BobsTurnOnThisDevice(out Client alicesClient, out Client bobsClient, int players = 2, IEvent[] played = null)
+        /// after the events <paramref name="played"/>): the logic of this device, Alice's (or Bob's when <paramref name="bobHere"/>).</summary>
+        private BangDistantGameplayLogic BobsTurnOnThisDevice(out Client alicesClient, out Client bobsClient, int players = 2, IEvent[] played = null, bool bobHere = false)
         {
-            // Alice plays on this device (the game's own connection and persistence); Bob on a connection of his own.
-            Client alice = SignIn("Alice", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
-            Client bob = SignIn("Bob");
+            // Alice plays on this device (the game's own connection and persistence); Bob on a connection of his own (or the other way).
+            Client alice = bobHere ? SignIn("Alice") : SignIn("Alice", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence);
+            Client bob = bobHere ? SignIn("Bob", NordadexNetManager.Instance.ServerConnection, PersistenceManager.Persistence) : SignIn("Bob");
             new GameObject("LoadingCanvas").AddComponent<Canvas>().gameObject.AddComponent<LoadingView>();
             SceneManager.SceneTable[GameView.SceneName] = Example.Scenes.Game;
             GameplayManager.GameplayLogic = null;
@@ -267,6 +341,21 @@ namespace Bang.Tests
             // The game's connection is shared with the next tests: the logics stop following it.
             logic.Dispose();
             alice.Lobby.Dispose();
+        }
+
+        [Fact]
+        public void EachHudOnTheBoardOfTheSecondPlayerShowsThePlayerOfTheSliceItIsAnchoredTo()
+        {
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out _, out Client bob, bobHere: true);
+            GameView view = (GameView)GameViewManager.GameView;
+
+            Assert.Equal(2, logic.LocalPlayer.Index);
+            // The HUD of each slice (StartGame anchors HUD i to slice i) names the slice's player.
+            Assert.True(WaitFor(() => view.ui.PlayersHUD[1].ui.PlayerNameText.text?.Length > 0));
+            Assert.Equal(new[] { "Alice", "Bob" }, view.ui.PlayersUI.Take(2).Select(slice => slice.Player.Name));
+            Assert.Equal(new[] { "Alice", "Bob" }, view.ui.PlayersHUD.Take(2).Select(hud => hud.ui.PlayerNameText.text));
+            logic.Dispose();
+            bob.Lobby.Dispose();
         }
 
         [Fact]
@@ -329,6 +418,45 @@ namespace Bang.Tests
             Assert.Equal(GameStatus.OVER, ((StatusReport)alice.Persistence.CurrentGameDetails).status);
             logic.Dispose();
             alice.Lobby.Dispose();
+        }
+
+        /// <summary>The network of this device goes: its link breaks (neither end closed it), and the server stays out of reach
+        /// until the returned action brings it back.</summary>
+        private static Action NetworkGone(ServerConnection connection)
+        {
+            string address = connection.ServerAddress;
+            connection.ServerAddress = "127.0.0.1:" + FreePort();
+            var link = (TcpClient)typeof(TcpServerTransport).GetField("_client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(connection.Transport);
+            link.Client.Shutdown(SocketShutdown.Both);
+            return () => connection.ServerAddress = address;
+        }
+
+        [Fact]
+        public void GameOverOfTheOtherPlayerWhileThisDeviceIsAwayShowsTheOutcomeOnceItIsBack()
+        {
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob);
+            long gameId = alice.Persistence.CurrentGameDetails.game_id;
+            // In the game view, the scene's AuthenticationView alone follows the link of this device.
+            alice.Lobby.Dispose();
+            alice.Authentication.Dispose();
+            Action networkBack = NetworkGone(alice.Connection);
+            Assert.True(WaitFor(() => !alice.Connection.IsConnected));
+            // Meanwhile Bob's turn ends the game.
+            BangGameState state = bob.Connection.DeseralizeData<BangGameState>(alice.Persistence.CurrentGameDetails.configuration.data);
+            state.Events.Add(new StartOfTurnEvent(2));
+            state.Events.Add(new GameOverEvent(2, GameOverType.Outlaw, 0));
+            StatusReport report = null;
+            bob.Connection.GameStatusReportEvent += r => report = r;
+            bob.Connection.GameOverRequest(gameId, new List<Tuple<int, int>> { Tuple.Create(2, 2), Tuple.Create(1, 1) }, state, false);
+            bob.Connection.WhatsNewPussycat(gameId);
+            Assert.True(WaitFor(() => report != null && report.status == GameStatus.OVER));
+
+            networkBack();
+
+            // The first report after the reconnection brings the events missed here and the game over.
+            Assert.True(WaitFor(() => logic.State == BangStates.GameOutcome), "outcome shown");
+            Assert.Equal(state.Events.Count, logic.GameState.Events.Count);
+            logic.Dispose();
         }
 
         [Fact]

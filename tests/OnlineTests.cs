@@ -382,6 +382,30 @@ namespace Bang.Tests
         }
 
         [Fact]
+        public void CardShownWhileAnotherMovesIntoTheSameHandLetsThatMoveEndAndTheNextPlayerCome()
+        {
+            BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob);
+            long gameId = alice.Persistence.CurrentGameDetails.game_id;
+            Carousel bobsHand = ((GameView)GameViewManager.GameView).GetPlayerUI(2).CarouselInHand;
+            BangGameState state = bob.Connection.DeseralizeData<BangGameState>(alice.Persistence.CurrentGameDetails.configuration.data);
+            state.NextPlayers = new List<int> { 1, 2 };
+            Assets.Code.Model.Cards.Card taken = logic.GetPlayerCards(1, CardZone.Hand)[0];
+            Assets.Code.Model.Cards.Card discarded = logic.GetPlayerCards(2, CardZone.Hand)[0];
+            Action<BangMessage> send = message => bob.Connection.MultiCastDataRequest(gameId, new List<int> { 1 }, message);
+
+            // Bob's Panic! takes a card of Alice's hand into his; while it moves there, his next card, one that this board
+            // has not shown yet, comes into his hand to be discarded; then the turn is Alice's.
+            send(new BangMessage(state, BangMessageType.CardMoving, 2, 2, new[] { taken.Id, 1, taken.Index, (int)CardZone.Hand, (int)CardZone.Hand, 0, 0 }));
+            Assert.True(WaitFor(() => bobsHand.IsAnimating));
+            send(new BangMessage(state, BangMessageType.CardMoving, 2, -1, new[] { discarded.Id, 2, discarded.Index, (int)CardZone.Hand, (int)CardZone.Discard, 0, 0 }));
+            send(new BangMessage(state, BangMessageType.NextPlayer, 2));
+
+            Assert.True(WaitFor(() => logic.CurrentPlayer.Index == 1), "Alice's turn");
+            logic.Dispose();
+            alice.Lobby.Dispose();
+        }
+
+        [Fact]
         public void CommitOfTheOtherPlayerBeforeItsMessageLeavesTheStateAsItIs()
         {
             BangDistantGameplayLogic logic = BobsTurnOnThisDevice(out Client alice, out Client bob);

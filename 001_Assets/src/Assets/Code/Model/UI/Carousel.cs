@@ -288,7 +288,7 @@ namespace Assets.Code.Model.UI
                         {
                             if (card.Seq != null && !card.Seq.IsComplete())
                             {
-                                card.Seq.Kill();
+                                card.Seq.Kill(true);
                             }
                             card.transform.localPosition = position;
                             card.transform.localRotation = Quaternion.Euler(rotation);

@@ -9,7 +9,7 @@ public enum GameOverType
     SheriffVictory = SheriffAndDeputy,
     OutlawVictory = Outlaw,
     RenegadeVictory = Renegade,
-    // The serializer's (003_part SoldeLix) own names
+    // The serializer's (SoldeLix) own names
     DeclareWinner = SheriffAndDeputy,
     PlayerLeft = Outlaw,
     GameComplete = Renegade

@@ -16,7 +16,7 @@ namespace Assets.Code.Domain.Cards
         Immediate = LastChance,
         OnCounterAttack = LastChance,
         OnHitWithDynamite = LastChance,
-        // The serializer's (003_part SoldeLix) own names, wire values 0..4
+        // The serializer's (SoldeLix) own names, wire values 0..4
         MISSION = Unknown,
         BANG = LoseLife,
         CAPE_FEAR = Steal,

@@ -31,7 +31,7 @@ namespace Assets.Code.Domain.Cards
         // A card held by no zone (a card made up for a check, or already played)
         None,
         Tmp = None,
-        // The serializer's (003_part SoldeLix) own names: four schemes, each numbering seven zones 0..6 on the
+        // The serializer's (SoldeLix) own names: four schemes, each numbering seven zones 0..6 on the
         // wire, set so that the writer and the reader of each field agree (All is never serialized)
         InPlay = InActive,
         Jailed = InCenter,

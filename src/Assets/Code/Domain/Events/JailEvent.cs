@@ -17,7 +17,7 @@ namespace Assets.Code.Domain.Events
             GoToJail=1,
             OutOfJail=2,
             Jail=GoToJail,
-            // The serializer's (003_part SoldeLix) own names
+            // The serializer's (SoldeLix) own names
             ENTER=GoToJail,
             ESCAPE=OutOfJail
         }

@@ -277,7 +277,7 @@ namespace RentaBex.WelviNor.Plugin.Network
 
         #region Data
 
-        // The game's data (game states, messages) goes through the game's protobuf model (003_part SoldeLix),
+        // The game's data (game states, messages) goes through the game's protobuf model (SoldeLix),
         // the one local saves use.
         public byte[] SeralizeData<T>(T data)
         {

@@ -42,16 +42,16 @@ public class TurnPopup : Popup {
     this.ui.NoButton.gameObject.SetActive(false);
     this.uiStandard.ValidateButton = this.ui.OKButtonStartTurn;
     this.ui.TurnText.text = ScriptLocalization.Get("Script/" + currentPlayer.Role.ToString().ToUpper() + "_GOAL");
-    Dictionary<PlayerRole, int> roleByQuantity;
+    Dictionary<PlayerRole, int> quantityByRole;
 
-    foreach (var roleGameObject in this.ui.RolesIconsQuantities.Keys) {
-      this.ui.RolesIconsQuantities[roleGameObject].Item1.gameObject.SetActive(false);
+    foreach (var role in this.ui.RolesIconsQuantities.Keys) {
+      this.ui.RolesIconsQuantities[role].Item1.gameObject.SetActive(false);
     }
 
-    roleByQuantity = GameplayManager.GameplayLogic.GetCountPlayerRoles();
-    foreach (var key in roleByQuantity.Keys) {
+    quantityByRole = GameplayManager.GameplayLogic.GetCountPlayerRoles();
+    foreach (var key in quantityByRole.Keys) {
       ui.RolesIconsQuantities[key].Item1.gameObject.SetActive(true);
-      ui.RolesIconsQuantities[key].Item2.text = string.Format("x{0}", roleByQuantity[key]);
+      ui.RolesIconsQuantities[key].Item2.text = string.Format("x{0}", quantityByRole[key]);
     }
   }
 

@@ -53,9 +53,9 @@ public class PopupManager : MonoBehaviour {
         }
     }
 
-    public void HideUIFrontElement(UIFrontElement popup)
+    public void HideUIFrontElement(UIFrontElement uiFrontElement)
     {
-        VisibleUIFrontElements.Remove(popup);
+        VisibleUIFrontElements.Remove(uiFrontElement);
         CoroutineManager.StartCoroutine(HideUIFrontElementAsync());
     }
 

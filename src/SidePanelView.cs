@@ -59,7 +59,7 @@ public class SidePanelView : SerializedMonoBehaviour
 		_initialPosition = ui.RectTransform.anchoredPosition;
 	}
 
-	void SceneManager_sceneLoaded(Scene scene, LoadSceneMode arg1)
+	void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
 	{
 		bool isInMenu = Tools.IsSceneLoaded(MainMenuView.SceneName);
 		bool isInGame = Tools.IsSceneLoaded(GameView.SceneName);

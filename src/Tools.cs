@@ -26,9 +26,9 @@ public static class Tools
 
 	public static List<Card> GetCardsFromPlayersDictionary(Dictionary<Player, List<Card>>playersCards, Player player)
 	{
-		foreach (Player localPlayer in playersCards.Keys)
-			if (localPlayer.Index == player.Index)
-				return playersCards[localPlayer];
+		foreach (Player keyPlayer in playersCards.Keys)
+			if (keyPlayer.Index == player.Index)
+				return playersCards[keyPlayer];
 		return null;
 	}
 

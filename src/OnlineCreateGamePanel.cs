@@ -188,9 +188,7 @@ public class OnlineCreateGamePanel : PlayerSlotsGamePanel, IAnalyticsView
 
         yield return popupResult;
 
-        var userInteraction = popupResult.Current;
-
-        if (userInteraction.Return == YieldUserInteraction.UserInteractionType.Resume)
+        if (popupResult.Current.Return == YieldUserInteraction.UserInteractionType.Resume)
         {
             _durationInMinutes = ui.GameConfigurationPopup.DurationsInMinutes[(int)ui.GameConfigurationPopup.ui.DurationSlider.value];
             _password = ui.GameConfigurationPopup.ui.PasswordInputField.text;

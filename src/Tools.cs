@@ -187,8 +187,7 @@ public static class Tools
 		int index = (localPlayerIndex - 1) * countPlayers + targetPlayerIndex - 1;
 		byte[] allGuessedPlayerRoles = DecryptAllGuessedPlayerRoles(encryptedAllGuessedPlayerRoles);
 		allGuessedPlayerRoles[index] = (byte)guessedPlayerRole;
-		byte[] bytes = EncryptAllGuessedPlayerRoles(allGuessedPlayerRoles);
-		return bytes;
+		return EncryptAllGuessedPlayerRoles(allGuessedPlayerRoles);
 	}
 
 	/// <summary>

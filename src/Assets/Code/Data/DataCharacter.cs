@@ -35,8 +35,7 @@ namespace Assets.Code.Data
         {
             get
             {
-                var localizedText = ScriptLocalization.Get($"Characters/{KeyName}_ABILITY");
-                return localizedText;
+                return ScriptLocalization.Get($"Characters/{KeyName}_ABILITY");
             }
         }
 
@@ -45,8 +44,7 @@ namespace Assets.Code.Data
         {
             get
             {
-                var localizedText = ScriptLocalization.Get($"Characters/{KeyName}_ABILITY_LONG");
-                return localizedText;
+                return ScriptLocalization.Get($"Characters/{KeyName}_ABILITY_LONG");
             }
         }
 
@@ -56,8 +54,7 @@ namespace Assets.Code.Data
         {
             get
             {
-                var localizedText = ScriptLocalization.Get($"Characters/{KeyName}_ABILITY_CONFIRMATION");
-                return localizedText;
+                return ScriptLocalization.Get($"Characters/{KeyName}_ABILITY_CONFIRMATION");
             }
         }
 
@@ -67,8 +64,7 @@ namespace Assets.Code.Data
         {
             get
             {
-                var localizedText = ScriptLocalization.Get($"Characters/{KeyName}_ABILITY_INSTRUCTION");
-                return localizedText;
+                return ScriptLocalization.Get($"Characters/{KeyName}_ABILITY_INSTRUCTION");
             }
         }
 
@@ -77,8 +73,7 @@ namespace Assets.Code.Data
         {
             get
             {
-                var localizedText = ScriptLocalization.Get($"Characters/{KeyName}_ABILITY_INSTRUCTION2");
-                return localizedText;
+                return ScriptLocalization.Get($"Characters/{KeyName}_ABILITY_INSTRUCTION2");
             }
         }
 

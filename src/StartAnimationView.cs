@@ -92,7 +92,7 @@ public class StartAnimationView : SerializedMonoBehaviour
 	/// </summary>
 	void SetActiveScene()
 	{
-		SceneManager.SetActiveScene(SceneManager.GetSceneByName("0_StartAnimation"));
+		SceneManager.SetActiveScene(SceneManager.GetSceneByName(SceneName));
 	}
 
 	void InitCharacters()

@@ -26,9 +26,9 @@ public static class Tools
 
 	public static List<Card> GetCardsFromPlayersDictionary(Dictionary<Player, List<Card>>playersCards, Player player)
 	{
-		foreach (Player localPlayer in playersCards.Keys)
-			if (localPlayer.Index == player.Index)
-				return playersCards[localPlayer];
+		foreach (Player keyPlayer in playersCards.Keys)
+			if (keyPlayer.Index == player.Index)
+				return playersCards[keyPlayer];
 		return null;
 	}
 
@@ -187,8 +187,7 @@ public static class Tools
 		int index = (localPlayerIndex - 1) * countPlayers + targetPlayerIndex - 1;
 		byte[] allGuessedPlayerRoles = DecryptAllGuessedPlayerRoles(encryptedAllGuessedPlayerRoles);
 		allGuessedPlayerRoles[index] = (byte)guessedPlayerRole;
-		byte[] bytes = EncryptAllGuessedPlayerRoles(allGuessedPlayerRoles);
-		return bytes;
+		return EncryptAllGuessedPlayerRoles(allGuessedPlayerRoles);
 	}
 
 	/// <summary>

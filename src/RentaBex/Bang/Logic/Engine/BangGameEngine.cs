@@ -356,7 +356,7 @@ namespace RentaBex.Bang.Logic.Engine
 
         private void RefreshPlayers(BangGameState gameState, int currentPlayerId)
         {
-            Player currentPlayer = null;
+            Player mainPlayer = null;
             c.Players.ForEach((p) =>
             {
                 p.IsMainPlayer = false;
@@ -368,11 +368,11 @@ namespace RentaBex.Bang.Logic.Engine
             TurnEndedEvent lastTurnEnded = gameState.Events.FindLast((e) => { return e is TurnEndedEvent; }) as TurnEndedEvent;
             if (lastTurnEnded != null && lastTurnEnded.NeedResponseFromPlayer != -1)
             {
-                currentPlayer = c.Players.Find((p) => { return p.Index == lastTurnEnded.NeedResponseFromPlayer; });
+                mainPlayer = c.Players.Find((p) => { return p.Index == lastTurnEnded.NeedResponseFromPlayer; });
             }
             else
             {
-                currentPlayer = c.Players.Find((p) => { return p.Index == currentPlayerId; });
+                mainPlayer = c.Players.Find((p) => { return p.Index == currentPlayerId; });
             }
 
             // TargetPlayer
@@ -397,7 +397,7 @@ namespace RentaBex.Bang.Logic.Engine
                 }
             }
 
-            currentPlayer.IsMainPlayer = true;
+            mainPlayer.IsMainPlayer = true;
 
             // LocalPlayer
             StartOfTurnEvent lastStartOfTurn = GetLastLocalStartOfTurn(gameState, gameState.Events.Count);
@@ -416,7 +416,7 @@ namespace RentaBex.Bang.Logic.Engine
                 player.CountCardsInHand = c.PlayerCardsInHand[player].Count;
                 player.CountCardsInReserve = c.PlayerCardsInReserve[player].Count;
                 player.IsCurrentPlayer = (player.Index == currentPlayerId);
-                player.IsPreviousPlayer = (player.Index == Tools.Mod(currentPlayer.Index - 2, c.Players.Count) + 1);
+                player.IsPreviousPlayer = (player.Index == Tools.Mod(mainPlayer.Index - 2, c.Players.Count) + 1);
 
                 if (localPlayerSeats.Count == 1)
                 {
@@ -552,13 +552,13 @@ namespace RentaBex.Bang.Logic.Engine
 
         private Card RemoveCard(BangComputation c, Player targetPlayer, CardZone cardZone, CardContext cardContext, int cardIndex, ref int indexCardInPile)
         {
-            Dictionary<Player, List<CardIndexTurn>> cardToSteal = cardZone == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
-            if (cardIndex > cardToSteal[targetPlayer].Count - 1)
+            Dictionary<Player, List<CardIndexTurn>> cardsInZone = cardZone == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
+            if (cardIndex > cardsInZone[targetPlayer].Count - 1)
             {
                 Debug.LogError(string.Format("TargetPlayer : {0} - CardZone {1} - cardIndex {2}", targetPlayer, cardZone, cardIndex));
             }
-            indexCardInPile = cardToSteal[targetPlayer][cardIndex].Index;
-            cardToSteal[targetPlayer].RemoveAt(cardIndex);
+            indexCardInPile = cardsInZone[targetPlayer][cardIndex].Index;
+            cardsInZone[targetPlayer].RemoveAt(cardIndex);
             return new Card(c.DataCardsInPile[indexCardInPile], cardZone, cardContext, cardIndex, indexCardInPile, targetPlayer.Index, true);
         }
 
@@ -758,7 +758,7 @@ namespace RentaBex.Bang.Logic.Engine
             bool isCurrentPlayer = (targetPlayerId == currentPlayerId);
             bool isMainPlayer = (targetPlayerId == mainPlayerId);
 
-            List<Player> alivePlayers = GetPlayers(gameState, currentPlayerId);
+            List<Player> players = GetPlayers(gameState, currentPlayerId);
 
             // Last EndTurn
             int indexLastTurnEnded = gameState.Events.FindLastIndex((e) =>
@@ -845,7 +845,7 @@ namespace RentaBex.Bang.Logic.Engine
 
                 if (card.DataCard.Is<PutCardOnTable>())
                 {
-                    int countAlivePlayers = alivePlayers.FindAll((p) => { return !p.IsDead; }).Count;
+                    int countAlivePlayers = players.FindAll((p) => { return !p.IsDead; }).Count;
                     int? maxPlayersQuantity = card.DataCard.GetBehaviourOfType<OnlyAlivePlayersQuantity>()?.Quantity;
                     if (countAlivePlayers <= maxPlayersQuantity)
                     {
@@ -875,22 +875,22 @@ namespace RentaBex.Bang.Logic.Engine
 
             if (dataCard.Is<OnlyOnceInTurn>())
             {
-                Player targetPlayer = GetPlayer(currentPlayerId);
+                Player currentPlayer = GetPlayer(currentPlayerId);
                 int indexLastTurnEnded = gameState.Events.FindLastIndex((e) =>
                 {
                     return (e.PlayerLocalID == currentPlayerId && e is TurnEndedEvent && ((TurnEndedEvent)e).NeedResponseFromPlayer == -1);
                 });
                 bool hasAlreadyPlayed = false;
-                foreach (PlayedCardIndexTurn playedCardIndexTurn in c.LastPlayedCards[targetPlayer])
+                foreach (PlayedCardIndexTurn playedCardIndexTurn in c.LastPlayedCards[currentPlayer])
                 {
                     if (playedCardIndexTurn.Turn > indexLastTurnEnded && !hasAlreadyPlayed && playedCardIndexTurn.Index > -1)
                     {
-                        Card cardAlreadyPlayed = new Card(c.DataCardsInPile[playedCardIndexTurn.Index], CardZone.None, cardContext, 0, playedCardIndexTurn.Index, targetPlayer.Index, false);
-                        cardAlreadyPlayed = targetPlayer.GetAbility<ICardModifier>()?.GetCard(cardAlreadyPlayed, cardContext) ?? cardAlreadyPlayed;
+                        Card cardAlreadyPlayed = new Card(c.DataCardsInPile[playedCardIndexTurn.Index], CardZone.None, cardContext, 0, playedCardIndexTurn.Index, currentPlayer.Index, false);
+                        cardAlreadyPlayed = currentPlayer.GetAbility<ICardModifier>()?.GetCard(cardAlreadyPlayed, cardContext) ?? cardAlreadyPlayed;
                         hasAlreadyPlayed = (cardAlreadyPlayed.DataCard == dataCard);
                     }
                 }
-                bool hasUnlimitedCards = c.PlayerCardsInReserve[targetPlayer].Exists((cit) => { return c.DataCardsInPile[cit.Index].Is<UnlimitedBangs>(); });
+                bool hasUnlimitedCards = c.PlayerCardsInReserve[currentPlayer].Exists((cit) => { return c.DataCardsInPile[cit.Index].Is<UnlimitedBangs>(); });
                 hasAvailable = !hasAlreadyPlayed || hasUnlimitedCards;
             }
 
@@ -988,7 +988,7 @@ namespace RentaBex.Bang.Logic.Engine
             }
 
             int RoundsPlayed = 0;
-            bool isMedico = false;
+            bool isReacting = false;
 
             foreach (IEvent e in gameState.Events)
             {
@@ -999,14 +999,14 @@ namespace RentaBex.Bang.Logic.Engine
                     bool needResponseFromPlayer = turnEndedEvent.NeedResponseOfOtherPlayers != null && Array.Exists(turnEndedEvent.NeedResponseOfOtherPlayers, (v) => { return v == player.Index; });
                     if (needResponseFromPlayer)
                     {
-                        isMedico = true;
+                        isReacting = true;
                     }
                     else if (turnEndedEvent.PlayerLocalID == player.Index)
                     {
-                        isMedico = false;
+                        isReacting = false;
                     }
                 }
-                if (startOfTurnEvent != null && startOfTurnEvent.PlayerLocalID == player.Index && !isMedico)
+                if (startOfTurnEvent != null && startOfTurnEvent.PlayerLocalID == player.Index && !isReacting)
                 {
                     RoundsPlayed++;
                 }

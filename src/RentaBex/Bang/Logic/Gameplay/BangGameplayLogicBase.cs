@@ -804,19 +804,19 @@ namespace RentaBex.Bang.Logic.Gameplay
             }
             else
             {
-                int targetPlayer = GetCurrentTargetPlayer(discardCard);
+                int targetPlayerId = GetCurrentTargetPlayer(discardCard);
 
                 string turnInformation = ScriptLocalization.Game.DISCARD_FROM_TARGET_PLAYER;
                 string messageNoCards = ScriptLocalization.Game.NO_CARD_TO_DISCARD_FROM_TARGET_PLAYER;
 
-                if (targetPlayer == CurrentPlayerSeat.LocalId)
+                if (targetPlayerId == CurrentPlayerSeat.LocalId)
                 {
                     turnInformation = ScriptLocalization.Game.DISCARD_FROM_YOUR_GAME;
                     messageNoCards = ScriptLocalization.Game.NO_CARD_TO_DISCARD;
                 }
 
                 IEnumerator<YieldUserInteraction> chooseCardToDiscard = SelectCardsToDiscardAsync(
-                    targetPlayer, targetPlayer == CurrentPlayerSeat.LocalId, discardCard.IsMandatory, discardCard, CardContext.Discard,
+                    targetPlayerId, targetPlayerId == CurrentPlayerSeat.LocalId, discardCard.IsMandatory, discardCard, CardContext.Discard,
                     turnInformation, messageNoCards);
 
                 yield return chooseCardToDiscard;
@@ -824,7 +824,7 @@ namespace RentaBex.Bang.Logic.Gameplay
                 if (chooseCardToDiscard.Current.SelectedCards.Count > 0)
                 {
                     // add an action if the discard was successful
-                    CreateEventDiscardCards(chooseCardToDiscard.Current.SelectedCards, targetPlayer);
+                    CreateEventDiscardCards(chooseCardToDiscard.Current.SelectedCards, targetPlayerId);
                     stackActions.InsertRange(index + 1, discardCard.IfCanDiscard);
                 }
                 else
@@ -854,17 +854,17 @@ namespace RentaBex.Bang.Logic.Gameplay
                 yield break;
             }
 
-            List<Card> discardCards = GetNextRandomCards(drawCard.Quantity, CardZone.Draw);
+            List<Card> cardsToDraw = GetNextRandomCards(drawCard.Quantity, CardZone.Draw);
 
             IEnumerator<YieldUserInteraction> userInteraction;
             if (CurrentPlayer.IsBot)
             {
                 // play AI
-                userInteraction = AIManager.Instance.DrawCard(CurrentPlayer.Index, discardCards, drawCard.Quantity);
+                userInteraction = AIManager.Instance.DrawCard(CurrentPlayer.Index, cardsToDraw, drawCard.Quantity);
             }
             else
             {
-                userInteraction = GameViewManager.GameView.ShowLargeCarousel(discardCards, drawCard.Quantity, true,
+                userInteraction = GameViewManager.GameView.ShowLargeCarousel(cardsToDraw, drawCard.Quantity, true,
                     SelectionMode.Draw, ScriptLocalization.Game.DRAW_CARD);
             }
 
@@ -1132,9 +1132,9 @@ namespace RentaBex.Bang.Logic.Gameplay
             {
                 var targetPlayer = players.Find(p => p.Index == targetPlayerId);
                 // A dead player still gains life when it is the current player
-                bool dischargeCard = CurrentPlayer == targetPlayer && targetPlayer.IsDead;
+                bool isDeadCurrentPlayer = CurrentPlayer == targetPlayer && targetPlayer.IsDead;
 
-                if (!targetPlayer.IsDead || dischargeCard)
+                if (!targetPlayer.IsDead || isDeadCurrentPlayer)
                 {
                     CreateEventPlayerChangeLife(targetPlayerId, targetGainLife.Quantity);
                     yield return ChangeLife(targetPlayerId, targetGainLife.Quantity, true);
@@ -1192,26 +1192,26 @@ namespace RentaBex.Bang.Logic.Gameplay
         private IEnumerator DrawForAllPlayersAction(DrawForAllPlayers drawForAllPlayers, List<CardAction> stackActions,
             int index)
         {
-            List<Card> discardCards = null;
+            List<Card> cardsToDraw = null;
 
             if (CurrentPlayer.IsMainPlayer)
             {
-                discardCards = GetNextRandomCards(GetPlayers().FindAll(p => !p.IsDead).Count); // # of players
+                cardsToDraw = GetNextRandomCards(GetPlayers().FindAll(p => !p.IsDead).Count); // # of players
             }
             else
             {
-                discardCards = GetRemainingDrawForAllCards();
+                cardsToDraw = GetRemainingDrawForAllCards();
             }
 
             IEnumerator<YieldUserInteraction> userInteraction;
             if (CurrentPlayer.IsBot)
             {
                 // play AI
-                userInteraction = AIManager.Instance.DrawCard(CurrentPlayer.Index, discardCards, 1);
+                userInteraction = AIManager.Instance.DrawCard(CurrentPlayer.Index, cardsToDraw, 1);
             }
             else
             {
-                userInteraction = GameViewManager.GameView.ShowLargeCarousel(discardCards, 1, true,
+                userInteraction = GameViewManager.GameView.ShowLargeCarousel(cardsToDraw, 1, true,
                     SelectionMode.Draw, ScriptLocalization.Game.DRAW_CARD);
             }
 
@@ -1550,11 +1550,11 @@ namespace RentaBex.Bang.Logic.Gameplay
                 List<Card> playerCards = GetPlayerCards(CurrentPlayer.Index, CardZone.Hand);
                 int countDiscardNeeded = playerCards.Count - p.Life;
 
-                var lifeTooMuchCapacity = p.GetAbility<IMaximumCardsInHand>(); // Example : Sid 
+                var maximumCardsInHand = p.GetAbility<IMaximumCardsInHand>(); // Example : Sid 
                 // Maximum cards in hand, which may exceed the current life
-                if (lifeTooMuchCapacity != null)
+                if (maximumCardsInHand != null)
                 {
-                    countDiscardNeeded = Math.Max(0, playerCards.Count - lifeTooMuchCapacity.Count);
+                    countDiscardNeeded = Math.Max(0, playerCards.Count - maximumCardsInHand.Count);
                 }
 
                 if (countDiscardNeeded > 0)

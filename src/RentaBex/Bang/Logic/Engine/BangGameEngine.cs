@@ -737,8 +737,7 @@ namespace RentaBex.Bang.Logic.Engine
             {
                 int index = c.CardsIndexInDiscardPile.Count - iterationsCount + i;
                 int indexInDataCardsInPile = c.CardsIndexInDiscardPile[index];
-                Card card = new Card(c.DataCardsInPile[indexInDataCardsInPile], CardZone.None, CardContext.OnCounterAttack, index, indexInDataCardsInPile, -1, true);
-                lastDiscardedCards.Add(card);
+                lastDiscardedCards.Add(new Card(c.DataCardsInPile[indexInDataCardsInPile], CardZone.None, CardContext.OnCounterAttack, index, indexInDataCardsInPile, -1, true));
             }
 
             return lastDiscardedCards;
@@ -774,7 +773,7 @@ namespace RentaBex.Bang.Logic.Engine
                 cardsAvailable.AddRange(c.PlayerCardsInReserve[targetPlayer].ConvertAll((cardIndexTurn) =>
                 {
                     DataCard dataCard = c.DataCardsInPile[cardIndexTurn.Index];
-                    Card card = new Card(
+                    return new Card(
                         dataCard,
                         Assets.Code.Domain.Cards.CardZone.Reserve,
                         cardContext,
@@ -782,7 +781,6 @@ namespace RentaBex.Bang.Logic.Engine
                         cardIndexTurn.Index,
                         targetPlayerId,
                         (c.DataCardsInPile[cardIndexTurn.Index].TypeCard != TypeCard.Pending || cardIndexTurn.Turn < indexLastTurnEnded));
-                    return card;
                 }));
             }
 
@@ -792,8 +790,7 @@ namespace RentaBex.Bang.Logic.Engine
                 cardsAvailable.AddRange(c.PlayerCardsInHand[targetPlayer].ConvertAll((cardIndexTurn) =>
                 {
                     DataCard dataCard = c.DataCardsInPile[cardIndexTurn.Index];
-                    Card card = new Card(dataCard, CardZone.Hand, cardContext, countCardsInHand++, cardIndexTurn.Index, targetPlayerId, true);
-                    return card;
+                    return new Card(dataCard, CardZone.Hand, cardContext, countCardsInHand++, cardIndexTurn.Index, targetPlayerId, true);
                 }));
             }
 

@@ -2340,7 +2340,7 @@ namespace RentaBex.Bang.Logic.Gameplay
                 var losersAlive = new List<Player>();
                 var losersDead = new List<Player>();
 
-                var currentPlayerWin = false;
+                var localPlayerWin = false;
 
                 // If the game is finished, GameOverType is set.
 
@@ -2395,15 +2395,15 @@ namespace RentaBex.Bang.Logic.Gameplay
                     // Check if local player won.
                     if (PersistenceManager.Persistence.IsLocalGame())
                     {
-                        currentPlayerWin = winners.Exists(p => !p.IsBot);
+                        localPlayerWin = winners.Exists(p => !p.IsBot);
                     }
                     else
                     {
-                        currentPlayerWin = winners.Exists(p => p.Index == LocalPlayer.Index);
+                        localPlayerWin = winners.Exists(p => p.Index == LocalPlayer.Index);
                     }
 
 
-                    outcome = currentPlayerWin ? "victory" : "defeat";
+                    outcome = localPlayerWin ? "victory" : "defeat";
                     localPlayerRole = String.Join(",", humanPlayers.ConvertAll(p => p.Role));
                     botPlayersRole = String.Join(",", botPlayers.ConvertAll(p => p.Role));
                     winnersRole = String.Join(",", winners.ConvertAll(p => p.Role));

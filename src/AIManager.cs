@@ -1036,7 +1036,7 @@ public class AIManager : SerializedMonoBehaviour
         {
             returnT.Add(PlayerRole.Sheriff, 1f - ComputeDivision((renegadeLifeLevel + outlawLifeLevel), (renegadeMaxLife + outlawMaxLife)));
             returnT.Add(PlayerRole.Renegade, 1f - ComputeDivision((sheriffLifeLevel + deputyLifeLevel + outlawLifeLevel), (sheriffMaxLifeLevel + deputyMaxLife + outlawMaxLife)));
-            returnT.Add(PlayerRole.Outlaw, 1f - ComputeDivision(sheriffLifeLevel, (float) sheriffMaxLifeLevel));
+            returnT.Add(PlayerRole.Outlaw, 1f - ComputeDivision(sheriffLifeLevel, sheriffMaxLifeLevel));
         }
 
         returnT.Add(PlayerRole.DeputySheriff, returnT[PlayerRole.Sheriff]);

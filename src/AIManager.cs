@@ -245,8 +245,7 @@ public class AIManager : SerializedMonoBehaviour
             CardScore cs = cardScores.First();
             cardScores.Remove(cs);
 
-            Card card = cs.Card;
-            yieldUserInteraction.SelectedCards.Add(card);
+            yieldUserInteraction.SelectedCards.Add(cs.Card);
         }
 
         yieldUserInteraction.Return = YieldUserInteraction.UserInteractionType.Resume;
@@ -830,8 +829,7 @@ public class AIManager : SerializedMonoBehaviour
 
         allPlayedCards.Sort((pc1, pc2) =>
         {
-            PlayedCardIndexTurn playedCard = pc1.Item2;
-            return playedCard.Turn.CompareTo(pc2.Item2.Turn);
+            return pc1.Item2.Turn.CompareTo(pc2.Item2.Turn);
         });
 
         int progressionValue = 0;

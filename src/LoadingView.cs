@@ -73,8 +73,7 @@ public class LoadingView : MonoBehaviour {
 
         yield return loadingOperation;
         if (showDoor) {
-            float currentTime = Time.time;
-            yield return new WaitForSeconds(Mathf.Max(0, DoorMinimalDuration - (currentTime - loadingStartTime)));
+            yield return new WaitForSeconds(Mathf.Max(0, DoorMinimalDuration - (Time.time - loadingStartTime)));
             yield return ui.Background.DOFade(1, BlackScreenDuration).WaitForCompletion();
             ui.Door.gameObject.SetActive(false);
         }

@@ -40,11 +40,11 @@ public class EndOfDuelCardAction : ISpecificCardAction
         if (whenPlayCardOutOfTurn != null)
         {
             var indexPlayCardDuel = GameplayLogic.GameState.Events.FindLastIndex(e => e is PlayCardOnPlayerEvent);
-            var numberOfDiscardsForPlayer1 = GameplayLogic.GameState.Events.FindAll(e =>
+            var numberOfDiscards = GameplayLogic.GameState.Events.FindAll(e =>
                 e is DiscardCardsEvent && ((DiscardCardsEvent) e).PlayerLocalID == playerWhenPlayCardOutOfTurn.Index &&
                 GameplayLogic.GameState.Events.IndexOf(e) > indexPlayCardDuel).Count;
-            GameplayLogic.CreateEventDrawCards(playerWhenPlayCardOutOfTurn.Index, numberOfDiscardsForPlayer1);
-            yield return GameplayLogic.DistributeCards(numberOfDiscardsForPlayer1, playerWhenPlayCardOutOfTurn.Index);
+            GameplayLogic.CreateEventDrawCards(playerWhenPlayCardOutOfTurn.Index, numberOfDiscards);
+            yield return GameplayLogic.DistributeCards(numberOfDiscards, playerWhenPlayCardOutOfTurn.Index);
         }
 
         yield return null;

@@ -72,7 +72,7 @@ public interface IGameView
 
     IEnumerator BeginShoot(int index);
     
-    IEnumerator PlayAnimation(int index, PlayerAnimation aggressive);
+    IEnumerator PlayAnimation(int targetPlayerId, PlayerAnimation playerAnimation);
 
     IEnumerator EndShoot(int targetPlayer, bool targetPlayerAvoidBullet);
 

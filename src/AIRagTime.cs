@@ -17,8 +17,8 @@ public class AIRagTime : ICardAIBehaviour
         var selfScore = AIManager.Instance.DiscardCardSelfCardScore(player, card);
         if (selfScore != null)
         {
-            var plays = GameplayLogic.GetPlayersInRange(card);
-            foreach (var iplayer in plays)
+            var playersInRange = GameplayLogic.GetPlayersInRange(card);
+            foreach (var iplayer in playersInRange)
             {
                 var other = AIManager.Instance.ComputeCardScorePlayers(iplayer.Index, false).First()?.Score >
                             selfScore.Score

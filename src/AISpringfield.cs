@@ -16,8 +16,8 @@ public class AISpringfield : ICardAIBehaviour
         var selfScore = AIManager.Instance.DiscardCardSelfCardScore(player, card);
         if (selfScore != null)
         {
-            var plays = GameplayLogic.GetPlayersInRange(card);
-            foreach (var iplayer in plays)
+            var playersInRange = GameplayLogic.GetPlayersInRange(card);
+            foreach (var iplayer in playersInRange)
             {
                 var cardScore = AIManager.Instance.TargetLoseLifeCardScore(iplayer, card);
                 cardScore.Comment = " discard self (1) " + cardScore.Comment;

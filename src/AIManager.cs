@@ -245,8 +245,7 @@ public class AIManager : SerializedMonoBehaviour
             CardScore cs = cardScores.First();
             cardScores.Remove(cs);
 
-            Card card = cs.Card;
-            yieldUserInteraction.SelectedCards.Add(card);
+            yieldUserInteraction.SelectedCards.Add(cs.Card);
         }
 
         yieldUserInteraction.Return = YieldUserInteraction.UserInteractionType.Resume;
@@ -830,8 +829,7 @@ public class AIManager : SerializedMonoBehaviour
 
         allPlayedCards.Sort((pc1, pc2) =>
         {
-            PlayedCardIndexTurn playedCard = pc1.Item2;
-            return playedCard.Turn.CompareTo(pc2.Item2.Turn);
+            return pc1.Item2.Turn.CompareTo(pc2.Item2.Turn);
         });
 
         int progressionValue = 0;
@@ -1036,7 +1034,7 @@ public class AIManager : SerializedMonoBehaviour
         {
             returnT.Add(PlayerRole.Sheriff, 1f - ComputeDivision((renegadeLifeLevel + outlawLifeLevel), (renegadeMaxLife + outlawMaxLife)));
             returnT.Add(PlayerRole.Renegade, 1f - ComputeDivision((sheriffLifeLevel + deputyLifeLevel + outlawLifeLevel), (sheriffMaxLifeLevel + deputyMaxLife + outlawMaxLife)));
-            returnT.Add(PlayerRole.Outlaw, 1f - ComputeDivision(sheriffLifeLevel, (float) sheriffMaxLifeLevel));
+            returnT.Add(PlayerRole.Outlaw, 1f - ComputeDivision(sheriffLifeLevel, sheriffMaxLifeLevel));
         }
 
         returnT.Add(PlayerRole.DeputySheriff, returnT[PlayerRole.Sheriff]);

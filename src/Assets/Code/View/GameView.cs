@@ -1529,7 +1529,7 @@ namespace Assets.Code.View
                 StartCoroutine(MoveCardToCarousel(cardUI, cardUI.CarouselParent));
             }
 
-            if ((ui.SlotMachinePoster).gameObject.activeSelf)
+            if (ui.SlotMachinePoster.gameObject.activeSelf)
             {
                 yield return ui.SlotMachinePoster.Hide();
                 if (ui.ActiveCarousel.Cards.Count == 0)

@@ -148,7 +148,7 @@ namespace Assets.Code.Model.UI
 
 				// Slice
 				SliceMeshFilter.sharedMesh = mesh;
-				SliceCollider.sharedMesh = mesh as Mesh;
+				SliceCollider.sharedMesh = mesh;
 				SliceGlowMeshFilter.sharedMesh = mesh;
 
 				// Character mesh
@@ -170,7 +170,7 @@ namespace Assets.Code.Model.UI
 				_isInitialized = true;	
 
 				// Set rotation
-				float anglePer1Player = 360f /((GameplayManager.GameplayLogic.GameState as GameStateBase).PlayerSeats.Count);
+				float anglePer1Player = 360f / GameplayManager.GameplayLogic.GameState.PlayerSeats.Count;
 				SliceMeshFilter.transform.localRotation = Quaternion.Euler(90, anglePer1Player / 2, 0);
 				transform.localRotation = Quaternion.Euler(0, anglePer1Player * index + 90, 0);
 				

@@ -30,7 +30,7 @@ namespace Assets.Code.View {
       }
       float radius = Data.RadiusPerAngle.Evaluate(playerAngle);
       float currentPercentAngle = Data.PercentAnglePerPerAngle.Evaluate(playerAngle);
-      float radian = 0.01745329252f * (Data.PercentAngle + currentPercentAngle) * angle / 2.0f;
+      float radian = Mathf.Deg2Rad * (Data.PercentAngle + currentPercentAngle) * angle / 2.0f;
 
 
       transform.localPosition = Data.OffsetPosition +

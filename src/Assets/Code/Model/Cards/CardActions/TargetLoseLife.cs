@@ -23,11 +23,11 @@ namespace Assets.Code.Model.Cards.CardActions
 
         public override bool WaitingInteractionOtherPlayer(Player player)
         {
-            bool b1 = To == Target.MainPlayer && player.IsMainPlayer;
-            bool b2 = To == Target.TargetPlayer && player.IsTargetPlayer;
-            bool b3 = To == Target.CurrentPlayer;
-            bool b4 = To == Target.AllPlayersExceptMain && !player.IsMainPlayer;
-            return !(b1 || b2 || b3 || b4);
+            bool targetsMainPlayer = To == Target.MainPlayer && player.IsMainPlayer;
+            bool targetsTargetPlayer = To == Target.TargetPlayer && player.IsTargetPlayer;
+            bool targetsCurrentPlayer = To == Target.CurrentPlayer;
+            bool targetsOtherPlayer = To == Target.AllPlayersExceptMain && !player.IsMainPlayer;
+            return !(targetsMainPlayer || targetsTargetPlayer || targetsCurrentPlayer || targetsOtherPlayer);
         }
 
         public bool CanBeAvoid = true;

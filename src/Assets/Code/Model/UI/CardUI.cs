@@ -156,14 +156,14 @@ namespace Assets.Code.Model.UI
         /// <returns></returns>
         public bool IsStatus(params CardUIStatus[] status)
         {
-            bool data = false;
+            bool hasStatus = false;
             for (int i = 0; i < status.Length; i++)
             {
                 if (Status == status[i])
-                    data = true;
+                    hasStatus = true;
             }
 
-            return data;
+            return hasStatus;
         }
 
         #region EventSystem

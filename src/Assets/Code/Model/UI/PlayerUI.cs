@@ -224,25 +224,25 @@ namespace Assets.Code.Model.UI
         {
             if (player != null) Player = player;
 
-			Color mesh = Color.black;
+			Color glowColor = Color.black;
 			if (IsInRange && IsHighlighted)
 			{
-				mesh = ResourceManager.Instance.SliceHighlightedColor;
+				glowColor = ResourceManager.Instance.SliceHighlightedColor;
 			}
 			else if (IsInRange)
 			{
-                mesh = ResourceManager.Instance.SliceInRangeColor;
+                glowColor = ResourceManager.Instance.SliceInRangeColor;
             }
 			else if (Player.IsTargetPlayer)
             {
-                mesh = ResourceManager.Instance.SliceTargetPlayerColor;
+                glowColor = ResourceManager.Instance.SliceTargetPlayerColor;
             }
             else if (Player.IsMainPlayer)
             {
-                mesh = ResourceManager.Instance.SliceMainPlayerColor;
+                glowColor = ResourceManager.Instance.SliceMainPlayerColor;
             }
 
-		    if (mesh != Color.black)
+		    if (glowColor != Color.black)
 		    {
 		        // Display mesh
 		        SliceGlowRender.gameObject.SetActive(true);
@@ -255,11 +255,11 @@ namespace Assets.Code.Model.UI
                 Color previousColor = GetColor();
 		        if (previousColor.a == 0)
 		        {
-                    previousColor = new Color(mesh.r, mesh.g, mesh.b, 0);
+                    previousColor = new Color(glowColor.r, glowColor.g, glowColor.b, 0);
                 }
 
                 // To new color
-                Color colorToAchieve = mesh;
+                Color colorToAchieve = glowColor;
 
                 // Transition
 		        _sliceGlowTweener?.Kill();

@@ -125,9 +125,9 @@ namespace Assets.Code.View
             else if (persistence.GameType == RentaBex.WelviNor.Plugin.Domain.GameConfiguration.GameType.Online)
             {
                 GameplayManager.GameplayLogic = new BangDistantGameplayLogic(NordadexNetManager.Instance.ServerConnection, persistence);
-                var instance = (GameplayManager.GameplayLogic as BangDistantGameplayLogic);
-                instance.RefreshGameStatusEvent += DistantGameplayLogic_RefreshGameStatusEvent;
-                instance.PlayerPresenceUpdatedEvent += DistantGameplayLogic_PlayerPresenceUpdatedEvent;
+                var distantGameplayLogic = (GameplayManager.GameplayLogic as BangDistantGameplayLogic);
+                distantGameplayLogic.RefreshGameStatusEvent += DistantGameplayLogic_RefreshGameStatusEvent;
+                distantGameplayLogic.PlayerPresenceUpdatedEvent += DistantGameplayLogic_PlayerPresenceUpdatedEvent;
             }
 
             GameplayManager.GameplayLogic.Init();
@@ -1179,7 +1179,7 @@ namespace Assets.Code.View
                 List<CardUI> cardCopy = new List<CardUI>(ui.LargeCarousel.Cards);
                 cardCopy.ForEach(c => c.UnHighlight());
 
-                Carousel handDestination = cardZone == Domain.Cards.CardZone.DISCARD ? ui.DiscardCarousel : CurrentPlayerUI.CarouselInHand;
+                Carousel selectedCardsDestination = cardZone == Domain.Cards.CardZone.DISCARD ? ui.DiscardCarousel : CurrentPlayerUI.CarouselInHand;
                 PlayerUI sourcePlayerUI = GetPlayerUI(ui.LargeCarousel.Cards.First().Card.PlayerIndex);
                 PlayerUI destinationPlayerUI = cardZone == Domain.Cards.CardZone.HAND ? LocalPlayerUI : null;
 
@@ -1189,7 +1189,7 @@ namespace Assets.Code.View
                     bool isSelected = selectedCards?.Exists(c => c.Id == cardUI.Card.Id) ?? false;
                     cardUI.Card.ShowBack = !isSelected && cardUI.Card.ShowBack;
                     cardUI.Refresh();
-                    Carousel carousel = isSelected ? handDestination : cardUI.CarouselParent;
+                    Carousel carousel = isSelected ? selectedCardsDestination : cardUI.CarouselParent;
                     carouselList.Add(carousel);
                     StoreCardToCarousel(cardUI, carousel);
                 }
@@ -1363,10 +1363,10 @@ namespace Assets.Code.View
             CardUI cardUI = GetPlayerCardUI(card);
             if (cardUI != null)
             {
-                bool isCardBackVisibleByOthers = toPlayerId == LocalPlayer.Index || moveCardToCenterTable
+                bool isCardFaceVisible = toPlayerId == LocalPlayer.Index || moveCardToCenterTable
                                            || toCardZone == CardZone.ACTIVE || toCardZone == CardZone.DISCARD
                                            || fromCarousel.CardZone == CardZone.DISCARD;
-                card.ShowBack = forceShowBack || !isCardBackVisibleByOthers;
+                card.ShowBack = forceShowBack || !isCardFaceVisible;
 
                 if (toCardZone == CardZone.ACTIVE || toCardZone == CardZone.BOARD || toCardZone == CardZone.DISCARD)
                 {
@@ -1583,12 +1583,12 @@ namespace Assets.Code.View
             SoundManager.Instance.Play(currentWeapon.Sound);
             ui.BulletMeshRender.enabled = true;
             ui.BulletMeshRender.transform.position = ui.WeaponsCache[currentWeapon].Find("BulletStartPosition").position;
-            Vector3 cameraPosition = ui.CenterTable.position;
-            ui.BulletMeshRender.transform.LookAt(cameraPosition, Vector3.up);
+            Vector3 centerTablePosition = ui.CenterTable.position;
+            ui.BulletMeshRender.transform.LookAt(centerTablePosition, Vector3.up);
 
             ui.BulletParticleSystems.ForEach(ps => ps.Play(true));
 
-            yield return ui.BulletMeshRender.transform.DOMove(cameraPosition, 0.3f).WaitForCompletion();
+            yield return ui.BulletMeshRender.transform.DOMove(centerTablePosition, 0.3f).WaitForCompletion();
 
             ui.BulletParticleSystems.ForEach(ps => ps.Pause(true));
         }
@@ -1830,11 +1830,11 @@ namespace Assets.Code.View
 
         public void OnDestroy()
         {
-            var instance = (GameplayManager.GameplayLogic as BangDistantGameplayLogic);
-            if (instance != null)
+            var distantGameplayLogic = (GameplayManager.GameplayLogic as BangDistantGameplayLogic);
+            if (distantGameplayLogic != null)
             {
-                instance.RefreshGameStatusEvent -= DistantGameplayLogic_RefreshGameStatusEvent;
-                instance.PlayerPresenceUpdatedEvent -= DistantGameplayLogic_PlayerPresenceUpdatedEvent;
+                distantGameplayLogic.RefreshGameStatusEvent -= DistantGameplayLogic_RefreshGameStatusEvent;
+                distantGameplayLogic.PlayerPresenceUpdatedEvent -= DistantGameplayLogic_PlayerPresenceUpdatedEvent;
             }
 
             GameplayManager.GameplayLogic.Dispose();

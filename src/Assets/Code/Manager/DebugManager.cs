@@ -89,12 +89,12 @@ namespace Assets.Code.Manager
 				Random.InitState(seed);
 				Debug.Log(string.Format("Random seed : {0}", seed));
 
-				var ge = new DebugGameInitializationEvent(1, new List<Assets.Code.Domain.Events.PlayerParameter>(), seed);
+				var debugInitEvent = new DebugGameInitializationEvent(1, new List<Assets.Code.Domain.Events.PlayerParameter>(), seed);
 
-				ge.PlayerParameters.AddRange(DebugMode.Players);
-                ge.CardsToPick.AddRange(DebugMode.CardsToPick);
+				debugInitEvent.PlayerParameters.AddRange(DebugMode.Players);
+                debugInitEvent.CardsToPick.AddRange(DebugMode.CardsToPick);
 
-				GameplayManager.GameplayLogic.GameState.Events.Insert(0, ge);
+				GameplayManager.GameplayLogic.GameState.Events.Insert(0, debugInitEvent);
 				GameplayManager.GameplayLogic.GameState.PlayerSeats = new List<IPlayerSeat>();
 
 				if (DebugMode.CardDeck != null)

@@ -284,7 +284,7 @@ var tmp3 = new BangGameState();
 ProtoReader.NoteObject(tmp3, source);
 value = tmp3;
 }
-byte[] tmp3b = ProtoReader.AppendBytes((byte[])value.PlayerRoleGuessed, source);
+byte[] tmp3b = ProtoReader.AppendBytes(value.PlayerRoleGuessed, source);
 if (tmp3b != null)
 {
 value.PlayerRoleGuessed = tmp3b;
@@ -347,13 +347,13 @@ foreach(Assets.Code.Domain.Cards.CardZone tmp6p in tmp6)
 ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
 switch(tmp6p)
 {
-case Assets.Code.Domain.Cards.CardZone.Deck: ProtoWriter.WriteInt32((int)0, dest); break;
-case Assets.Code.Domain.Cards.CardZone.Discard: ProtoWriter.WriteInt32((int)1, dest); break;
-case Assets.Code.Domain.Cards.CardZone.Hand: ProtoWriter.WriteInt32((int)2, dest); break;
-case Assets.Code.Domain.Cards.CardZone.InPlay: ProtoWriter.WriteInt32((int)3, dest); break;
-case Assets.Code.Domain.Cards.CardZone.InReserve: ProtoWriter.WriteInt32((int)4, dest); break;
-case Assets.Code.Domain.Cards.CardZone.Jailed: ProtoWriter.WriteInt32((int)5, dest); break;
-case Assets.Code.Domain.Cards.CardZone.Undefined: ProtoWriter.WriteInt32((int)6, dest); break;
+case Assets.Code.Domain.Cards.CardZone.Deck: ProtoWriter.WriteInt32(0, dest); break;
+case Assets.Code.Domain.Cards.CardZone.Discard: ProtoWriter.WriteInt32(1, dest); break;
+case Assets.Code.Domain.Cards.CardZone.Hand: ProtoWriter.WriteInt32(2, dest); break;
+case Assets.Code.Domain.Cards.CardZone.InPlay: ProtoWriter.WriteInt32(3, dest); break;
+case Assets.Code.Domain.Cards.CardZone.InReserve: ProtoWriter.WriteInt32(4, dest); break;
+case Assets.Code.Domain.Cards.CardZone.Jailed: ProtoWriter.WriteInt32(5, dest); break;
+case Assets.Code.Domain.Cards.CardZone.Undefined: ProtoWriter.WriteInt32(6, dest); break;
 default: ProtoWriter.ThrowEnumException(dest, tmp6p); break;
 }
 }

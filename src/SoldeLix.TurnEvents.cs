@@ -2,7 +2,7 @@ using ProtoBuf.Meta;
 public sealed partial class SoldeLix : TypeModel {
   private static void Write(global::Assets.Code.Domain.Events.StartOfTurnEvent obj, global::ProtoBuf.ProtoWriter dest)
   {
-    if(((object)obj).GetType() != typeof(global::Assets.Code.Domain.Events.StartOfTurnEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.StartOfTurnEvent), ((object)obj).GetType());
+    if(obj.GetType() != typeof(global::Assets.Code.Domain.Events.StartOfTurnEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.StartOfTurnEvent), obj.GetType());
     {
       int val = obj.PlayerLocalID;
       if (val != default(int))
@@ -54,7 +54,7 @@ public sealed partial class SoldeLix : TypeModel {
   }
 private static void Write(global::Assets.Code.Domain.Events.StealCardEvent obj, global::ProtoBuf.ProtoWriter dest)
   {
-    if(((object)obj).GetType() != typeof(global::Assets.Code.Domain.Events.StealCardEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.StealCardEvent), ((object)obj).GetType());
+    if(obj.GetType() != typeof(global::Assets.Code.Domain.Events.StealCardEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.StealCardEvent), obj.GetType());
     {
       int val = obj.PlayerLocalID;
       if (val != default(int))
@@ -95,25 +95,25 @@ private static void Write(global::Assets.Code.Domain.Events.StealCardEvent obj, 
         switch (val)
         {
           case global::Assets.Code.Domain.Cards.CardZone.Deck:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)0, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(0, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.Discarded:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(1, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.Hand:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(2, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.InPlay:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(3, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.Response:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)4, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(4, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.ShotsFired:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)5, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(5, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.TopOfDeck:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)6, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(6, dest);
             break;
           default:
             global::ProtoBuf.ProtoWriter.ThrowEnumException(dest, val);
@@ -189,7 +189,7 @@ private static void Write(global::Assets.Code.Domain.Events.StealCardEvent obj, 
   }
  private static void Write(global::Assets.Code.Domain.Events.TurnEndedEvent obj, global::ProtoBuf.ProtoWriter dest)
   {
-    if(((object)obj).GetType() != typeof(global::Assets.Code.Domain.Events.TurnEndedEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.TurnEndedEvent), ((object)obj).GetType());
+    if(obj.GetType() != typeof(global::Assets.Code.Domain.Events.TurnEndedEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.TurnEndedEvent), obj.GetType());
     {
       int val = obj.PlayerLocalID;
       if (val != default(int))
@@ -311,7 +311,7 @@ private static void Write(global::Assets.Code.Domain.Events.StealCardEvent obj, 
   }
 private static void Write(global::Assets.Code.Domain.Events.UseAbility obj, global::ProtoBuf.ProtoWriter dest)
   {
-    if(((object)obj).GetType() != typeof(global::Assets.Code.Domain.Events.UseAbility)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.UseAbility), ((object)obj).GetType());
+    if(obj.GetType() != typeof(global::Assets.Code.Domain.Events.UseAbility)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.UseAbility), obj.GetType());
     {
       int val = obj.PlayerLocalID;
       if (val != default(int))
@@ -363,7 +363,7 @@ private static void Write(global::Assets.Code.Domain.Events.UseAbility obj, glob
   }
   private static void Write(global::Assets.Code.Domain.Events.EndOfActionEvent obj, global::ProtoBuf.ProtoWriter dest)
   {
-    if(((object)obj).GetType() != typeof(global::Assets.Code.Domain.Events.EndOfActionEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.EndOfActionEvent), ((object)obj).GetType());
+    if(obj.GetType() != typeof(global::Assets.Code.Domain.Events.EndOfActionEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.EndOfActionEvent), obj.GetType());
     {
       int val = obj.PlayerLocalID;
       if (val != default(int))
@@ -430,7 +430,7 @@ private static void Write(global::Assets.Code.Domain.Events.UseAbility obj, glob
   }
   private static void Write(global::Assets.Code.Domain.Events.GameOverEvent obj, global::ProtoBuf.ProtoWriter dest)
   {
-    if(((object)obj).GetType() != typeof(global::Assets.Code.Domain.Events.GameOverEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.GameOverEvent), ((object)obj).GetType());
+    if(obj.GetType() != typeof(global::Assets.Code.Domain.Events.GameOverEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.GameOverEvent), obj.GetType());
     {
       int val = obj.PlayerLocalID;
       if (val != default(int))
@@ -455,13 +455,13 @@ private static void Write(global::Assets.Code.Domain.Events.UseAbility obj, glob
         switch (val)
         {
           case global::GameOverType.DeclareWinner:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)1, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(1, dest);
             break;
           case global::GameOverType.PlayerLeft:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)2, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(2, dest);
             break;
           case global::GameOverType.GameComplete:
-            global::ProtoBuf.ProtoWriter.WriteInt32((int)3, dest);
+            global::ProtoBuf.ProtoWriter.WriteInt32(3, dest);
             break;
           default:
             global::ProtoBuf.ProtoWriter.ThrowEnumException(dest, val);
@@ -519,7 +519,7 @@ private static void Write(global::Assets.Code.Domain.Events.UseAbility obj, glob
   }
   private static void Write(global::Assets.Code.Domain.Events.DrawCardSlotMachineEvent obj, global::ProtoBuf.ProtoWriter dest)
   {
-    if(((object)obj).GetType() != typeof(global::Assets.Code.Domain.Events.DrawCardSlotMachineEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.DrawCardSlotMachineEvent), ((object)obj).GetType());
+    if(obj.GetType() != typeof(global::Assets.Code.Domain.Events.DrawCardSlotMachineEvent)) ThrowUnexpectedSubtype(typeof(global::Assets.Code.Domain.Events.DrawCardSlotMachineEvent), obj.GetType());
     {
       int val = obj.PlayerLocalID;
       if (val != default(int))

@@ -87,7 +87,6 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         array.CopyTo(array3, 0);
                     }
                     list.CopyTo(array3, num2);
-                    array3 = array3;
                     if (array3 != null)
                     {
                         value.CardsIndex = array3;
@@ -199,7 +198,6 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         array4.CopyTo(array6, 0);
                     }
                     list2.CopyTo(array6, num5);
-                    array6 = array6;
                     if (array6 != null)
                     {
                         value.CardsZone = array6;
@@ -344,7 +342,6 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         array.CopyTo(array3, 0);
                     }
                     list.CopyTo(array3, num2);
-                    array3 = array3;
                     if (array3 != null)
                     {
                         value.SelectedCardsIndex = array3;

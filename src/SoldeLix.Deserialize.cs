@@ -217,8 +217,8 @@ public sealed partial class SoldeLix : TypeModel
 			case 206: { return Read((com.zenmerix.async.RefreshRightsRequest)value, source); }
 			case 207: { return Read((com.zenmerix.async.PlayerInfoChangedRequest)value, source); }
 			case 208: { return Read((com.zenmerix.async.PingRequest)value, source); }
-			case 209: { return _209(value, source); }
-			case 210: { return _210(value, source); }
+			case 209: { return ReadGameStatus(value, source); }
+			case 210: { return ReadErrorCode(value, source); }
 			case 211: { return Read((com.zenmerix.async.PlayerSession)value, source); }
 			case 212: { return Read((com.zenmerix.async.PartnerToken)value, source); }
 			case 213: { return Read((com.zenmerix.async.Credentials)value, source); }
@@ -232,42 +232,42 @@ public sealed partial class SoldeLix : TypeModel
 			case 221: { return Read((RentaBex.WelviNor.Plugin.Domain.GameState.GameStateBase)value, source); }
 			case 222: { return Read((RentaBex.WelviNor.Plugin.Domain.GameState.IEvent)value, source); }
 			case 223: { return Read((Assets.Code.Domain.Events.ITargetPlayerEvent)value, source); }
-			case 224: { return _224(value, source); }
-			case 225: { return _225(value, source); }
-			case 226: { return _226(value, source); }
-			case 227: { return _227(value, source); }
+			case 224: { return ReadRankingUpdateCondition(value, source); }
+			case 225: { return ReadAchievementType(value, source); }
+			case 226: { return ReadAchievementUnicity(value, source); }
+			case 227: { return ReadAchievementStatus(value, source); }
 			case 228: { return Read((com.zenmerix.AccessRights.Right)value, source); }
-			case 229: { return _229(value, source); }
+			case 229: { return ReadDevicesType(value, source); }
 			case 230: { return Read((com.zenmerix.@async.AutomatchGameData.OnlineFeature)value, source); }
 			case 231: { return Read((com.zenmerix.@async.AutomatchGameData.Requirement)value, source); }
 			case 232: { return Read((com.zenmerix.@async.AutomatchGameData.Property)value, source); }
 			case 233: { return Read((com.zenmerix.@async.StatusReport.PlayerClock)value, source); }
 			case 234: { return Read((com.zenmerix.@async.AsyncAuthRequest.UserAgent)value, source); }
-			case 235: { return _235(value, source); }
-			case 236: { return _236(value, source); }
+			case 235: { return ReadConnectionError(value, source); }
+			case 236: { return ReadPlayerStatus(value, source); }
 			case 237: { return Read((com.zenmerix.@async.WaitingMessagesRequest.GameMessages)value, source); }
-			case 238: { return _238(value, source); }
-			case 239: { return _239(value, source); }
-			case 240: { return _240(value, source); }
-			case 241: { return _241(value, source); }
-			case 242: { return _242(value, source); }
-			case 243: { return _243(value, source); }
-			case 244: { return _244(value, source); }
+			case 238: { return ReadBuddyOperation(value, source); }
+			case 239: { return ReadJoinError(value, source); }
+			case 240: { return ReadIgnoreOperation(value, source); }
+			case 241: { return ReadGameObservedStatus(value, source); }
+			case 242: { return ReadGameNotificationEvent(value, source); }
+			case 243: { return ReadGameMode(value, source); }
+			case 244: { return ReadObservers(value, source); }
 			case 245: { return Read((com.zenmerix.@async.InvitationDetails.Confirmation)value, source); }
-			case 246: { return _246(value, source); }
+			case 246: { return ReadTableRequestType(value, source); }
 			case 247: { return Read((com.zenmerix.@async.TableRequest.GameDetail)value, source); }
-			case 248: { return _248(value, source); }
-			case 249: { return _249(value, source); }
-			case 250: { return _250(value, source); }
+			case 248: { return ReadBuddyListAction(value, source); }
+			case 249: { return ReadBuddyListKind(value, source); }
+			case 250: { return ReadCardZone(value, source); }
 			case 251: { return Read((Assets.Code.Domain.Events.PlayerParameter)value, source); }
-			case 252: { return _252(value, source); }
-			case 253: { return _253(value, source); }
-			case 254: { return _254(value, source); }
-			case 255: { return _255(value, source); }
+			case 252: { return ReadJailMovementType(value, source); }
+			case 253: { return ReadCardContext(value, source); }
+			case 254: { return ReadGameOverType(value, source); }
+			case 255: { return ReadBangMessageType(value, source); }
 			case 256: { return Read((com.zenmerix.@async.AutomatchGameData.Value)value, source); }
-			case 257: { return _257(value, source); }
-			case 258: { return _258(value, source); }
-			case 259: { return _259(value, source); }
+			case 257: { return ReadRequirementFunction(value, source); }
+			case 258: { return ReadRequirementType(value, source); }
+			case 259: { return ReadPlayerType(value, source); }
 		}
 		return null;
 	}

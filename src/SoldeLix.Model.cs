@@ -566,33 +566,33 @@ public sealed partial class SoldeLix : TypeModel
 
     // ---- The enums (keys 209 to 259): a root enum is field 1 (written here, its header read by protobuf-net) ----
 
-    private static object _209(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameStatus), value, source); }
-    private static object _210(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.ErrorCode), value, source); }
-    private static object _224(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.GameRankingInfo.RankingUpdateCondition), value, source); }
-    private static object _225(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Type), value, source); }
-    private static object _226(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Unicity), value, source); }
-    private static object _227(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Status), value, source); }
-    private static object _229(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.game.push.Devices.Type), value, source); }
-    private static object _235(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncConnectionErrorRequest.ConnectionError), value, source); }
-    private static object _236(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.PlayerTimeoutRequest.PlayerStatus), value, source); }
-    private static object _238(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncBuddyManagementRequest.Operation), value, source); }
-    private static object _239(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.LobbyJoinDeniedRequest.JoinError), value, source); }
-    private static object _240(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncIgnoreManagementRequest.Operation), value, source); }
-    private static object _241(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameObservedRequest.Status), value, source); }
-    private static object _242(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameNotification.Event), value, source); }
-    private static object _243(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameConfiguration.GameMode), value, source); }
-    private static object _244(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameConfiguration.Observers), value, source); }
-    private static object _246(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.TableRequest.Type), value, source); }
-    private static object _248(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.BuddyListRequest.Action), value, source); }
-    private static object _249(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.BuddyListRequest.Kind), value, source); }
-    private static object _250(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Cards.CardZone), value, source); }
-    private static object _252(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Events.JailEvent.JailMovementType), value, source); }
-    private static object _253(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Cards.CardContext), value, source); }
-    private static object _254(object value, ProtoReader source) { return ReadEnum(typeof(GameOverType), value, source); }
-    private static object _255(object value, ProtoReader source) { return ReadEnum(typeof(BangMessageType), value, source); }
-    private static object _257(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AutomatchGameData.Requirement.Function), value, source); }
-    private static object _258(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AutomatchGameData.Requirement.Type), value, source); }
-    private static object _259(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Player.PlayerType), value, source); }
+    private static object ReadGameStatus(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameStatus), value, source); }
+    private static object ReadErrorCode(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.ErrorCode), value, source); }
+    private static object ReadRankingUpdateCondition(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.GameRankingInfo.RankingUpdateCondition), value, source); }
+    private static object ReadAchievementType(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Type), value, source); }
+    private static object ReadAchievementUnicity(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Unicity), value, source); }
+    private static object ReadAchievementStatus(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.Achievement.Status), value, source); }
+    private static object ReadDevicesType(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.game.push.Devices.Type), value, source); }
+    private static object ReadConnectionError(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncConnectionErrorRequest.ConnectionError), value, source); }
+    private static object ReadPlayerStatus(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.PlayerTimeoutRequest.PlayerStatus), value, source); }
+    private static object ReadBuddyOperation(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncBuddyManagementRequest.Operation), value, source); }
+    private static object ReadJoinError(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.LobbyJoinDeniedRequest.JoinError), value, source); }
+    private static object ReadIgnoreOperation(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AsyncIgnoreManagementRequest.Operation), value, source); }
+    private static object ReadGameObservedStatus(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameObservedRequest.Status), value, source); }
+    private static object ReadGameNotificationEvent(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameNotification.Event), value, source); }
+    private static object ReadGameMode(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameConfiguration.GameMode), value, source); }
+    private static object ReadObservers(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.GameConfiguration.Observers), value, source); }
+    private static object ReadTableRequestType(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.TableRequest.Type), value, source); }
+    private static object ReadBuddyListAction(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.BuddyListRequest.Action), value, source); }
+    private static object ReadBuddyListKind(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.BuddyListRequest.Kind), value, source); }
+    private static object ReadCardZone(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Cards.CardZone), value, source); }
+    private static object ReadJailMovementType(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Events.JailEvent.JailMovementType), value, source); }
+    private static object ReadCardContext(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Cards.CardContext), value, source); }
+    private static object ReadGameOverType(object value, ProtoReader source) { return ReadEnum(typeof(GameOverType), value, source); }
+    private static object ReadBangMessageType(object value, ProtoReader source) { return ReadEnum(typeof(BangMessageType), value, source); }
+    private static object ReadRequirementFunction(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AutomatchGameData.Requirement.Function), value, source); }
+    private static object ReadRequirementType(object value, ProtoReader source) { return ReadEnum(typeof(com.zenmerix.async.AutomatchGameData.Requirement.Type), value, source); }
+    private static object ReadPlayerType(object value, ProtoReader source) { return ReadEnum(typeof(Assets.Code.Domain.Player.PlayerType), value, source); }
 
     /// <summary>An enum's value: protobuf-net has already read the field header (1) when it asks the model for it.</summary>
     private static object ReadEnum(Type enumType, object value, ProtoReader source)

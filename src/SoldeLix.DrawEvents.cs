@@ -29,8 +29,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
                 case 3:
                     if (object.ReferenceEquals(value, null))
@@ -284,8 +283,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
                 case 3:
                     if (object.ReferenceEquals(value, null))
@@ -411,8 +409,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
             }
             if (object.ReferenceEquals(value, null))
@@ -489,8 +486,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
                 case 3:
                     if (object.ReferenceEquals(value, null))
@@ -499,8 +495,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj3, source);
                         value = obj3;
                     }
-                    bool flag = source.ReadBoolean();
-                    value.IsMainPlayer = flag;
+                    value.IsMainPlayer = source.ReadBoolean();
                     continue;
                 case 4:
                     if (object.ReferenceEquals(value, null))
@@ -593,8 +588,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
                 case 3:
                 {

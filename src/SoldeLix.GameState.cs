@@ -264,8 +264,7 @@ var tmp1 = new BangGameState();
 ProtoReader.NoteObject(tmp1, source);
 value = tmp1;
 }
-double tmp1b = source.ReadDouble();
-value.CreationDateTime = tmp1b;
+value.CreationDateTime = source.ReadDouble();
 continue;
 case 4:
 if(value == null)
@@ -274,8 +273,7 @@ var tmp2 = new BangGameState();
 ProtoReader.NoteObject(tmp2, source);
 value = tmp2;
 }
-double tmp2b = source.ReadDouble();
-value.LastTurnDateTime = tmp2b;
+value.LastTurnDateTime = source.ReadDouble();
 continue;
 case 5:
 if(value == null)

@@ -31,8 +31,7 @@ public sealed partial class SoldeLix : TypeModel
 					value = new GiveCardEvent();
 					ProtoReader.NoteObject(value, source);
 				}
-				long num2 = source.ReadInt64();
-				value.Time = num2;
+				value.Time = source.ReadInt64();
 				continue;
 			}
 			case 3:
@@ -256,8 +255,7 @@ public sealed partial class SoldeLix : TypeModel
 					value = new JailEvent();
 					ProtoReader.NoteObject(value, source);
 				}
-				long num2 = source.ReadInt64();
-				value.Time = num2;
+				value.Time = source.ReadInt64();
 				continue;
 			}
 			case 4:
@@ -423,8 +421,7 @@ public sealed partial class SoldeLix : TypeModel
 					value = new PlayCardEvent();
 					ProtoReader.NoteObject(value, source);
 				}
-				long num2 = source.ReadInt64();
-				value.Time = num2;
+				value.Time = source.ReadInt64();
 				continue;
 			}
 			case 3:
@@ -517,8 +514,7 @@ public sealed partial class SoldeLix : TypeModel
 					value = new PlayCardEvent();
 					ProtoReader.NoteObject(value, source);
 				}
-				bool flag = source.ReadBoolean();
-				value.RemoveCard = flag;
+				value.RemoveCard = source.ReadBoolean();
 				continue;
 			}
 			case 100:
@@ -653,8 +649,7 @@ public sealed partial class SoldeLix : TypeModel
 					value = new PlayerChangeLife();
 					ProtoReader.NoteObject(value, source);
 				}
-				long num2 = source.ReadInt64();
-				value.Time = num2;
+				value.Time = source.ReadInt64();
 				continue;
 			}
 			case 3:
@@ -744,8 +739,7 @@ public sealed partial class SoldeLix : TypeModel
 					value = new PutCardInReserveEvent();
 					ProtoReader.NoteObject(value, source);
 				}
-				long num2 = source.ReadInt64();
-				value.Time = num2;
+				value.Time = source.ReadInt64();
 				continue;
 			}
 			case 3:

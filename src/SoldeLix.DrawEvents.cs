@@ -109,7 +109,6 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         num2 = source.FieldNumber;
                         do
                         {
-                            List<Assets.Code.Domain.Cards.CardZone> list3 = list2;
                             num5 = source.ReadInt32();
                             switch (num5)
                             {
@@ -138,7 +137,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                                     source.ThrowEnumException(typeof(Assets.Code.Domain.Cards.CardZone), num5);
                                     break;
                             }
-                            list3.Add(oneOf);
+                            list2.Add(oneOf);
                         }
                         while (source.TryReadFieldHeader(num2));
                     }
@@ -147,7 +146,6 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source);
                         while (ProtoBuf.ProtoReader.HasSubValue(ProtoBuf.WireType.Variant, source))
                         {
-                            List<Assets.Code.Domain.Cards.CardZone> list4 = list2;
                             num5 = source.ReadInt32();
                             switch (num5)
                             {
@@ -176,7 +174,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                                     source.ThrowEnumException(typeof(Assets.Code.Domain.Cards.CardZone), num5);
                                     break;
                             }
-                            list4.Add(oneOf);
+                            list2.Add(oneOf);
                         }
                         ProtoBuf.ProtoReader.EndSubItem(token2, source);
                     }
@@ -249,8 +247,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
         int[] selectedCardsIndex = value.SelectedCardsIndex;
         if (selectedCardsIndex != null)
         {
-            int[] array = selectedCardsIndex;
-            foreach (int num in array)
+            foreach (int num in selectedCardsIndex)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, dest);
                 ProtoBuf.ProtoWriter.WriteInt32(num, dest);
@@ -546,8 +543,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
         List<Assets.Code.Domain.Events.PlayerParameter> playerParameters = value.PlayerParameters;
         if (playerParameters != null)
         {
-            List<Assets.Code.Domain.Events.PlayerParameter> list = playerParameters;
-            foreach (Assets.Code.Domain.Events.PlayerParameter item in list)
+            foreach (Assets.Code.Domain.Events.PlayerParameter item in playerParameters)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, dest);
@@ -607,11 +603,10 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                     num2 = source.FieldNumber;
                     do
                     {
-                        List<Assets.Code.Domain.Events.PlayerParameter> list2 = list;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
                         Assets.Code.Domain.Events.PlayerParameter item = Read((Assets.Code.Domain.Events.PlayerParameter)null, source);
                         ProtoBuf.ProtoReader.EndSubItem(token, source);
-                        list2.Add(item);
+                        list.Add(item);
                     }
                     while (source.TryReadFieldHeader(num2));
                     obj4 = ((obj4 != list) ? list : null);

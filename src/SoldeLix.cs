@@ -57,11 +57,10 @@ public sealed partial class SoldeLix : TypeModel {
                     }
                     int field2 = source.FieldNumber;
                     do {
-                        List<IEvent> list3 = events;
                         global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
                         IEvent instance2 = Read((IEvent)null, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(token, source);
-                        list3.Add(instance2);
+                        events.Add(instance2);
                     } while (source.TryReadFieldHeader(field2));
                     if (other != events) {
                         instance.Events = events;

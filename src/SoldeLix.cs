@@ -68,10 +68,9 @@ public sealed partial class SoldeLix : TypeModel {
                     break;
                 case 10:
                     if (instance != null && !(instance is BangGameState)) {
-                        GameStateBase instance3 = instance;
                         BangGameState value = new BangGameState();
                         global::ProtoBuf.ProtoReader.NoteObject(value, source);
-                        instance = (GameStateBase)global::ProtoBuf.ProtoReader.Merge(source, instance3, value);
+                        instance = (GameStateBase)global::ProtoBuf.ProtoReader.Merge(source, instance, value);
                     }
                     BangGameState instance4 = (BangGameState) instance;
                     global::ProtoBuf.SubItemToken token3 = global::ProtoBuf.ProtoReader.StartSubItem(source);

@@ -166,14 +166,12 @@ public sealed partial class SoldeLix : TypeModel
 			if (value == null)
 			{
 				TypeModel.ThrowCannotCreateInstance(typeof(ITargetPlayerEvent));
-				value = null;
 			}
 			source.SkipField();
 		}
 		if (value == null)
 		{
 			TypeModel.ThrowCannotCreateInstance(typeof(ITargetPlayerEvent));
-			value = null;
 		}
 		return value;
 	}

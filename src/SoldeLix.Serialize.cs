@@ -5,7 +5,7 @@ public sealed partial class SoldeLix : TypeModel
 {
 	protected override void Serialize(int key, object value, ProtoWriter dest)
 	{
-		switch((key))
+		switch (key)
 		{
 			case 0 :
 				Write((RentaBex.WelviNor.Plugin.Domain.Players.DistantPlayerSeat)value, dest);

@@ -5,7 +5,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
 {
     private static Assets.Code.Domain.Events.DiscardCardsEvent Read(Assets.Code.Domain.Events.DiscardCardsEvent value, ProtoBuf.ProtoReader source)
     {
-        Assets.Code.Domain.Cards.CardZone oneOf = default(Assets.Code.Domain.Cards.CardZone);
+        Assets.Code.Domain.Cards.CardZone cardZone = default(Assets.Code.Domain.Cards.CardZone);
         int num;
         while ((num = source.ReadFieldHeader()) > 0)
         {
@@ -113,31 +113,31 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                             switch (num5)
                             {
                                 case 0:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._1_Refecence;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._1_Refecence;
                                     break;
                                 case 1:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._2_Deck;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._2_Deck;
                                     break;
                                 case 2:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._3_Discard;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._3_Discard;
                                     break;
                                 case 3:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._4_Exchange;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._4_Exchange;
                                     break;
                                 case 4:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._5_Blue;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._5_Blue;
                                     break;
                                 case 5:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._6_Movement;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._6_Movement;
                                     break;
                                 case 6:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._7_Shoot;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._7_Shoot;
                                     break;
                                 default:
                                     source.ThrowEnumException(typeof(Assets.Code.Domain.Cards.CardZone), num5);
                                     break;
                             }
-                            list2.Add(oneOf);
+                            list2.Add(cardZone);
                         }
                         while (source.TryReadFieldHeader(num2));
                     }
@@ -150,31 +150,31 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                             switch (num5)
                             {
                                 case 0:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._1_Refecence;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._1_Refecence;
                                     break;
                                 case 1:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._2_Deck;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._2_Deck;
                                     break;
                                 case 2:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._3_Discard;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._3_Discard;
                                     break;
                                 case 3:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._4_Exchange;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._4_Exchange;
                                     break;
                                 case 4:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._5_Blue;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._5_Blue;
                                     break;
                                 case 5:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._6_Movement;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._6_Movement;
                                     break;
                                 case 6:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._7_Shoot;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._7_Shoot;
                                     break;
                                 default:
                                     source.ThrowEnumException(typeof(Assets.Code.Domain.Cards.CardZone), num5);
                                     break;
                             }
-                            list2.Add(oneOf);
+                            list2.Add(cardZone);
                         }
                         ProtoBuf.ProtoReader.EndSubItem(token2, source);
                     }

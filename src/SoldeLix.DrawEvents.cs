@@ -5,7 +5,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
 {
     private static Assets.Code.Domain.Events.DiscardCardsEvent Read(Assets.Code.Domain.Events.DiscardCardsEvent value, ProtoBuf.ProtoReader source)
     {
-        Assets.Code.Domain.Cards.CardZone oneOf = default(Assets.Code.Domain.Cards.CardZone);
+        Assets.Code.Domain.Cards.CardZone cardZone = default(Assets.Code.Domain.Cards.CardZone);
         int num;
         while ((num = source.ReadFieldHeader()) > 0)
         {
@@ -29,8 +29,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
                 case 3:
                     if (object.ReferenceEquals(value, null))
@@ -87,7 +86,6 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         array.CopyTo(array3, 0);
                     }
                     list.CopyTo(array3, num2);
-                    array3 = array3;
                     if (array3 != null)
                     {
                         value.CardsIndex = array3;
@@ -111,36 +109,35 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         num2 = source.FieldNumber;
                         do
                         {
-                            List<Assets.Code.Domain.Cards.CardZone> list3 = list2;
                             num5 = source.ReadInt32();
                             switch (num5)
                             {
                                 case 0:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._1_Refecence;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._1_Refecence;
                                     break;
                                 case 1:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._2_Deck;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._2_Deck;
                                     break;
                                 case 2:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._3_Discard;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._3_Discard;
                                     break;
                                 case 3:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._4_Exchange;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._4_Exchange;
                                     break;
                                 case 4:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._5_Blue;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._5_Blue;
                                     break;
                                 case 5:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._6_Movement;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._6_Movement;
                                     break;
                                 case 6:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._7_Shoot;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._7_Shoot;
                                     break;
                                 default:
                                     source.ThrowEnumException(typeof(Assets.Code.Domain.Cards.CardZone), num5);
                                     break;
                             }
-                            list3.Add(oneOf);
+                            list2.Add(cardZone);
                         }
                         while (source.TryReadFieldHeader(num2));
                     }
@@ -149,36 +146,35 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.SubItemToken token2 = ProtoBuf.ProtoReader.StartSubItem(source);
                         while (ProtoBuf.ProtoReader.HasSubValue(ProtoBuf.WireType.Variant, source))
                         {
-                            List<Assets.Code.Domain.Cards.CardZone> list4 = list2;
                             num5 = source.ReadInt32();
                             switch (num5)
                             {
                                 case 0:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._1_Refecence;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._1_Refecence;
                                     break;
                                 case 1:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._2_Deck;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._2_Deck;
                                     break;
                                 case 2:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._3_Discard;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._3_Discard;
                                     break;
                                 case 3:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._4_Exchange;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._4_Exchange;
                                     break;
                                 case 4:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._5_Blue;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._5_Blue;
                                     break;
                                 case 5:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._6_Movement;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._6_Movement;
                                     break;
                                 case 6:
-                                    oneOf = Assets.Code.Domain.Cards.CardZone._7_Shoot;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone._7_Shoot;
                                     break;
                                 default:
                                     source.ThrowEnumException(typeof(Assets.Code.Domain.Cards.CardZone), num5);
                                     break;
                             }
-                            list4.Add(oneOf);
+                            list2.Add(cardZone);
                         }
                         ProtoBuf.ProtoReader.EndSubItem(token2, source);
                     }
@@ -199,7 +195,6 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         array4.CopyTo(array6, 0);
                     }
                     list2.CopyTo(array6, num5);
-                    array6 = array6;
                     if (array6 != null)
                     {
                         value.CardsZone = array6;
@@ -252,8 +247,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
         int[] selectedCardsIndex = value.SelectedCardsIndex;
         if (selectedCardsIndex != null)
         {
-            int[] array = selectedCardsIndex;
-            foreach (int num in array)
+            foreach (int num in selectedCardsIndex)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, dest);
                 ProtoBuf.ProtoWriter.WriteInt32(num, dest);
@@ -286,8 +280,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
                 case 3:
                     if (object.ReferenceEquals(value, null))
@@ -344,7 +337,6 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         array.CopyTo(array3, 0);
                     }
                     list.CopyTo(array3, num2);
-                    array3 = array3;
                     if (array3 != null)
                     {
                         value.SelectedCardsIndex = array3;
@@ -414,8 +406,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
             }
             if (object.ReferenceEquals(value, null))
@@ -492,8 +483,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
                 case 3:
                     if (object.ReferenceEquals(value, null))
@@ -502,8 +492,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj3, source);
                         value = obj3;
                     }
-                    bool flag = source.ReadBoolean();
-                    value.IsMainPlayer = flag;
+                    value.IsMainPlayer = source.ReadBoolean();
                     continue;
                 case 4:
                     if (object.ReferenceEquals(value, null))
@@ -554,8 +543,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
         List<Assets.Code.Domain.Events.PlayerParameter> playerParameters = value.PlayerParameters;
         if (playerParameters != null)
         {
-            List<Assets.Code.Domain.Events.PlayerParameter> list = playerParameters;
-            foreach (Assets.Code.Domain.Events.PlayerParameter item in list)
+            foreach (Assets.Code.Domain.Events.PlayerParameter item in playerParameters)
             {
                 ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
                 ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(item, dest);
@@ -596,8 +584,7 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                         ProtoBuf.ProtoReader.NoteObject(obj2, source);
                         value = obj2;
                     }
-                    long num3 = source.ReadInt64();
-                    value.Time = num3;
+                    value.Time = source.ReadInt64();
                     continue;
                 case 3:
                 {
@@ -616,11 +603,10 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                     num2 = source.FieldNumber;
                     do
                     {
-                        List<Assets.Code.Domain.Events.PlayerParameter> list2 = list;
                         ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
                         Assets.Code.Domain.Events.PlayerParameter item = Read((Assets.Code.Domain.Events.PlayerParameter)null, source);
                         ProtoBuf.ProtoReader.EndSubItem(token, source);
-                        list2.Add(item);
+                        list.Add(item);
                     }
                     while (source.TryReadFieldHeader(num2));
                     obj4 = ((obj4 != list) ? list : null);

@@ -57,11 +57,10 @@ public sealed partial class SoldeLix : TypeModel {
                     }
                     int field2 = source.FieldNumber;
                     do {
-                        List<IEvent> list3 = events;
                         global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
                         IEvent instance2 = Read((IEvent)null, source);
                         global::ProtoBuf.ProtoReader.EndSubItem(token, source);
-                        list3.Add(instance2);
+                        events.Add(instance2);
                     } while (source.TryReadFieldHeader(field2));
                     if (other != events) {
                         instance.Events = events;
@@ -69,10 +68,9 @@ public sealed partial class SoldeLix : TypeModel {
                     break;
                 case 10:
                     if (instance != null && !(instance is BangGameState)) {
-                        GameStateBase instance3 = instance;
                         BangGameState value = new BangGameState();
                         global::ProtoBuf.ProtoReader.NoteObject(value, source);
-                        instance = (GameStateBase)global::ProtoBuf.ProtoReader.Merge(source, instance3, value);
+                        instance = (GameStateBase)global::ProtoBuf.ProtoReader.Merge(source, instance, value);
                     }
                     BangGameState instance4 = (BangGameState) instance;
                     global::ProtoBuf.SubItemToken token3 = global::ProtoBuf.ProtoReader.StartSubItem(source);

@@ -36,7 +36,7 @@ public class AIManager : SerializedMonoBehaviour
 
         var suspicionsPercents = ComputePlayersSuspicions(player);
 
-        List<Player> players = GameplayLogic.GameEngine.c.Players;
+        List<Player> players = GameplayLogic.GameEngine.Computation.Players;
 
         if (Suspicions.Count == 0)
         {
@@ -804,7 +804,7 @@ public class AIManager : SerializedMonoBehaviour
     // Les suspicions des joueurs s'ajustent en fonction des cartes péchées
     private Dictionary<int, Dictionary<PlayerRole, float>> ComputePlayersSuspicions(Player player)
     {
-        Dictionary<Player, List<PlayedCardIndexTurn>> lastPlayedCards = GameplayLogic.GameEngine.c.LastPlayedCards;
+        Dictionary<Player, List<PlayedCardIndexTurn>> lastPlayedCards = GameplayLogic.GameEngine.Computation.LastPlayedCards;
 
         // Génération d'une liste pour ordonner par Tour croissant
         List<Tuple<Player, PlayedCardIndexTurn>> allPlayedCards = new List<Tuple<Player, PlayedCardIndexTurn>>();
@@ -812,7 +812,7 @@ public class AIManager : SerializedMonoBehaviour
         Dictionary<int, Dictionary<PlayerRole, float>> suspicionsPercents = new Dictionary<int, Dictionary<PlayerRole, float>>();
 
         // Pour déterminer les différences de pioche
-        List<Player> players = GameplayLogic.GameEngine.c.Players;
+        List<Player> players = GameplayLogic.GameEngine.Computation.Players;
         List<Player> nonReadablePlayers = players.FindAll(p => !p.IsRolePublic());
         nonReadablePlayers.RemoveAll(p => p.Index == player.Index); // Retire le current player, il n'a pas besoin d'être évalué
 
@@ -846,7 +846,7 @@ public class AIManager : SerializedMonoBehaviour
             DataCard dataCard = null;
             if (playedCard.Item2.Index >= 0)
             {
-                dataCard = GameplayLogic.GameEngine.c.DataCardsInPile[playedCard.Item2.Index];
+                dataCard = GameplayLogic.GameEngine.Computation.DataCardsInPile[playedCard.Item2.Index];
             }
             else
             {

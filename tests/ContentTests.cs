@@ -54,14 +54,14 @@ namespace Bang.Tests
                 int bonus = player.Role == PlayerRole.Sheriff ? 1 : 0;
                 Assert.Equal(player.DataCharacter.Life + bonus, player.Life);
                 Assert.Equal(player.Life, player.MaxLife);
-                Assert.Equal(4, engine.c.PlayerCardsInHand[player].Count);
+                Assert.Equal(4, engine.Computation.PlayerCardsInHand[player].Count);
             }
 
             List<DataCard> deck = DataManager.Instance.DataCards;
             Assert.Equal(120, deck.Sum(d => d.Quantity));
-            Assert.Equal(120 - 4 * seats, engine.c.CardsIndexInPile.Count);
-            List<DataCard> dealt = players.SelectMany(p => engine.c.PlayerCardsInHand[p]).Select(cit => engine.c.DataCardsInPile[cit.Index]).ToList();
-            List<DataCard> pile = engine.c.CardsIndexInPile.Select(i => engine.c.DataCardsInPile[i]).ToList();
+            Assert.Equal(120 - 4 * seats, engine.Computation.CardsIndexInPile.Count);
+            List<DataCard> dealt = players.SelectMany(p => engine.Computation.PlayerCardsInHand[p]).Select(cit => engine.Computation.DataCardsInPile[cit.Index]).ToList();
+            List<DataCard> pile = engine.Computation.CardsIndexInPile.Select(i => engine.Computation.DataCardsInPile[i]).ToList();
             foreach (DataCard card in deck)
                 Assert.Equal(card.Quantity, pile.Count(d => d == card) + dealt.Count(d => d == card));
         }

@@ -30,9 +30,9 @@ namespace RentaBex.Bang.Logic.Engine
             {
                 _prevCounGameState = gameState.Events.Count;
 
-                c = new BangComputation();
+                Computation = new BangComputation();
 
-                c.Init(gameState);
+                Computation.Init(gameState);
 
                 List<PlayCardEvent> playedCards = new List<PlayCardEvent>();
 
@@ -61,11 +61,11 @@ namespace RentaBex.Bang.Logic.Engine
                         for (int j = 0; j < DataManager.Instance.DataCards.Count; j++)
                         {
                             DataCard card = DataManager.Instance.DataCards[j];
-                            card.BaseID = c.DataCardsInPile.Count;
+                            card.BaseID = Computation.DataCardsInPile.Count;
                             for (int q = 0; q < card.Quantity; q++)
                             {
-                                c.DataCardsInPile.Add(card);
-                                c.CardsIndexInPile.Add(i);
+                                Computation.DataCardsInPile.Add(card);
+                                Computation.CardsIndexInPile.Add(i);
                                 i++;
                             }
                         }
@@ -74,8 +74,8 @@ namespace RentaBex.Bang.Logic.Engine
                         {
                             foreach (DataCard card in debugGameInitializationEvent.CardsToPick)
                             {
-                                int cardIndex = PickCardIndexInPile(c, card);
-                                c.CardsIndexInDebugPick.Add(cardIndex);
+                                int cardIndex = PickCardIndexInPile(Computation, card);
+                                Computation.CardsIndexInDebugPick.Add(cardIndex);
                             }
                         }
 
@@ -107,7 +107,7 @@ namespace RentaBex.Bang.Logic.Engine
                             playerRolesBank.Add(PlayerRole.Renegade);
                         }
 
-                        c.Players = new List<Player>();
+                        Computation.Players = new List<Player>();
 
                         List<string> choosenCharactersNames = gameInitializationEvent.PlayerParameters.ConvertAll((pp) =>
                         {
@@ -124,10 +124,10 @@ namespace RentaBex.Bang.Logic.Engine
                         {
                             Player newPlayer = new Player(0);
 
-                            c.Players.Add(newPlayer);
-                            c.LastPlayedCards.Add(newPlayer, new List<PlayedCardIndexTurn>());
-                            c.PlayerCardsInHand.Add(newPlayer, new List<CardIndexTurn>());
-                            c.PlayerCardsInReserve.Add(newPlayer, new List<CardIndexTurn>());
+                            Computation.Players.Add(newPlayer);
+                            Computation.LastPlayedCards.Add(newPlayer, new List<PlayedCardIndexTurn>());
+                            Computation.PlayerCardsInHand.Add(newPlayer, new List<CardIndexTurn>());
+                            Computation.PlayerCardsInReserve.Add(newPlayer, new List<CardIndexTurn>());
                             if (string.IsNullOrEmpty(playerParameter.DataCharacterKeyName))
                             {
                                 newPlayer.DataCharacter = dataCharacterBank.FindRandomAndRemove();
@@ -176,8 +176,8 @@ namespace RentaBex.Bang.Logic.Engine
                                 {
                                     foreach (var card in debugPlayerParameter.Cards)
                                     {
-                                        int ind = PickCardIndexInPile(c, card);
-                                        c.PlayerCardsInHand[newPlayer].Add(new CardIndexTurn(ind, 0));
+                                        int ind = PickCardIndexInPile(Computation, card);
+                                        Computation.PlayerCardsInHand[newPlayer].Add(new CardIndexTurn(ind, 0));
                                     }
                                 }
                                 if (debugPlayerParameter.CardsInReserve != null)
@@ -185,8 +185,8 @@ namespace RentaBex.Bang.Logic.Engine
 
                                     foreach (var card in debugPlayerParameter.CardsInReserve)
                                     {
-                                        int ind = PickCardIndexInPile(c, card);
-                                        c.PlayerCardsInReserve[newPlayer].Add(new CardIndexTurn(ind, -1));
+                                        int ind = PickCardIndexInPile(Computation, card);
+                                        Computation.PlayerCardsInReserve[newPlayer].Add(new CardIndexTurn(ind, -1));
                                     }
                                 }
                             }
@@ -199,79 +199,79 @@ namespace RentaBex.Bang.Logic.Engine
 
                     if (startOfTurnEvent != null)
                     {
-                        c.TurnIndex++;
-                        c.CurrentPlayer = GetPlayer(eventGs.PlayerLocalID);
+                        Computation.TurnIndex++;
+                        Computation.CurrentPlayer = GetPlayer(eventGs.PlayerLocalID);
                     }
                     else if (drawCardEvent != null)
                     {
-                        List<int> nextCardsRandomIndex = GetNextRandomCardsIndexInPile(c, drawCardEvent.Quantity);
+                        List<int> nextCardsRandomIndex = GetNextRandomCardsIndexInPile(Computation, drawCardEvent.Quantity);
                         for (int i = 0; i < drawCardEvent.Quantity; i++)
                         {
                             int nextCardRandomIndex = nextCardsRandomIndex[i];
                             if (drawCardEvent.SelectedCardsIndex == null || drawCardEvent.SelectedCardsIndex.Length == 0 || Array.Exists(drawCardEvent.SelectedCardsIndex, (v) => { return v == i; }))
                             {
-                                c.PlayerCardsInHand[player].Add(new CardIndexTurn(nextCardRandomIndex, turn));
+                                Computation.PlayerCardsInHand[player].Add(new CardIndexTurn(nextCardRandomIndex, turn));
                             }
-                            if (c.CardsIndexInPile.Count == 0)
+                            if (Computation.CardsIndexInPile.Count == 0)
                             {
-                                c.CardsIndexInPile = new List<int>(c.CardsIndexInDiscardPile);
-                                c.CardsIndexInDiscardPile = new List<int>();
+                                Computation.CardsIndexInPile = new List<int>(Computation.CardsIndexInDiscardPile);
+                                Computation.CardsIndexInDiscardPile = new List<int>();
                             }
-                            c.CardsIndexInPile.Remove(nextCardRandomIndex);
-                            c.CardsIndexInDiscardPile.Remove(nextCardRandomIndex);
+                            Computation.CardsIndexInPile.Remove(nextCardRandomIndex);
+                            Computation.CardsIndexInDiscardPile.Remove(nextCardRandomIndex);
 
                         }
                     }
                     else if (drawSMCardsEvent != null)
                     {
-                        int nextCardRandomIndex = GetNextRandomCardsIndexInPile(c, 1).First();
-                        if (c.CardsIndexInPile.Count == 0)
+                        int nextCardRandomIndex = GetNextRandomCardsIndexInPile(Computation, 1).First();
+                        if (Computation.CardsIndexInPile.Count == 0)
                         {
-                            c.CardsIndexInPile = new List<int>(c.CardsIndexInDiscardPile);
-                            c.CardsIndexInDiscardPile = new List<int>();
+                            Computation.CardsIndexInPile = new List<int>(Computation.CardsIndexInDiscardPile);
+                            Computation.CardsIndexInDiscardPile = new List<int>();
                         }
-                        c.CardsIndexInPile.Remove(nextCardRandomIndex);
-                        c.CardsIndexInDiscardPile.Add(nextCardRandomIndex);
+                        Computation.CardsIndexInPile.Remove(nextCardRandomIndex);
+                        Computation.CardsIndexInDiscardPile.Add(nextCardRandomIndex);
                     }
                     else if (drawCardFromDiscardEvent != null)
                     {
-                        if (c.CardsIndexInDiscardPile.Count != 0)
+                        if (Computation.CardsIndexInDiscardPile.Count != 0)
                         {
-                            c.PlayerCardsInHand[player].Add(new CardIndexTurn(c.CardsIndexInDiscardPile.Last(), turn));
-                            c.CardsIndexInDiscardPile.RemoveAt(c.CardsIndexInDiscardPile.Count - 1);
+                            Computation.PlayerCardsInHand[player].Add(new CardIndexTurn(Computation.CardsIndexInDiscardPile.Last(), turn));
+                            Computation.CardsIndexInDiscardPile.RemoveAt(Computation.CardsIndexInDiscardPile.Count - 1);
                         }
                     }
                     else if (drawForAllEvent != null)
                     {
                         if (drawForAllEvent.IsMainPlayer)
                         {
-                            List<Player> alivePlayers = c.Players.FindAll((p) => { return !p.IsDead; });
-                            c.LastDrawForAllCards = GetNextRandomCardsIndexInPile(c, alivePlayers.Count);
+                            List<Player> alivePlayers = Computation.Players.FindAll((p) => { return !p.IsDead; });
+                            Computation.LastDrawForAllCards = GetNextRandomCardsIndexInPile(Computation, alivePlayers.Count);
                         }
                         
-                        int cardIndexInPile = c.LastDrawForAllCards[drawForAllEvent.SelectedCardIndex];
-                        c.PlayerCardsInHand[player].Add(new CardIndexTurn(cardIndexInPile, turn));
-                        if (c.CardsIndexInPile.Count == 0)
+                        int cardIndexInPile = Computation.LastDrawForAllCards[drawForAllEvent.SelectedCardIndex];
+                        Computation.PlayerCardsInHand[player].Add(new CardIndexTurn(cardIndexInPile, turn));
+                        if (Computation.CardsIndexInPile.Count == 0)
                         {
-                            c.CardsIndexInPile = new List<int>(c.CardsIndexInDiscardPile);
-                            c.CardsIndexInDiscardPile = new List<int>();
+                            Computation.CardsIndexInPile = new List<int>(Computation.CardsIndexInDiscardPile);
+                            Computation.CardsIndexInDiscardPile = new List<int>();
                         }
-                        c.CardsIndexInPile.Remove(cardIndexInPile);
-                        c.CardsIndexInDiscardPile.Remove(cardIndexInPile);
-                        c.LastDrawForAllCards[drawForAllEvent.SelectedCardIndex] = -1;
+                        Computation.CardsIndexInPile.Remove(cardIndexInPile);
+                        Computation.CardsIndexInDiscardPile.Remove(cardIndexInPile);
+                        Computation.LastDrawForAllCards[drawForAllEvent.SelectedCardIndex] = -1;
                     }
                     else if (stealCardEvent != null)
                     {
-                        Dictionary<Player, List<CardIndexTurn>> cardToSteal = stealCardEvent.CardZone == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
+                        Dictionary<Player, List<CardIndexTurn>> cardToSteal = stealCardEvent.CardZone == CardZone.Hand ? Computation.PlayerCardsInHand : Computation.PlayerCardsInReserve;
                         int indexCardInPile = cardToSteal[targetPlayer][stealCardEvent.CardIndex].Index;
                         cardToSteal[targetPlayer].RemoveAt(stealCardEvent.CardIndex);
-                        c.PlayerCardsInHand[player].Add(new CardIndexTurn(indexCardInPile, turn));
+                        Computation.PlayerCardsInHand[player].Add(new CardIndexTurn(indexCardInPile, turn));
                     }
                     else if (putCardInReserveEvent != null)
                     {
-                        int indexCardInPile = c.PlayerCardsInHand[c.CurrentPlayer][putCardInReserveEvent.CardIndex].Index;
-                        c.PlayerCardsInHand[c.CurrentPlayer].RemoveAt(putCardInReserveEvent.CardIndex);
-                        c.PlayerCardsInReserve[c.CurrentPlayer].Add(new CardIndexTurn(indexCardInPile, turn));
+                        int indexCardInPile = Computation.PlayerCardsInHand[Computation.CurrentPlayer][putCardInReserveEvent.CardIndex].Index;
+                        Computation.PlayerCardsInHand[Computation.CurrentPlayer].RemoveAt(putCardInReserveEvent.CardIndex);
+                        Computation.PlayerCardsInReserve[Computation.CurrentPlayer].Add(new CardIndexTurn(indexCardInPile, turn));
                     }
                     else if (playCardEvent != null)
                     {
@@ -286,13 +286,13 @@ namespace RentaBex.Bang.Logic.Engine
                         }
                         else if (playCardEvent.RemoveCard)
                         {
-                            Card removedCard = RemoveCard(c, player, playCardEvent.FromCardZone, playCardEvent.CardContext, playCardEvent.CardIndex, ref indexCardInPile);
+                            Card removedCard = RemoveCard(Computation, player, playCardEvent.FromCardZone, playCardEvent.CardContext, playCardEvent.CardIndex, ref indexCardInPile);
                             currentPlayedCard = removedCard.DataCard;
                         }
                         if (currentPlayedCard != null)
                         {
-                            c.LastPlayedCards[player].Add(new PlayedCardIndexTurn(indexCardInPile, turn, targetPlayerLocalId, playCardEvent.CardContext));
-                            c.ProgressionValue += currentPlayedCard.AIProgressionValue;
+                            Computation.LastPlayedCards[player].Add(new PlayedCardIndexTurn(indexCardInPile, turn, targetPlayerLocalId, playCardEvent.CardContext));
+                            Computation.ProgressionValue += currentPlayedCard.AIProgressionValue;
                         }
                     }
                     else if (endOfActionEvent != null)
@@ -308,8 +308,8 @@ namespace RentaBex.Bang.Logic.Engine
                             }
                             else if (correspondingPlayCardEvent.RemoveCard)
                             {
-                                PlayedCardIndexTurn lastPlayedCard = c.LastPlayedCards[player].Last();
-                                c.CardsIndexInDiscardPile.Add(lastPlayedCard.Index);
+                                PlayedCardIndexTurn lastPlayedCard = Computation.LastPlayedCards[player].Last();
+                                Computation.CardsIndexInDiscardPile.Add(lastPlayedCard.Index);
                             }
                         }
                     }
@@ -326,14 +326,14 @@ namespace RentaBex.Bang.Logic.Engine
                         for (int i = 0; i < discardCardsEvent.CardsIndex.Length; i++)
                         {
                             int indexCardInPile = 0;
-                            RemoveCard(c, targetPlayer, discardCardsEvent.CardsZone[i], CardContext.OnCounterAttack, discardCardsEvent.CardsIndex[i], ref indexCardInPile);
-                            c.CardsIndexInDiscardPile.Add(indexCardInPile);
+                            RemoveCard(Computation, targetPlayer, discardCardsEvent.CardsZone[i], CardContext.OnCounterAttack, discardCardsEvent.CardsIndex[i], ref indexCardInPile);
+                            Computation.CardsIndexInDiscardPile.Add(indexCardInPile);
                         }
                     }
                     else if (giveCardEvent != null)
                     {
-                        Dictionary<Player, List<CardIndexTurn>> cardFrom = giveCardEvent.CardZoneFrom == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
-                        Dictionary<Player, List<CardIndexTurn>> cardTo = giveCardEvent.CardZoneTo == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
+                        Dictionary<Player, List<CardIndexTurn>> cardFrom = giveCardEvent.CardZoneFrom == CardZone.Hand ? Computation.PlayerCardsInHand : Computation.PlayerCardsInReserve;
+                        Dictionary<Player, List<CardIndexTurn>> cardTo = giveCardEvent.CardZoneTo == CardZone.Hand ? Computation.PlayerCardsInHand : Computation.PlayerCardsInReserve;
 
                         int indexCardInPile = cardFrom[player][giveCardEvent.CardIndexFrom].Index;
                         cardFrom[player].RemoveAt(giveCardEvent.CardIndexFrom);
@@ -341,7 +341,7 @@ namespace RentaBex.Bang.Logic.Engine
                     }
                 }
 
-                c.CurrentPlayedCardEvent = playedCards.Last();
+                Computation.CurrentPlayedCardEvent = playedCards.Last();
 
                 if (currentPlayerId.HasValue)
                 {
@@ -357,7 +357,7 @@ namespace RentaBex.Bang.Logic.Engine
         private void RefreshPlayers(BangGameState gameState, int currentPlayerId)
         {
             Player mainPlayer = null;
-            c.Players.ForEach((p) =>
+            Computation.Players.ForEach((p) =>
             {
                 p.IsMainPlayer = false;
                 p.IsLocalPlayer = false;
@@ -368,23 +368,23 @@ namespace RentaBex.Bang.Logic.Engine
             TurnEndedEvent lastTurnEnded = gameState.Events.FindLast((e) => { return e is TurnEndedEvent; }) as TurnEndedEvent;
             if (lastTurnEnded != null && lastTurnEnded.NeedResponseFromPlayer != -1)
             {
-                mainPlayer = c.Players.Find((p) => { return p.Index == lastTurnEnded.NeedResponseFromPlayer; });
+                mainPlayer = Computation.Players.Find((p) => { return p.Index == lastTurnEnded.NeedResponseFromPlayer; });
             }
             else
             {
-                mainPlayer = c.Players.Find((p) => { return p.Index == currentPlayerId; });
+                mainPlayer = Computation.Players.Find((p) => { return p.Index == currentPlayerId; });
             }
 
             // TargetPlayer
             int indexTargetPlayer = -1;
-            if (c.CurrentPlayedCardEvent != null)
+            if (Computation.CurrentPlayedCardEvent != null)
             {
-                if (c.CurrentPlayedCardEvent is PlayCardOnPlayerEvent playCardOnPlayerEvent)
+                if (Computation.CurrentPlayedCardEvent is PlayCardOnPlayerEvent playCardOnPlayerEvent)
                 {
                     indexTargetPlayer = playCardOnPlayerEvent.TargetPlayerLocalID;
                 }
             }
-            if (lastTurnEnded?.NeedResponseOfOtherPlayers?.Length > 0 && gameState.Events.IndexOf(lastTurnEnded) > gameState.Events.IndexOf(c.CurrentPlayedCardEvent))
+            if (lastTurnEnded?.NeedResponseOfOtherPlayers?.Length > 0 && gameState.Events.IndexOf(lastTurnEnded) > gameState.Events.IndexOf(Computation.CurrentPlayedCardEvent))
             {
                 indexTargetPlayer = lastTurnEnded.NeedResponseOfOtherPlayers[0];
             }
@@ -410,13 +410,13 @@ namespace RentaBex.Bang.Logic.Engine
                 lastStartOfTurnPrev = lastStartOfTurn;
             }
 
-            for (int i = 0; i < c.Players.Count; i++)
+            for (int i = 0; i < Computation.Players.Count; i++)
             {
-                Player player = c.Players[i];
-                player.CountCardsInHand = c.PlayerCardsInHand[player].Count;
-                player.CountCardsInReserve = c.PlayerCardsInReserve[player].Count;
+                Player player = Computation.Players[i];
+                player.CountCardsInHand = Computation.PlayerCardsInHand[player].Count;
+                player.CountCardsInReserve = Computation.PlayerCardsInReserve[player].Count;
                 player.IsCurrentPlayer = (player.Index == currentPlayerId);
-                player.IsPreviousPlayer = (player.Index == Tools.Mod(mainPlayer.Index - 2, c.Players.Count) + 1);
+                player.IsPreviousPlayer = (player.Index == Tools.Mod(mainPlayer.Index - 2, Computation.Players.Count) + 1);
 
                 if (localPlayerSeats.Count == 1)
                 {
@@ -433,7 +433,7 @@ namespace RentaBex.Bang.Logic.Engine
 
                 player.IsTargetPlayer = (player.Index == indexTargetPlayer);
 
-                List<Card> cardsInReserve = c.PlayerCardsInReserve[player].ConvertAll((cardIndexTurn) => { return new Card(c.DataCardsInPile[cardIndexTurn.Index], CardZone.Reserve, CardContext.None, 0, cardIndexTurn.Index, player.Index, true); });
+                List<Card> cardsInReserve = Computation.PlayerCardsInReserve[player].ConvertAll((cardIndexTurn) => { return new Card(Computation.DataCardsInPile[cardIndexTurn.Index], CardZone.Reserve, CardContext.None, 0, cardIndexTurn.Index, player.Index, true); });
                 Card weaponCard = cardsInReserve.Find((c) => { return c.DataCard.Is<IsWeapon>(); });
 
                 List<ExtendScope> extendScopes = cardsInReserve.ConvertAll((c) => { return c.GetBehaviourOfType<ExtendScope>(); }).RemoveNull();
@@ -489,7 +489,7 @@ namespace RentaBex.Bang.Logic.Engine
                 StartOfTurnEvent startOfTurn = e as StartOfTurnEvent;
                 if (startOfTurn != null)
                 {
-                    Player player = c.Players.Find((p) => { return p.Index == startOfTurn.PlayerLocalID; });
+                    Player player = Computation.Players.Find((p) => { return p.Index == startOfTurn.PlayerLocalID; });
                     if (player != null && !player.IsBot && gameState.Events.IndexOf(e) < maxIndex)
                     {
                         return true;
@@ -508,7 +508,7 @@ namespace RentaBex.Bang.Logic.Engine
                 for (int i = 0; i < max && compting; i++)
                 {
                     int index = (indexA - 1 + i) % max;
-                    Player playerNear = c.Players[index];
+                    Player playerNear = Computation.Players[index];
                     if (playerNear.Index == indexB)
                     {
                         compting = false;
@@ -524,8 +524,8 @@ namespace RentaBex.Bang.Logic.Engine
                 return distBetween;
             };
 
-            int distInBetweenAB = getDistance(currentPlayer.Index, targetPlayer.Index, c.Players.Count);
-            int distInBetweenBA = getDistance(targetPlayer.Index, currentPlayer.Index, c.Players.Count);
+            int distInBetweenAB = getDistance(currentPlayer.Index, targetPlayer.Index, Computation.Players.Count);
+            int distInBetweenBA = getDistance(targetPlayer.Index, currentPlayer.Index, Computation.Players.Count);
 
             int distanceBetween = Math.Min(distInBetweenAB, distInBetweenBA);
 
@@ -550,50 +550,50 @@ namespace RentaBex.Bang.Logic.Engine
             return distanceBetween;
         }
 
-        private Card RemoveCard(BangComputation c, Player targetPlayer, CardZone cardZone, CardContext cardContext, int cardIndex, ref int indexCardInPile)
+        private Card RemoveCard(BangComputation computation, Player targetPlayer, CardZone cardZone, CardContext cardContext, int cardIndex, ref int indexCardInPile)
         {
-            Dictionary<Player, List<CardIndexTurn>> cardsInZone = cardZone == CardZone.Hand ? c.PlayerCardsInHand : c.PlayerCardsInReserve;
+            Dictionary<Player, List<CardIndexTurn>> cardsInZone = cardZone == CardZone.Hand ? computation.PlayerCardsInHand : computation.PlayerCardsInReserve;
             if (cardIndex > cardsInZone[targetPlayer].Count - 1)
             {
                 Debug.LogError(string.Format("TargetPlayer : {0} - CardZone {1} - cardIndex {2}", targetPlayer, cardZone, cardIndex));
             }
             indexCardInPile = cardsInZone[targetPlayer][cardIndex].Index;
             cardsInZone[targetPlayer].RemoveAt(cardIndex);
-            return new Card(c.DataCardsInPile[indexCardInPile], cardZone, cardContext, cardIndex, indexCardInPile, targetPlayer.Index, true);
+            return new Card(computation.DataCardsInPile[indexCardInPile], cardZone, cardContext, cardIndex, indexCardInPile, targetPlayer.Index, true);
         }
 
-        private int PickCardIndexInPile(BangComputation c, DataCard dataCard)
+        private int PickCardIndexInPile(BangComputation computation, DataCard dataCard)
         {
             /* Search index of dataCard in DataCardsInPile that is still in CardsIndexInPile */
             bool canPick = true;
             int index = -1;
             while (canPick)
             {
-                index = c.DataCardsInPile.FindIndex(index + 1, (dc) => { return dc == dataCard; });
-                if (index == -1 || c.CardsIndexInPile.Contains(index))
+                index = computation.DataCardsInPile.FindIndex(index + 1, (dc) => { return dc == dataCard; });
+                if (index == -1 || computation.CardsIndexInPile.Contains(index))
                 {
                     canPick = false;
                 }
             }
-            c.CardsIndexInPile.Remove(index);
+            computation.CardsIndexInPile.Remove(index);
             return index;
         }
 
-        private List<int> GetNextRandomCardsIndexInPile(BangComputation c, int quantity)
+        private List<int> GetNextRandomCardsIndexInPile(BangComputation computation, int quantity)
         {
             List<int> returnedCardsIndex = new List<int>();
-            List<int> memRandomCardsIndexInPile = new List<int>(c.CardsIndexInPile);
+            List<int> memRandomCardsIndexInPile = new List<int>(computation.CardsIndexInPile);
             for (int i = 0; i < quantity; i++)
             {
                 if (memRandomCardsIndexInPile.Count == 0)
                 {
-                    memRandomCardsIndexInPile.AddRange(c.CardsIndexInDiscardPile);
+                    memRandomCardsIndexInPile.AddRange(computation.CardsIndexInDiscardPile);
                 }
                 int randomIndex = -1;
-                if (c.CardsIndexInDebugPick.Count > 0)
+                if (computation.CardsIndexInDebugPick.Count > 0)
                 {
-                    randomIndex = c.CardsIndexInDebugPick[0];
-                    c.CardsIndexInDebugPick.RemoveAt(0);
+                    randomIndex = computation.CardsIndexInDebugPick[0];
+                    computation.CardsIndexInDebugPick.RemoveAt(0);
                     returnedCardsIndex.Add(randomIndex);
                     memRandomCardsIndexInPile.Remove(randomIndex);
                 }
@@ -615,14 +615,14 @@ namespace RentaBex.Bang.Logic.Engine
                 return null;
             }
 
-            return c.Players?.Find((p) => { return p.Index == playerIndex; });
+            return Computation.Players?.Find((p) => { return p.Index == playerIndex; });
         }
 
         public List<Player> GetPlayers(BangGameState gameState, int? currentPlayerId = null)
         {
             ComputeEvents(gameState, currentPlayerId);
 
-            return new List<Player>(c.Players);
+            return new List<Player>(Computation.Players);
         }
 
         public int GetPlayerDistance(BangGameState gameState, int currentPlayerId, int targetPlayerId, bool withScopeAndDistance = true, bool withRangeAttack = false)
@@ -642,7 +642,7 @@ namespace RentaBex.Bang.Logic.Engine
             Player currentPlayer = GetPlayer(currentPlayerId);
             List<Tuple<Player, int>> returnedPlayers = new List<Tuple<Player, int>>();
 
-            foreach (Player player in c.Players)
+            foreach (Player player in Computation.Players)
             {
                 if (player.Index != currentPlayer.Index && !player.IsDead)
                 {
@@ -663,9 +663,9 @@ namespace RentaBex.Bang.Logic.Engine
             }
             Player targetPlayer = GetPlayer(targetPlayerId);
             Card lastPlayedCard = null;
-            if (c.LastPlayedCards[targetPlayer].Count > 0)
+            if (Computation.LastPlayedCards[targetPlayer].Count > 0)
             {
-                PlayedCardIndexTurn cardPreviouslyPlayed = c.LastPlayedCards[targetPlayer].Last();
+                PlayedCardIndexTurn cardPreviouslyPlayed = Computation.LastPlayedCards[targetPlayer].Last();
                 int depth = 1;
                 for (int i = cardPreviouslyPlayed.Turn + 1; i < gameState.Events.Count; i++)
                 {
@@ -698,17 +698,17 @@ namespace RentaBex.Bang.Logic.Engine
 
         public Card GetCardFromID(int cardId, int playerIndex, int cardIndex, CardZone cardZone)
         {
-            if (c.DataCardsInPile.Count < cardId)
+            if (Computation.DataCardsInPile.Count < cardId)
             {
-                string listCards = c.DataCardsInPile != null ? ": " + string.Join(", ", c.DataCardsInPile.ConvertAll((DataCard c) => { return c.name; }).ToArray()) : string.Empty;
-                Debug.LogWarning(string.Format("BangGameEngine.GetCardFromID - {0} not in DataCardsInPile. Count Cards in pile : {1} Cards in pile : {2}", cardId, c.DataCardsInPile.Count, listCards));
+                string listCards = Computation.DataCardsInPile != null ? ": " + string.Join(", ", Computation.DataCardsInPile.ConvertAll((DataCard c) => { return c.name; }).ToArray()) : string.Empty;
+                Debug.LogWarning(string.Format("BangGameEngine.GetCardFromID - {0} not in DataCardsInPile. Count Cards in pile : {1} Cards in pile : {2}", cardId, Computation.DataCardsInPile.Count, listCards));
             }
-            return new Card(c.DataCardsInPile[cardId], cardZone, CardContext.None, cardIndex, cardId, playerIndex, true);
+            return new Card(Computation.DataCardsInPile[cardId], cardZone, CardContext.None, cardIndex, cardId, playerIndex, true);
         }
 
         private Card CreateCard(PlayedCardIndexTurn playedCardIndexTurn, CardZone cardZone, int cardIndex, int playerIndex, bool isAvailable = false)
         {
-            return new Card(c.DataCardsInPile[playedCardIndexTurn.Index], cardZone, playedCardIndexTurn.CardContext, cardIndex, playedCardIndexTurn.Index, playerIndex, isAvailable);
+            return new Card(Computation.DataCardsInPile[playedCardIndexTurn.Index], cardZone, playedCardIndexTurn.CardContext, cardIndex, playedCardIndexTurn.Index, playerIndex, isAvailable);
         }
 
         public Card GetLastCardInCardZone(BangGameState gameState, int currentPlayerId, int targetPlayerId, int mainPlayerId, CardZone cardZone)
@@ -721,9 +721,9 @@ namespace RentaBex.Bang.Logic.Engine
             }
 
             Player targetPlayer = GetPlayer(targetPlayerId);
-            List<CardIndexTurn> cardsInCardZone = (cardZone == CardZone.Hand ? c.PlayerCardsInHand[targetPlayer] : c.PlayerCardsInReserve[targetPlayer]);
+            List<CardIndexTurn> cardsInCardZone = (cardZone == CardZone.Hand ? Computation.PlayerCardsInHand[targetPlayer] : Computation.PlayerCardsInReserve[targetPlayer]);
             var cit = cardsInCardZone.Last();
-            return new Card(c.DataCardsInPile[cit.Index], cardZone, CardContext.None, cardsInCardZone.Count - 1, cit.Index, targetPlayerId, false);
+            return new Card(Computation.DataCardsInPile[cit.Index], cardZone, CardContext.None, cardsInCardZone.Count - 1, cit.Index, targetPlayerId, false);
         }
 
         public List<Card> GetLastDiscardedCards(BangGameState gameState, int currentPlayerId, int count)
@@ -732,12 +732,12 @@ namespace RentaBex.Bang.Logic.Engine
 
             List<Card> lastDiscardedCards = new List<Card>();
 
-            int iterationsCount = Math.Min(count, c.CardsIndexInDiscardPile.Count);
+            int iterationsCount = Math.Min(count, Computation.CardsIndexInDiscardPile.Count);
             for (int i = 0; i < iterationsCount; i++)
             {
-                int index = c.CardsIndexInDiscardPile.Count - iterationsCount + i;
-                int indexInDataCardsInPile = c.CardsIndexInDiscardPile[index];
-                lastDiscardedCards.Add(new Card(c.DataCardsInPile[indexInDataCardsInPile], CardZone.None, CardContext.OnCounterAttack, index, indexInDataCardsInPile, -1, true));
+                int index = Computation.CardsIndexInDiscardPile.Count - iterationsCount + i;
+                int indexInDataCardsInPile = Computation.CardsIndexInDiscardPile[index];
+                lastDiscardedCards.Add(new Card(Computation.DataCardsInPile[indexInDataCardsInPile], CardZone.None, CardContext.OnCounterAttack, index, indexInDataCardsInPile, -1, true));
             }
 
             return lastDiscardedCards;
@@ -770,9 +770,9 @@ namespace RentaBex.Bang.Logic.Engine
             if ((cardZone & CardZone.Reserve) == CardZone.Reserve)
             {
                 // GetCardInReserve
-                cardsAvailable.AddRange(c.PlayerCardsInReserve[targetPlayer].ConvertAll((cardIndexTurn) =>
+                cardsAvailable.AddRange(Computation.PlayerCardsInReserve[targetPlayer].ConvertAll((cardIndexTurn) =>
                 {
-                    DataCard dataCard = c.DataCardsInPile[cardIndexTurn.Index];
+                    DataCard dataCard = Computation.DataCardsInPile[cardIndexTurn.Index];
                     return new Card(
                         dataCard,
                         Assets.Code.Domain.Cards.CardZone.Reserve,
@@ -780,16 +780,16 @@ namespace RentaBex.Bang.Logic.Engine
                         countCardsInReserve++,
                         cardIndexTurn.Index,
                         targetPlayerId,
-                        (c.DataCardsInPile[cardIndexTurn.Index].TypeCard != TypeCard.Pending || cardIndexTurn.Turn < indexLastTurnEnded));
+                        (Computation.DataCardsInPile[cardIndexTurn.Index].TypeCard != TypeCard.Pending || cardIndexTurn.Turn < indexLastTurnEnded));
                 }));
             }
 
             if ((cardZone & CardZone.Hand) == CardZone.Hand)
             {
                 // GetCardInHand
-                cardsAvailable.AddRange(c.PlayerCardsInHand[targetPlayer].ConvertAll((cardIndexTurn) =>
+                cardsAvailable.AddRange(Computation.PlayerCardsInHand[targetPlayer].ConvertAll((cardIndexTurn) =>
                 {
-                    DataCard dataCard = c.DataCardsInPile[cardIndexTurn.Index];
+                    DataCard dataCard = Computation.DataCardsInPile[cardIndexTurn.Index];
                     return new Card(dataCard, CardZone.Hand, cardContext, countCardsInHand++, cardIndexTurn.Index, targetPlayerId, true);
                 }));
             }
@@ -878,16 +878,16 @@ namespace RentaBex.Bang.Logic.Engine
                     return (e.PlayerLocalID == currentPlayerId && e is TurnEndedEvent && ((TurnEndedEvent)e).NeedResponseFromPlayer == -1);
                 });
                 bool hasAlreadyPlayed = false;
-                foreach (PlayedCardIndexTurn playedCardIndexTurn in c.LastPlayedCards[currentPlayer])
+                foreach (PlayedCardIndexTurn playedCardIndexTurn in Computation.LastPlayedCards[currentPlayer])
                 {
                     if (playedCardIndexTurn.Turn > indexLastTurnEnded && !hasAlreadyPlayed && playedCardIndexTurn.Index > -1)
                     {
-                        Card cardAlreadyPlayed = new Card(c.DataCardsInPile[playedCardIndexTurn.Index], CardZone.None, cardContext, 0, playedCardIndexTurn.Index, currentPlayer.Index, false);
+                        Card cardAlreadyPlayed = new Card(Computation.DataCardsInPile[playedCardIndexTurn.Index], CardZone.None, cardContext, 0, playedCardIndexTurn.Index, currentPlayer.Index, false);
                         cardAlreadyPlayed = currentPlayer.GetAbility<ICardModifier>()?.GetCard(cardAlreadyPlayed, cardContext) ?? cardAlreadyPlayed;
                         hasAlreadyPlayed = (cardAlreadyPlayed.DataCard == dataCard);
                     }
                 }
-                bool hasUnlimitedCards = c.PlayerCardsInReserve[currentPlayer].Exists((cit) => { return c.DataCardsInPile[cit.Index].Is<UnlimitedBangs>(); });
+                bool hasUnlimitedCards = Computation.PlayerCardsInReserve[currentPlayer].Exists((cit) => { return Computation.DataCardsInPile[cit.Index].Is<UnlimitedBangs>(); });
                 hasAvailable = !hasAlreadyPlayed || hasUnlimitedCards;
             }
 
@@ -899,7 +899,7 @@ namespace RentaBex.Bang.Logic.Engine
             ComputeEvents(gameState, currentPlayerId);
 
             Dictionary<Player, List<Card>> playersCards = new Dictionary<Player, List<Card>>();
-            foreach (Player player in c.Players)
+            foreach (Player player in Computation.Players)
             {
                 if (!player.IsCurrentPlayer || keepCurrentPlayer)
                 {
@@ -916,10 +916,10 @@ namespace RentaBex.Bang.Logic.Engine
         public List<Card> GetNextRandomCards(BangGameState gameState, int currentPlayerId, int quantityCards, CardZone cardZone)
         {
             ComputeEvents(gameState, currentPlayerId, true);
-            List<int> nextCardsIndexInPile = GetNextRandomCardsIndexInPile(c, quantityCards);
+            List<int> nextCardsIndexInPile = GetNextRandomCardsIndexInPile(Computation, quantityCards);
             List<Card> nextCards = new List<Card>();
             int countIndex = 0;
-            nextCards.AddRange(nextCardsIndexInPile.ConvertAll<Card>((cardIndex) => { return new Card(c.DataCardsInPile[cardIndex], cardZone, CardContext.None, countIndex++, cardIndex, currentPlayerId, true); }));
+            nextCards.AddRange(nextCardsIndexInPile.ConvertAll<Card>((cardIndex) => { return new Card(Computation.DataCardsInPile[cardIndex], cardZone, CardContext.None, countIndex++, cardIndex, currentPlayerId, true); }));
 
             return nextCards;
         }
@@ -928,12 +928,12 @@ namespace RentaBex.Bang.Logic.Engine
         {
             ComputeEvents(gameState, currentPlayerId);
             List<Card> cards = new List<Card>();
-            for (int i = 0; i < c.LastDrawForAllCards.Count; i++)
+            for (int i = 0; i < Computation.LastDrawForAllCards.Count; i++)
             {
-                int cardIndexInPile = c.LastDrawForAllCards[i];
+                int cardIndexInPile = Computation.LastDrawForAllCards[i];
                 if (cardIndexInPile > -1)
                 {
-                    cards.Add(new Card(c.DataCardsInPile[cardIndexInPile], CardZone.DrawForAllZone, CardContext.None, i, cardIndexInPile, -1, true));
+                    cards.Add(new Card(Computation.DataCardsInPile[cardIndexInPile], CardZone.DrawForAllZone, CardContext.None, i, cardIndexInPile, -1, true));
                 }
             }
             return cards;
@@ -953,7 +953,7 @@ namespace RentaBex.Bang.Logic.Engine
         {
             ComputeEvents(gameState, currentPlayerId);
             Dictionary<PlayerRole, int> returnedDic = new Dictionary<PlayerRole, int>();
-            foreach (Player player in c.Players)
+            foreach (Player player in Computation.Players)
             {
                 if (returnedDic.ContainsKey(player.Role))
                 {
@@ -1015,18 +1015,18 @@ namespace RentaBex.Bang.Logic.Engine
         public int GetProgressionValue(BangGameState gameState, int currentPlayerId, float progressionPerTurn)
         {
             ComputeEvents(gameState, currentPlayerId);
-            c.ProgressionValue = (int)(progressionPerTurn * gameState.Events.FindAll(c => { return c is StartOfTurnEvent; }).Count);
-            return c.ProgressionValue;
+            Computation.ProgressionValue = (int)(progressionPerTurn * gameState.Events.FindAll(c => { return c is StartOfTurnEvent; }).Count);
+            return Computation.ProgressionValue;
         }
 
         public int GetCurrentTurn(BangGameState gameState, int currentPlayerId)
         {
             ComputeEvents(gameState, currentPlayerId);
-            return c.TurnIndex;
+            return Computation.TurnIndex;
         }
 
         [ShowInInspector]
-        public BangComputation c = new BangComputation();
+        public BangComputation Computation = new BangComputation();
         int _prevCounGameState = -1;
     }
 }

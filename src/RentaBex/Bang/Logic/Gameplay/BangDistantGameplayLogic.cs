@@ -437,18 +437,18 @@ namespace RentaBex.Bang.Logic.Gameplay
 
             DistantGameplayComponent.CommitAction();
 
-            List<Player> WinnerPlayers = new List<Player>();
-            List<Player> LoserPlayers = new List<Player>();
-            List<Player> EliminatedPlayers = new List<Player>();
-            List<Player> LeavePlayers = new List<Player>();
+            List<Player> winnersAlive = new List<Player>();
+            List<Player> winnersDead = new List<Player>();
+            List<Player> losersAlive = new List<Player>();
+            List<Player> losersDead = new List<Player>();
 
-            GetGameOverPlayersLists(gameOverType, WinnerPlayers, LoserPlayers, EliminatedPlayers, LeavePlayers);
+            GetGameOverPlayersLists(gameOverType, winnersAlive, winnersDead, losersAlive, losersDead);
 
             List<Tuple<int, int>> OutcomeList = new List<Tuple<int, int>>();
-            OutcomeList.AddRange(WinnerPlayers.ConvertAll(p => new Tuple<int, int>(p.Index, 2)));
-            OutcomeList.AddRange(LoserPlayers.ConvertAll(p => new Tuple<int, int>(p.Index, 2)));
-            OutcomeList.AddRange(EliminatedPlayers.ConvertAll(p => new Tuple<int, int>(p.Index, 1)));
-            OutcomeList.AddRange(LeavePlayers.ConvertAll(p => new Tuple<int, int>(p.Index, 0)));
+            OutcomeList.AddRange(winnersAlive.ConvertAll(p => new Tuple<int, int>(p.Index, 2)));
+            OutcomeList.AddRange(winnersDead.ConvertAll(p => new Tuple<int, int>(p.Index, 2)));
+            OutcomeList.AddRange(losersAlive.ConvertAll(p => new Tuple<int, int>(p.Index, 1)));
+            OutcomeList.AddRange(losersDead.ConvertAll(p => new Tuple<int, int>(p.Index, 0)));
 
             ServerConnection.GameOverRequest(
                 Persistence.CurrentGameDetails.game_id,

@@ -8,9 +8,5 @@ public enum GameOverType
     Win3 = Renegade,
     SheriffVictory = SheriffAndDeputy,
     OutlawVictory = Outlaw,
-    RenegadeVictory = Renegade,
-    // The serializer's (SoldeLix) own names
-    DeclareWinner = SheriffAndDeputy,
-    PlayerLeft = Outlaw,
-    GameComplete = Renegade
+    RenegadeVictory = Renegade
 }

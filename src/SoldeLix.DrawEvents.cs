@@ -113,25 +113,25 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                             switch (num5)
                             {
                                 case 0:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._1_Refecence;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InPick;
                                     break;
                                 case 1:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._2_Deck;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InDiscard;
                                     break;
                                 case 2:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._3_Discard;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InHand;
                                     break;
                                 case 3:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._4_Exchange;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InActive;
                                     break;
                                 case 4:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._5_Blue;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InReserve;
                                     break;
                                 case 5:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._6_Movement;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InCenter;
                                     break;
                                 case 6:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._7_Shoot;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.None;
                                     break;
                                 default:
                                     source.ThrowEnumException(typeof(Assets.Code.Domain.Cards.CardZone), num5);
@@ -150,25 +150,25 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
                             switch (num5)
                             {
                                 case 0:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._1_Refecence;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InPick;
                                     break;
                                 case 1:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._2_Deck;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InDiscard;
                                     break;
                                 case 2:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._3_Discard;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InHand;
                                     break;
                                 case 3:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._4_Exchange;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InActive;
                                     break;
                                 case 4:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._5_Blue;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InReserve;
                                     break;
                                 case 5:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._6_Movement;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.InCenter;
                                     break;
                                 case 6:
-                                    cardZone = Assets.Code.Domain.Cards.CardZone._7_Shoot;
+                                    cardZone = Assets.Code.Domain.Cards.CardZone.None;
                                     break;
                                 default:
                                     source.ThrowEnumException(typeof(Assets.Code.Domain.Cards.CardZone), num5);
@@ -676,35 +676,35 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
             ProtoBuf.ProtoWriter.WriteInt32(cardIndexFrom, dest);
         }
         Assets.Code.Domain.Cards.CardZone cardZoneFrom = value.CardZoneFrom;
-        if (cardZoneFrom != Assets.Code.Domain.Cards.CardZone._1_Refecence)
+        if (cardZoneFrom != Assets.Code.Domain.Cards.CardZone.InPick)
         {
             ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.Variant, dest);
             Assets.Code.Domain.Cards.CardZone cardZone = cardZoneFrom;
-            if (cardZone == Assets.Code.Domain.Cards.CardZone._1_Refecence)
+            if (cardZone == Assets.Code.Domain.Cards.CardZone.InPick)
             {
                 ProtoBuf.ProtoWriter.WriteInt32(0, dest);
             }
-            else if (cardZone == Assets.Code.Domain.Cards.CardZone._2_Deck)
+            else if (cardZone == Assets.Code.Domain.Cards.CardZone.InDiscard)
             {
                 ProtoBuf.ProtoWriter.WriteInt32(1, dest);
             }
-            else if (cardZone == Assets.Code.Domain.Cards.CardZone._3_Discard)
+            else if (cardZone == Assets.Code.Domain.Cards.CardZone.InHand)
             {
                 ProtoBuf.ProtoWriter.WriteInt32(2, dest);
             }
-            else if (cardZone == Assets.Code.Domain.Cards.CardZone._4_Exchange)
+            else if (cardZone == Assets.Code.Domain.Cards.CardZone.InActive)
             {
                 ProtoBuf.ProtoWriter.WriteInt32(3, dest);
             }
-            else if (cardZone == Assets.Code.Domain.Cards.CardZone._5_Blue)
+            else if (cardZone == Assets.Code.Domain.Cards.CardZone.InReserve)
             {
                 ProtoBuf.ProtoWriter.WriteInt32(4, dest);
             }
-            else if (cardZone == Assets.Code.Domain.Cards.CardZone._6_Movement)
+            else if (cardZone == Assets.Code.Domain.Cards.CardZone.InCenter)
             {
                 ProtoBuf.ProtoWriter.WriteInt32(5, dest);
             }
-            else if (cardZone == Assets.Code.Domain.Cards.CardZone._7_Shoot)
+            else if (cardZone == Assets.Code.Domain.Cards.CardZone.None)
             {
                 ProtoBuf.ProtoWriter.WriteInt32(6, dest);
             }
@@ -714,37 +714,37 @@ public sealed partial class SoldeLix : ProtoBuf.Meta.TypeModel
             }
         }
         Assets.Code.Domain.Cards.CardZone cardZoneTo = value.CardZoneTo;
-        if (cardZoneTo == Assets.Code.Domain.Cards.CardZone._1_Refecence)
+        if (cardZoneTo == Assets.Code.Domain.Cards.CardZone.InPick)
         {
             return;
         }
         ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.Variant, dest);
         Assets.Code.Domain.Cards.CardZone cardZone2 = cardZoneTo;
-        if (cardZone2 == Assets.Code.Domain.Cards.CardZone._1_Refecence)
+        if (cardZone2 == Assets.Code.Domain.Cards.CardZone.InPick)
         {
             ProtoBuf.ProtoWriter.WriteInt32(0, dest);
         }
-        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone._2_Deck)
+        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone.InDiscard)
         {
             ProtoBuf.ProtoWriter.WriteInt32(1, dest);
         }
-        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone._3_Discard)
+        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone.InHand)
         {
             ProtoBuf.ProtoWriter.WriteInt32(2, dest);
         }
-        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone._4_Exchange)
+        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone.InActive)
         {
             ProtoBuf.ProtoWriter.WriteInt32(3, dest);
         }
-        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone._5_Blue)
+        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone.InReserve)
         {
             ProtoBuf.ProtoWriter.WriteInt32(4, dest);
         }
-        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone._6_Movement)
+        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone.InCenter)
         {
             ProtoBuf.ProtoWriter.WriteInt32(5, dest);
         }
-        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone._7_Shoot)
+        else if (cardZone2 == Assets.Code.Domain.Cards.CardZone.None)
         {
             ProtoBuf.ProtoWriter.WriteInt32(6, dest);
         }

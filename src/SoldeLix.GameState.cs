@@ -348,10 +348,10 @@ switch(tmp6p)
 case Assets.Code.Domain.Cards.CardZone.Deck: ProtoWriter.WriteInt32(0, dest); break;
 case Assets.Code.Domain.Cards.CardZone.Discard: ProtoWriter.WriteInt32(1, dest); break;
 case Assets.Code.Domain.Cards.CardZone.Hand: ProtoWriter.WriteInt32(2, dest); break;
-case Assets.Code.Domain.Cards.CardZone.InPlay: ProtoWriter.WriteInt32(3, dest); break;
+case Assets.Code.Domain.Cards.CardZone.InActive: ProtoWriter.WriteInt32(3, dest); break;
 case Assets.Code.Domain.Cards.CardZone.InReserve: ProtoWriter.WriteInt32(4, dest); break;
-case Assets.Code.Domain.Cards.CardZone.Jailed: ProtoWriter.WriteInt32(5, dest); break;
-case Assets.Code.Domain.Cards.CardZone.Undefined: ProtoWriter.WriteInt32(6, dest); break;
+case Assets.Code.Domain.Cards.CardZone.InCenter: ProtoWriter.WriteInt32(5, dest); break;
+case Assets.Code.Domain.Cards.CardZone.None: ProtoWriter.WriteInt32(6, dest); break;
 default: ProtoWriter.ThrowEnumException(dest, tmp6p); break;
 }
 }

@@ -68,25 +68,25 @@ public sealed partial class SoldeLix : TypeModel
 				switch (num)
 				{
 				case 0:
-					cardZone = CardZone.playerHand;
+					cardZone = CardZone.InPick;
 					break;
 				case 1:
-					cardZone = CardZone.playerDeck;
+					cardZone = CardZone.InDiscard;
 					break;
 				case 2:
-					cardZone = CardZone.playerTable;
+					cardZone = CardZone.InHand;
 					break;
 				case 3:
-					cardZone = CardZone.playerInPlay;
+					cardZone = CardZone.InActive;
 					break;
 				case 4:
-					cardZone = CardZone.utilityDiscard;
+					cardZone = CardZone.InReserve;
 					break;
 				case 5:
-					cardZone = CardZone.utilityDeck;
+					cardZone = CardZone.InCenter;
 					break;
 				case 6:
-					cardZone = CardZone.utilityPlayed;
+					cardZone = CardZone.None;
 					break;
 				default:
 					source.ThrowEnumException(typeof(CardZone), num);
@@ -107,25 +107,25 @@ public sealed partial class SoldeLix : TypeModel
 				switch (num)
 				{
 				case 0:
-					cardZone2 = CardZone.playerHand;
+					cardZone2 = CardZone.InPick;
 					break;
 				case 1:
-					cardZone2 = CardZone.playerDeck;
+					cardZone2 = CardZone.InDiscard;
 					break;
 				case 2:
-					cardZone2 = CardZone.playerTable;
+					cardZone2 = CardZone.InHand;
 					break;
 				case 3:
-					cardZone2 = CardZone.playerInPlay;
+					cardZone2 = CardZone.InActive;
 					break;
 				case 4:
-					cardZone2 = CardZone.utilityDiscard;
+					cardZone2 = CardZone.InReserve;
 					break;
 				case 5:
-					cardZone2 = CardZone.utilityDeck;
+					cardZone2 = CardZone.InCenter;
 					break;
 				case 6:
-					cardZone2 = CardZone.utilityPlayed;
+					cardZone2 = CardZone.None;
 					break;
 				default:
 					source.ThrowEnumException(typeof(CardZone), num);
@@ -204,10 +204,10 @@ public sealed partial class SoldeLix : TypeModel
 			JailEvent.JailMovementType jailMovement = value.JailMovement;
 			switch (jailMovement)
 			{
-			case JailEvent.JailMovementType.ENTER:
+			case JailEvent.JailMovementType.GoToJail:
 				ProtoWriter.WriteInt32(1, dest);
 				return;
-			case JailEvent.JailMovementType.ESCAPE:
+			case JailEvent.JailMovementType.OutOfJail:
 				ProtoWriter.WriteInt32(2, dest);
 				return;
 			default:
@@ -268,10 +268,10 @@ public sealed partial class SoldeLix : TypeModel
 				switch (num)
 				{
 				case 1:
-					jailMovementType = JailEvent.JailMovementType.ENTER;
+					jailMovementType = JailEvent.JailMovementType.GoToJail;
 					break;
 				case 2:
-					jailMovementType = JailEvent.JailMovementType.ESCAPE;
+					jailMovementType = JailEvent.JailMovementType.OutOfJail;
 					break;
 				default:
 					source.ThrowEnumException(typeof(JailEvent.JailMovementType), num);
@@ -329,25 +329,25 @@ public sealed partial class SoldeLix : TypeModel
 			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
 			ProtoWriter.WriteInt32(value.CardIndex, dest);
 		}
-		if (value.CardContext != CardContext.MISSION)
+		if (value.CardContext != CardContext.Unknown)
 		{
 			ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
 			CardContext cardContext = value.CardContext;
 			switch (cardContext)
 			{
-			case CardContext.MISSION:
+			case CardContext.Unknown:
 				ProtoWriter.WriteInt32(0, dest);
 				break;
-			case CardContext.BANG:
+			case CardContext.LoseLife:
 				ProtoWriter.WriteInt32(1, dest);
 				break;
-			case CardContext.CAPE_FEAR:
+			case CardContext.Steal:
 				ProtoWriter.WriteInt32(2, dest);
 				break;
-			case CardContext.SHERIFF:
+			case CardContext.Discard:
 				ProtoWriter.WriteInt32(3, dest);
 				break;
-			case CardContext.DYNAMITE:
+			case CardContext.LastChance:
 				ProtoWriter.WriteInt32(4, dest);
 				break;
 			default:
@@ -355,31 +355,31 @@ public sealed partial class SoldeLix : TypeModel
 				break;
 			}
 		}
-		if (value.FromCardZone != CardZone.playerHand)
+		if (value.FromCardZone != CardZone.InPick)
 		{
 			ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
 			CardZone fromCardZone = value.FromCardZone;
 			switch (fromCardZone)
 			{
-			case CardZone.playerHand:
+			case CardZone.InPick:
 				ProtoWriter.WriteInt32(0, dest);
 				break;
-			case CardZone.playerDeck:
+			case CardZone.InDiscard:
 				ProtoWriter.WriteInt32(1, dest);
 				break;
-			case CardZone.playerTable:
+			case CardZone.InHand:
 				ProtoWriter.WriteInt32(2, dest);
 				break;
-			case CardZone.playerInPlay:
+			case CardZone.InActive:
 				ProtoWriter.WriteInt32(3, dest);
 				break;
-			case CardZone.utilityDiscard:
+			case CardZone.InReserve:
 				ProtoWriter.WriteInt32(4, dest);
 				break;
-			case CardZone.utilityDeck:
+			case CardZone.InCenter:
 				ProtoWriter.WriteInt32(5, dest);
 				break;
-			case CardZone.utilityPlayed:
+			case CardZone.None:
 				ProtoWriter.WriteInt32(6, dest);
 				break;
 			default:
@@ -445,19 +445,19 @@ public sealed partial class SoldeLix : TypeModel
 				switch (num)
 				{
 				case 0:
-					cardContext = CardContext.MISSION;
+					cardContext = CardContext.Unknown;
 					break;
 				case 1:
-					cardContext = CardContext.BANG;
+					cardContext = CardContext.LoseLife;
 					break;
 				case 2:
-					cardContext = CardContext.CAPE_FEAR;
+					cardContext = CardContext.Steal;
 					break;
 				case 3:
-					cardContext = CardContext.SHERIFF;
+					cardContext = CardContext.Discard;
 					break;
 				case 4:
-					cardContext = CardContext.DYNAMITE;
+					cardContext = CardContext.LastChance;
 					break;
 				default:
 					source.ThrowEnumException(typeof(CardContext), num);
@@ -478,25 +478,25 @@ public sealed partial class SoldeLix : TypeModel
 				switch (num)
 				{
 				case 0:
-					cardZone = CardZone.playerHand;
+					cardZone = CardZone.InPick;
 					break;
 				case 1:
-					cardZone = CardZone.playerDeck;
+					cardZone = CardZone.InDiscard;
 					break;
 				case 2:
-					cardZone = CardZone.playerTable;
+					cardZone = CardZone.InHand;
 					break;
 				case 3:
-					cardZone = CardZone.playerInPlay;
+					cardZone = CardZone.InActive;
 					break;
 				case 4:
-					cardZone = CardZone.utilityDiscard;
+					cardZone = CardZone.InReserve;
 					break;
 				case 5:
-					cardZone = CardZone.utilityDeck;
+					cardZone = CardZone.InCenter;
 					break;
 				case 6:
-					cardZone = CardZone.utilityPlayed;
+					cardZone = CardZone.None;
 					break;
 				default:
 					source.ThrowEnumException(typeof(CardZone), num);

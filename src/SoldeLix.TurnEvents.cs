@@ -97,22 +97,22 @@ private static void Write(global::Assets.Code.Domain.Events.StealCardEvent obj, 
           case global::Assets.Code.Domain.Cards.CardZone.Deck:
             global::ProtoBuf.ProtoWriter.WriteInt32(0, dest);
             break;
-          case global::Assets.Code.Domain.Cards.CardZone.Discarded:
+          case global::Assets.Code.Domain.Cards.CardZone.InDiscard:
             global::ProtoBuf.ProtoWriter.WriteInt32(1, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.Hand:
             global::ProtoBuf.ProtoWriter.WriteInt32(2, dest);
             break;
-          case global::Assets.Code.Domain.Cards.CardZone.InPlay:
+          case global::Assets.Code.Domain.Cards.CardZone.InActive:
             global::ProtoBuf.ProtoWriter.WriteInt32(3, dest);
             break;
-          case global::Assets.Code.Domain.Cards.CardZone.Response:
+          case global::Assets.Code.Domain.Cards.CardZone.InReserve:
             global::ProtoBuf.ProtoWriter.WriteInt32(4, dest);
             break;
-          case global::Assets.Code.Domain.Cards.CardZone.ShotsFired:
+          case global::Assets.Code.Domain.Cards.CardZone.InCenter:
             global::ProtoBuf.ProtoWriter.WriteInt32(5, dest);
             break;
-          case global::Assets.Code.Domain.Cards.CardZone.TopOfDeck:
+          case global::Assets.Code.Domain.Cards.CardZone.None:
             global::ProtoBuf.ProtoWriter.WriteInt32(6, dest);
             break;
           default:
@@ -165,12 +165,12 @@ private static void Write(global::Assets.Code.Domain.Events.StealCardEvent obj, 
           switch (raw)
           {
             case 0: val = global::Assets.Code.Domain.Cards.CardZone.Deck; break;
-            case 1: val = global::Assets.Code.Domain.Cards.CardZone.Discarded; break;
+            case 1: val = global::Assets.Code.Domain.Cards.CardZone.InDiscard; break;
             case 2: val = global::Assets.Code.Domain.Cards.CardZone.Hand; break;
-            case 3: val = global::Assets.Code.Domain.Cards.CardZone.InPlay; break;
-            case 4: val = global::Assets.Code.Domain.Cards.CardZone.Response; break;
-            case 5: val = global::Assets.Code.Domain.Cards.CardZone.ShotsFired; break;
-            case 6: val = global::Assets.Code.Domain.Cards.CardZone.TopOfDeck; break;
+            case 3: val = global::Assets.Code.Domain.Cards.CardZone.InActive; break;
+            case 4: val = global::Assets.Code.Domain.Cards.CardZone.InReserve; break;
+            case 5: val = global::Assets.Code.Domain.Cards.CardZone.InCenter; break;
+            case 6: val = global::Assets.Code.Domain.Cards.CardZone.None; break;
             default: source.ThrowEnumException(typeof(global::Assets.Code.Domain.Cards.CardZone), raw); break;
           }
           obj.CardZone = val;
@@ -454,13 +454,13 @@ private static void Write(global::Assets.Code.Domain.Events.UseAbility obj, glob
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, dest);
         switch (val)
         {
-          case global::GameOverType.DeclareWinner:
+          case global::GameOverType.SheriffAndDeputy:
             global::ProtoBuf.ProtoWriter.WriteInt32(1, dest);
             break;
-          case global::GameOverType.PlayerLeft:
+          case global::GameOverType.Outlaw:
             global::ProtoBuf.ProtoWriter.WriteInt32(2, dest);
             break;
-          case global::GameOverType.GameComplete:
+          case global::GameOverType.Renegade:
             global::ProtoBuf.ProtoWriter.WriteInt32(3, dest);
             break;
           default:
@@ -498,9 +498,9 @@ private static void Write(global::Assets.Code.Domain.Events.UseAbility obj, glob
           int raw = source.ReadInt32();
           switch (raw)
           {
-            case 1: val = global::GameOverType.DeclareWinner; break;
-            case 2: val = global::GameOverType.PlayerLeft; break;
-            case 3: val = global::GameOverType.GameComplete; break;
+            case 1: val = global::GameOverType.SheriffAndDeputy; break;
+            case 2: val = global::GameOverType.Outlaw; break;
+            case 3: val = global::GameOverType.Renegade; break;
             default: source.ThrowEnumException(typeof(global::GameOverType), raw); break;
           }
           obj.GameOverType = val;

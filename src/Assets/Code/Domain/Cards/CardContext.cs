@@ -15,12 +15,6 @@ namespace Assets.Code.Domain.Cards
         Count = LoseLife,
         Immediate = LastChance,
         OnCounterAttack = LastChance,
-        OnHitWithDynamite = LastChance,
-        // The serializer's (SoldeLix) own names, wire values 0..4
-        MISSION = Unknown,
-        BANG = LoseLife,
-        CAPE_FEAR = Steal,
-        SHERIFF = Discard,
-        DYNAMITE = LastChance
+        OnHitWithDynamite = LastChance
     }
 }

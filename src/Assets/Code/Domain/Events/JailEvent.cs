@@ -16,10 +16,7 @@ namespace Assets.Code.Domain.Events
         {
             GoToJail=1,
             OutOfJail=2,
-            Jail=GoToJail,
-            // The serializer's (SoldeLix) own names
-            ENTER=GoToJail,
-            ESCAPE=OutOfJail
+            Jail=GoToJail
         }
         [ProtoMember(1), ShowInInspector]
         public int PlayerLocalID { get; set; }

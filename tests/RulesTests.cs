@@ -207,11 +207,11 @@ namespace Bang.Tests
             Assert.All(outlaws, o => Assert.True(_logic.GetPlayer(o.Index).IsDead));
             Assert.DoesNotContain(_logic.GetAllPlayersDistances(false, false), d => outlaws.Any(o => o.Index == d.Item1.Index));
 
-            Assert.Equal(new[] { deputy.Index, sheriff.Index }.OrderBy(i => i), Winners(GameOverType.Win1));
-            Assert.Equal(outlaws.Select(o => o.Index).OrderBy(i => i), Winners(GameOverType.Win2));
+            Assert.Equal(new[] { deputy.Index, sheriff.Index }.OrderBy(i => i), Winners(GameOverType.SheriffAndDeputy));
+            Assert.Equal(outlaws.Select(o => o.Index).OrderBy(i => i), Winners(GameOverType.Outlaw));
             _logic.CreateEventPlayerChangeLife(deputy.Index, -deputy.Life);
             _logic.CreateEventPlayerChangeLife(sheriff.Index, -sheriff.Life);
-            Assert.Equal(new[] { renegade.Index }, Winners(GameOverType.Win3));
+            Assert.Equal(new[] { renegade.Index }, Winners(GameOverType.Renegade));
         }
 
         private IEnumerable<int> Winners(GameOverType gameOverType)

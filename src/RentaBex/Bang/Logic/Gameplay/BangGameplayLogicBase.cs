@@ -1322,20 +1322,20 @@ namespace RentaBex.Bang.Logic.Gameplay
             {
                 if (alivePlayers.Count == 2)
                 {
-                    gameOverType = GameOverType.Win2;
+                    gameOverType = GameOverType.Outlaw;
                 }
                 else
                 {
-                    gameOverType = GameOverType.Win3;
+                    gameOverType = GameOverType.Renegade;
                 }
             }
             else if (!isSheriffAlive)
             {
-                gameOverType = GameOverType.Win2;
+                gameOverType = GameOverType.Outlaw;
             }
             else if (win3Alive)
             {
-                gameOverType = GameOverType.Win1;
+                gameOverType = GameOverType.SheriffAndDeputy;
             }
 
             if (gameOverType != null)
@@ -1895,10 +1895,10 @@ namespace RentaBex.Bang.Logic.Gameplay
             {
                 bool winner = false; // Whether a player is a winner (won or died while winning)
 
-                if (gameOverType == GameOverType.Win2 && player.Role == PlayerRole.Outlaw ||
-                    gameOverType == GameOverType.Win3 && player.Role == PlayerRole.Renegade && !player.IsDead ||
-                    gameOverType == GameOverType.Win1 && player.Role == PlayerRole.Sheriff ||
-                    gameOverType == GameOverType.Win1 && player.Role == PlayerRole.DeputySheriff)
+                if (gameOverType == GameOverType.Outlaw && player.Role == PlayerRole.Outlaw ||
+                    gameOverType == GameOverType.Renegade && player.Role == PlayerRole.Renegade && !player.IsDead ||
+                    gameOverType == GameOverType.SheriffAndDeputy && player.Role == PlayerRole.Sheriff ||
+                    gameOverType == GameOverType.SheriffAndDeputy && player.Role == PlayerRole.DeputySheriff)
                 {
                     winner = true;
                 }

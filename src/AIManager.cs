@@ -185,7 +185,7 @@ public class AIManager : SerializedMonoBehaviour
 
         if (isTargetCurrentPlayer)
         {
-            List<Card> allCards = GameplayLogic.GetPlayerCards(targetPlayerId, CardZone.Pile, TypeCard.All);
+            List<Card> allCards = GameplayLogic.GetPlayerCards(targetPlayerId, CardZone.All, TypeCard.All);
             cardScores.AddRange(cards.ConvertAll(c => ComputeCardScore(targetPlayerId, true, false, c, allCards))); 
             cardScores.Sort((s1, s2) => s1.Score.CompareTo(s2.Score));
             cardScores.Reverse();
@@ -234,7 +234,7 @@ public class AIManager : SerializedMonoBehaviour
     {
         quantity = Math.Min(cards.Count, quantity);
 
-        List<Card> allCards = GameplayLogic.GetPlayerCards(targetPlayerId, CardZone.Pile, TypeCard.All);
+        List<Card> allCards = GameplayLogic.GetPlayerCards(targetPlayerId, CardZone.All, TypeCard.All);
         List<CardScore> cardScores = new List<CardScore>();
         cardScores.AddRange(cards.ConvertAll(c => ComputeCardScore(targetPlayerId, true, false, c, allCards))); 
         cardScores.Sort((s1, s2) => s1.Score.CompareTo(s2.Score));
@@ -256,7 +256,7 @@ public class AIManager : SerializedMonoBehaviour
     {
         List<CardScore> cardScores = new List<CardScore>();
 
-        List<Card> cards = cardsToCompute ?? GameplayLogic.GetPlayerCards(player.Index, CardZone.Pile, TypeCard.All);
+        List<Card> cards = cardsToCompute ?? GameplayLogic.GetPlayerCards(player.Index, CardZone.All, TypeCard.All);
         cards.RemoveAll(c => c.DataCard.TypeCard == TypeCard.Permanent && c.Zone == CardZone.Reserve);
         cards.RemoveAll(c => c.IsAvailable == false);
         
@@ -396,7 +396,7 @@ public class AIManager : SerializedMonoBehaviour
     {
         List<CardScore> cardScores = new List<CardScore>();
 
-        List<Card> cards = GameplayLogic.GetPlayerCards(targetPlayerId, CardZone.Pile, TypeCard.All);
+        List<Card> cards = GameplayLogic.GetPlayerCards(targetPlayerId, CardZone.All, TypeCard.All);
 
         if (cardToRemove != null)
         {
@@ -529,7 +529,7 @@ public class AIManager : SerializedMonoBehaviour
     {
         const float coeffBarrel = 0.108333334f;
 
-        List<Card> cards = GameplayLogic.GetPlayerCards(targetPlayer.Index, CardZone.Pile, TypeCard.All);
+        List<Card> cards = GameplayLogic.GetPlayerCards(targetPlayer.Index, CardZone.All, TypeCard.All);
         float nbBarrel = cards.FindAll(c => c.Zone == CardZone.Reserve && c.Is<CounterAttack>()).Count;
         float nbPending = cards.FindAll(c => c.Zone == CardZone.Hand).Count;
         float defenseNb = nbBarrel + nbPending * coeffBarrel;
@@ -660,7 +660,7 @@ public class AIManager : SerializedMonoBehaviour
 
     public CardScore DiscardCardSelfCardScore(Player player, Card card)
     {
-        List<Card> playerCards = GameplayLogic.GetPlayerCards(player.Index, CardZone.Pile, TypeCard.All);
+        List<Card> playerCards = GameplayLogic.GetPlayerCards(player.Index, CardZone.All, TypeCard.All);
         playerCards.RemoveAll(c => c.Id == card.Id); // Je retire la carte qui a généré l'action
 
         List<CardScore> playerCardScores = playerCards.ConvertAll(c => ComputeCardScore(player.Index, true, true, c, playerCards));

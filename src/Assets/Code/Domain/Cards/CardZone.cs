@@ -9,27 +9,19 @@ namespace Assets.Code.Domain.Cards
         Hand = InHand,
         HAND = InHand,
         Hands = InHand,
-        CurrentPlayerHand = InHand,
-        YourHand = InHand,
         Reserve = InReserve,
         RESERVE = InReserve,
         Table = InReserve,
         TABLE = InReserve,
-        PlayerThrown = InReserve,
         ALL = All,
-        Pile = All,
         Deck = InPick,
         Draw = InPick,
         Slot = InPick,
         DrawForAllZone = InCenter,
-        DawnCardPiles = InCenter,
         BOARD = InCenter,
-        Active = InActive,
         ACTIVE = InActive,
         ActiveCard = InActive,
-        YourRow4 = InActive,
         // A card held by no zone (a card made up for a check, or already played)
-        None,
-        Tmp = None
+        None
     }
 }

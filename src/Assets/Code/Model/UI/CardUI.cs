@@ -382,7 +382,7 @@ namespace Assets.Code.Model.UI
                 ui.SortingGroup.sortingOrder = 10 + CarouselShown.Cards.IndexOf(this);
             }
             // Current player mini carousel
-            else if (CarouselShown != null && !CarouselShown.IsLargeCarousel && (CarouselShown.CardZone == CardZone.CurrentPlayerHand || CarouselShown.CardZone == CardZone.DawnCardPiles))
+            else if (CarouselShown != null && !CarouselShown.IsLargeCarousel && (CarouselShown.CardZone == CardZone.Hand || CarouselShown.CardZone == CardZone.InCenter))
             {
                 int index = CarouselShown.Cards.IndexOf(this);
                 ui.SortingGroup.sortingLayerName = "Hand";

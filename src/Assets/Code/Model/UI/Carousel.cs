@@ -194,7 +194,7 @@ namespace Assets.Code.Model.UI
                         }
 
                         rotation = new Vector3(0, 0, Mathf.Rad2Deg * (angle + CardAngle));
-                        if (CardZone == CardZone.PlayerThrown && card.Card.PlayerIndex == Manager.GameplayManager.GameplayLogic.LocalPlayer.Index && (GameViewManager.GameView as View.GameView).ui.PlayerTabsPanel.Visibility == Visibility.Visible)
+                        if (CardZone == CardZone.Reserve && card.Card.PlayerIndex == Manager.GameplayManager.GameplayLogic.LocalPlayer.Index && (GameViewManager.GameView as View.GameView).ui.PlayerTabsPanel.Visibility == Visibility.Visible)
                         {
                             position = new Vector3(0, -2, 0);
                             scale = Vector3.zero;
@@ -303,7 +303,7 @@ namespace Assets.Code.Model.UI
         }
         private void OnCardStartMoving(CardUI cardUI)
         {
-            if (CardZone == CardZone.YourHand)
+            if (CardZone == CardZone.Hand)
             {
                 cardUI.ShowSpriteMask();
             }
@@ -311,7 +311,7 @@ namespace Assets.Code.Model.UI
             {
                 cardUI.HideSpriteMask();
             }
-            if (CardZone == CardZone.YourRow4)
+            if (CardZone == CardZone.InActive)
             {
                 if (Cards.Exists((c) => c.CarouselShown == this))
                 {
@@ -321,7 +321,7 @@ namespace Assets.Code.Model.UI
         }
         private void WhenUpdated()
         {
-            if (CardZone == CardZone.YourRow4)
+            if (CardZone == CardZone.InActive)
             {
                 if (!Cards.Exists((c) => c.CarouselShown == this))
                 {

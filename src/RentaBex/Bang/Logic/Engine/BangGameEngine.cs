@@ -684,7 +684,7 @@ namespace RentaBex.Bang.Logic.Engine
                 {
                     if (cardPreviouslyPlayed.Index == -1)
                     {
-                        lastPlayedCard = new Card(DataManager.Instance.BangDataCard, CardZone.Tmp, CardContext.OnHit, -1, -1, targetPlayer.Index, true);
+                        lastPlayedCard = new Card(DataManager.Instance.BangDataCard, CardZone.None, CardContext.OnHit, -1, -1, targetPlayer.Index, true);
                     }
                     else
                     {

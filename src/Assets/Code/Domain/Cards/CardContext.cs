@@ -12,7 +12,6 @@ namespace Assets.Code.Domain.Cards
         CounterAttack = LoseLife,
         OnHit = LoseLife,
         Defend = LoseLife,
-        Count = LoseLife,
         Immediate = LastChance,
         OnCounterAttack = LastChance,
         OnHitWithDynamite = LastChance

@@ -10,7 +10,7 @@ namespace Assets.Code.Model.Characters
 
         public Card GetCard(Card card, CardContext cardContext)
         {
-            if (cardContext == CardContext.Count && card.Zone == CardZone.Hand)
+            if (cardContext == CardContext.CounterAttack && card.Zone == CardZone.Hand)
             {
                 card.ReplacementDataCard = MissedDataCard;
                 card.IsSpecialCard = true;

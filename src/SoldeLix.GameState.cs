@@ -345,9 +345,9 @@ foreach(Assets.Code.Domain.Cards.CardZone tmp6p in tmp6)
 ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
 switch(tmp6p)
 {
-case Assets.Code.Domain.Cards.CardZone.Deck: ProtoWriter.WriteInt32(0, dest); break;
-case Assets.Code.Domain.Cards.CardZone.Discard: ProtoWriter.WriteInt32(1, dest); break;
-case Assets.Code.Domain.Cards.CardZone.Hand: ProtoWriter.WriteInt32(2, dest); break;
+case Assets.Code.Domain.Cards.CardZone.InPick: ProtoWriter.WriteInt32(0, dest); break;
+case Assets.Code.Domain.Cards.CardZone.InDiscard: ProtoWriter.WriteInt32(1, dest); break;
+case Assets.Code.Domain.Cards.CardZone.InHand: ProtoWriter.WriteInt32(2, dest); break;
 case Assets.Code.Domain.Cards.CardZone.InActive: ProtoWriter.WriteInt32(3, dest); break;
 case Assets.Code.Domain.Cards.CardZone.InReserve: ProtoWriter.WriteInt32(4, dest); break;
 case Assets.Code.Domain.Cards.CardZone.InCenter: ProtoWriter.WriteInt32(5, dest); break;

@@ -94,13 +94,13 @@ private static void Write(global::Assets.Code.Domain.Events.StealCardEvent obj, 
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, dest);
         switch (val)
         {
-          case global::Assets.Code.Domain.Cards.CardZone.Deck:
+          case global::Assets.Code.Domain.Cards.CardZone.InPick:
             global::ProtoBuf.ProtoWriter.WriteInt32(0, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.InDiscard:
             global::ProtoBuf.ProtoWriter.WriteInt32(1, dest);
             break;
-          case global::Assets.Code.Domain.Cards.CardZone.Hand:
+          case global::Assets.Code.Domain.Cards.CardZone.InHand:
             global::ProtoBuf.ProtoWriter.WriteInt32(2, dest);
             break;
           case global::Assets.Code.Domain.Cards.CardZone.InActive:
@@ -164,9 +164,9 @@ private static void Write(global::Assets.Code.Domain.Events.StealCardEvent obj, 
           int raw = source.ReadInt32();
           switch (raw)
           {
-            case 0: val = global::Assets.Code.Domain.Cards.CardZone.Deck; break;
+            case 0: val = global::Assets.Code.Domain.Cards.CardZone.InPick; break;
             case 1: val = global::Assets.Code.Domain.Cards.CardZone.InDiscard; break;
-            case 2: val = global::Assets.Code.Domain.Cards.CardZone.Hand; break;
+            case 2: val = global::Assets.Code.Domain.Cards.CardZone.InHand; break;
             case 3: val = global::Assets.Code.Domain.Cards.CardZone.InActive; break;
             case 4: val = global::Assets.Code.Domain.Cards.CardZone.InReserve; break;
             case 5: val = global::Assets.Code.Domain.Cards.CardZone.InCenter; break;

@@ -105,7 +105,7 @@ namespace RentaBex.WelviNor.Plugin.Network
                     MessageReceived?.Invoke(message);
                 }
             }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
             {
             }
             if (!_closed)
